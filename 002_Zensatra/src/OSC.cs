@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zensatra.Ad;
-using Zensatra.Mr;
 using System.Collections;
 using System.IO;
 using System;
@@ -1392,7 +1391,7 @@ public class OSC : ascPre
 			break;
 			}
 		}else{
-			barPhase[0]	=	0;
+			barPhase[page]	=	0;
 			changeGenHold(page,-1,false);
 		}
 		renewGenList(page);
@@ -1621,7 +1620,7 @@ public class OSC : ascPre
 			setSpriteTex		(sob[pt*4+1],dd[ST+7],dd[ST+8],matbox[dd[ST+2]].mainTexture.width,matbox[dd[ST+2]].mainTexture.height,dd[ST+3],dd[ST+4],dd[ST+5],dd[ST+6],true);
 			if((dat	&	8192) == 0){	sob[pt*4+1].layer	=	10;}
 			if((dat&4096)!=0){
-				setImageColor	(sob[pt*4].renderer.material,4210752,254,((matype[idx]&2)	!=	0)	);
+				setImageColor	(sob[pt*4+1].renderer.material,4210752,254,((matype[idx]&2)	!=	0)	);
 			}
 			sob[pt*4+1].SetActive (true);
 		}else{
@@ -2143,11 +2142,11 @@ public class OSC : ascPre
 	public	void	convSaveData(int ov){
 		if(ov==14){
 			Array.Copy(	recordData,3120	,	recordData,REC_GOPEN2	,48	);
-			int count=4;
+			int count=1;
 			do{
 				Array.Copy(	recordData,3176+count*8	,	recordData,3176+count*4,4	);
 				Array.Copy(	recordData,3080+count*8	,	recordData,3080+count*4,4	);
-			}while(--count>0);
+			}while(++count<=4);
 			recordData[3077]	=	3;
 			recordData[3173]	=	5;
 			ov	=	15;

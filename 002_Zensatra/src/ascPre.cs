@@ -5,7 +5,7 @@ using Photon;
 using ExitGames.Client.Photon;
 using System.Security.Cryptography;
 
-public class ascPre : MonoBehaviour
+public class ascPre : UnityEngine.MonoBehaviour
 {
 	//ビルドスイッチ(ON/OFFは紛らわしいので使わない)
 	public const bool RECORD_HOLD = true;	//記録はホールドNG(NGにして記録は可能にする)
@@ -3073,7 +3073,7 @@ public class ascPre : MonoBehaviour
 	/// <summary>
 	/// Linear interpolation: gp at mode 0 and mp at mode 1.
 	/// </summary>
-	public float chuPos(float gp, float mp, float mode)
+	public float chuPos(float gp, float mp, float mode = 0.5f)
 	{
 		return gp + (mp - gp) * mode;
 	}
@@ -3948,7 +3948,7 @@ public class ascPre : MonoBehaviour
 		delayLoop = loop;
 	}
 
-	public void playSE(int num, int tr, int pri)
+	public void playSE(int num, int tr = 0, int pri = -1)
 	{
 		pri = (pri < 0) ? DEFPRI_SE : pri;
 		playSELow(num, tr, pri, false, false);

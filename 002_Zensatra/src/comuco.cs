@@ -1123,6 +1123,7 @@ public class comuco : ascPre
 				genTadDDE[i] = gsb.convTime(s2, 2);
 				convertString(bytes, ref cursor);
 				convertString(bytes, ref cursor);
+				cursor = num6;
 			}
 		}
 		if (bytes[cursor++] != 0)

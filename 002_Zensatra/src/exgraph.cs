@@ -151,7 +151,7 @@ public class exgraph : ascPre {
  * @param st Array index to be used in the construction
  */
   public void preSetNumber(Material mat, int anc,
-                      GameObject oya, GameObject[] droray, int st, float[] tbl, float tex, float tey) {
+                      GameObject oya, GameObject[] droray, int st, float[] tbl, float tex = 0, float tey = 0) {
     // Sets up the Number component and records the texture size that drawImageNumber divides by to
     // get UVs. Call this before drawImageNumber on the same slot.
     tuneDroid(oya, droray, st, 1);
@@ -497,7 +497,7 @@ public class exgraph : ascPre {
  * @param sz distance of sloped surface 
  * @param col color 
  */
-  public void setupWall(int mode, float sz, int col) {
+  public void setupWall(int mode, float sz, int col = 0) {
     textWall=mode;
     textWSize=sz;
     // Uses the same half-intensity scaling as setupText, so the int overload always gives alpha
@@ -840,8 +840,8 @@ public class exgraph : ascPre {
  * @param st Array index to be used in the construction
  */
   public void setSizeText(string str, GameObject[] droray, int st) {
-    Number nob=droray[st].GetComponent<Number>();
-    // Measures with the Number component's own scale and spacing, storing the per-line widths in
+    Mojida nob=droray[st].GetComponent<Mojida>();
+    // Measures with the Mojida component's own scale and spacing, storing the per-line widths in
     // its linew and the total in size.
     getSizeString(str, nob.fosx, nob.fosy, nob.crsz, nob.linew);
     nob.size=mesvec2;
@@ -857,7 +857,7 @@ public class exgraph : ascPre {
  * @param istw Width value of each line buffer when specifying
  * @return Number of characters available
  */
-  public int getSizeString(string str, float fsx, float fsy, float csz, float[] istw) {
+  public int getSizeString(string str, float fsx, float fsy, float csz, float[] istw = null) {
     int i;
     // Returns the count of drawable glyphs, sets mesvec2 to (widest line, total height), and, when
     // istw is given, writes each line's width into it. istw needs one entry per line.

@@ -1422,7 +1422,7 @@ public partial class gameMain : ascPre {
 				AW_COUNT4[ix] = 0;
 				goto case 4224;
 			case 256:
-				loadResList( "rlist.txt", 0 );
+				loadResList( "rList.txt", 0 );
 				loadResList( "slist.txt", 1 );
 				// The downloaded server list is removed once read, so each boot fetches a fresh
 				// copy.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PublicClass;
 
 public partial class player : ascPre{
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using EXAT;
-using EXMG;
 
 public partial class player : ascPre
 {
@@ -504,8 +502,8 @@ void frirenSort()
 		}
 		else
 		{
-			recordData[REC_RENLIST+top] = recordData[REC_RENLIST+wp] = recordData[REC_RENLIST+wp] = 0;
-			recordData[REC_RENLIST+top+1] = recordData[REC_RENLIST+wp+1] = top+2;
+			recordData[REC_RENLIST+top] = recordData[REC_RENLIST+wp]; recordData[REC_RENLIST+wp] = 0;
+			recordData[REC_RENLIST+top+1] = recordData[REC_RENLIST+wp+1]; recordData[REC_RENLIST+wp+1] = 0;
 			wp += 2;
 			top += 2;
 		}
@@ -608,7 +606,7 @@ void saveBanmen()
 
 	recordData[REC_SV_TIKEI] = stgBack+(stgTenki<<8);
 	recordData[REC_SV_DELAY] = stgDelay;
-	recordData[REC_SV_ROCK] = biRock[0]+biRock[1]*2;
+	recordData[REC_SV_ROCK] = biRock[0]+biRock[1]*2+passCount*4;
 	
 	recordData[REC_SV_SEED] = ranSeed;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class player : ascPre
+public partial class player : ascPre
 {
     const int PHP_MFIELD_RESTART = 256;
     const int PHP_MFIELD_RESTART_CHANGE = 320;

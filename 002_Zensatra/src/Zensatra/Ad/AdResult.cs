@@ -227,12 +227,12 @@ namespace Zensatra.Ad
 		bool							connecting;
 
 		/// <summary>
-		/// A failed reload is still recorded, as ShowError, so the server receives failures as well
+		/// A failed reload is still recorded, as Failed, so the server receives failures as well
 		/// as shows.
 		/// </summary>
 		public void OnFinishReloadBanner(AdNetwork.Id _id, bool result)
 		{
-			AddResult(result ? AdConfig.ResultType.Show : AdConfig.ResultType.ShowError, _id);
+			AddResult(result ? AdConfig.ResultType.Success : AdConfig.ResultType.Failed, _id);
 		}
 
 		public void OnClickBanner(AdNetwork.Id _id)
@@ -366,7 +366,7 @@ namespace Zensatra.Ad
 
 		public void OnFinishMovie(AdNetworkMovie.Id _id, bool success)
 		{
-			AddResult(success ? AdConfig.ResultTypeMovie.Result : AdConfig.ResultTypeMovie.ResultError, _id);
+			AddResult(success ? AdConfig.ResultTypeMovie.Success : AdConfig.ResultTypeMovie.Failed, _id);
 		}
 
 		/// <summary>

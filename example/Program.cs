@@ -1,0 +1,134 @@
+// The start: does the engine host's part for the game (or its ad sample) and no more. Builds the scene, starts
+// the game-server stand-in on 127.0.0.1, runs the engine stand-in's loop at 30 frames a second with the taps,
+// back keys and button presses given, prints where the game is and, at the end, the soft keys to tap.
+//
+//   dotnet run --project example -- [--frames N] [--tap FRAME X Y]... [--back FRAME]... [--text FRAME TEXT]...
+//                                   [--data DIR] [--adsample [--press FRAME LABEL]...]
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	// the base act's process numbers, named as ascPre names them
+	static readonly string[] PROCS = {
+		"TINIT_MAIN", "TITLE_MAIN", "TITLE_MAIN_R", "TITLE_MAIN_U", "TITLE_DEMO", "TITLE_SELECT", "DOWNLOAD_RES",
+		"LOBBY_MAIN", "TOMO_MAIN", "GAME_ESCAPE", "GAME_ESCAPE_S", "GAME_ESCAPE_I", "GAME_ESCAPE_IS", "NEXT_SCENE",
+		"NEXT_SCENE_S", "NEXT_SCENE_I", "NEXT_SCENE_IS", "GMAP_MAIN", "GMAP_ENDGAME", "GMAP_TITLE", "SETTEI_MAIN",
+		"TAKIRO_MAIN", "BUSYO_LIST", "SENSEKI_LIST", "SENSEKI_TANIN", "SHOP_MAIN", "FIRST_CHARA", "RANKING_MAIN",
+		"RANKING_RETURN", "ENDING_MAIN", "COBACT_BACK", "FIELD_MAIN", "FIELD_CONTINUE", "DMODE_MAIN", "HELL_HART",
+		"TUTO_MAIN"
+	};
+
+	static int Main(string[] args)
+	{
+		int frames = 300;
+		bool adsample = false;
+		// frame -> what the player does before that frame
+		Dictionary<int, List<Action>> acts = new Dictionary<int, List<Action>>();
+		try
+		{
+			for (int i = 0; i < args.Length; i++)
+			{
+				switch (args[i])
+				{
+				case "--frames": frames = int.Parse(args[++i]); break;
+				case "--data": Environment.SetEnvironmentVariable("ZENSATRA_DATA", args[++i]); break;
+				case "--adsample": adsample = true; break;
+				case "--tap":
+					{
+						int f = int.Parse(args[++i]);
+						float x = float.Parse(args[++i], CultureInfo.InvariantCulture), y = float.Parse(args[++i], CultureInfo.InvariantCulture);
+						at(acts, f, () => Host.Tap(x, y));
+						break;
+					}
+				case "--back": at(acts, int.Parse(args[++i]), Host.Back); break;
+				case "--press":
+					{
+						int f = int.Parse(args[++i]);
+						string label = args[++i];
+						at(acts, f, () => Host.PressButton(label));
+						break;
+					}
+				case "--text":
+					{
+						int f = int.Parse(args[++i]);
+						string text = args[++i];
+						at(acts, f, () => Host.KeyboardText(text));
+						break;
+					}
+				default: throw new ArgumentException("unknown option " + args[i]);
+				}
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+		{
+			Console.Error.WriteLine(e.Message);
+			Console.Error.WriteLine("usage: example [--frames N] [--tap FRAME X Y]... [--back FRAME]... [--text FRAME TEXT]... [--data DIR] [--adsample [--press FRAME LABEL]...]");
+			return 2;
+		}
+
+		GameServer server = new GameServer();
+		server.Start();
+		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
+		Console.WriteLine("server stand-in: " + server.Url + ", save folder: " + Application.persistentDataPath);
+		Scene.Build(adsample);
+
+		Dictionary<int, string> names = new Dictionary<int, string>();
+		foreach (string n in PROCS) names[(int)typeof(ascPre).GetField(n).GetRawConstantValue()] = n;
+		int act = -1, phase = -1, f0 = 0;
+		Stopwatch clock = Stopwatch.StartNew();
+		for (; f0 < frames && !Host.QuitRequested; f0++)
+		{
+			List<Action> todo;
+			if (acts.TryGetValue(f0, out todo)) foreach (Action a in todo) a();
+			Host.Frame();
+			if (!adsample && ascPre.baseAct > 0 && (ascPre.AW_ACTNO[ascPre.baseAct] != act || ascPre.AW_PHASE[ascPre.baseAct] != phase))
+			{
+				act = ascPre.AW_ACTNO[ascPre.baseAct];
+				phase = ascPre.AW_PHASE[ascPre.baseAct];
+				string n;
+				Console.WriteLine("frame " + f0 + ": act " + act + " (" + (names.TryGetValue(act, out n) ? n : "0x" + act.ToString("X")) + ") phase " + phase);
+			}
+			// 30 frames a second, as OSC.Awake asks
+			int wait = (int)((f0 + 1) * 1000L / 30 - clock.ElapsedMilliseconds);
+			if (wait > 0) Thread.Sleep(wait);
+		}
+		Console.WriteLine(Host.QuitRequested ? "the game quit at frame " + f0 : "ran " + f0 + " frames");
+		if (Host.OpenedURL != null) Console.WriteLine("last opened URL: " + Host.OpenedURL);
+		if (!adsample) keys();
+		server.Stop();
+		return 0;
+	}
+
+	static void at(Dictionary<int, List<Action>> acts, int f, Action a)
+	{
+		if (!acts.ContainsKey(f)) acts[f] = new List<Action>();
+		acts[f].Add(a);
+	}
+
+	// the soft keys a tap can hit now (OSC.touch_refresh/arsoft), with their boxes in screen pixels as Host.Tap takes them
+	static void keys()
+	{
+		// OSC.Start's letterbox of the 640x960 layout, and touconX/touconY turned round (screen y counts up)
+		float w = Screen.width, h = Screen.height, hoX = 0f, hoY = 0f;
+		if (w / h <= 640f / 960f) hoY = (h - w / (640f / 960f)) / 2f;
+		else hoX = (w - h * (640f / 960f)) / 2f;
+		Func<float, float> sx = x => hoX + x * (w - hoX * 2f) / 640f;
+		Func<float, float> sy = y => hoY + (ascPre.GAMESC_SIZEY - y) * (h - hoY * 2f) / ascPre.GAMESC_SIZEY;
+		Console.WriteLine("soft keys (screen pixels, y up)" + (ascPre.noTouch ? ", touch is off now:" : ":"));
+		int shown = 0;
+		for (int a = ascPre.skeyArea; a < ascPre.skeyAreEn; a++)
+		{
+			if (ascPre.softData[a] == 0 || ascPre.softNoTouch[a] || (ascPre.suspTime && a < 15)) continue;
+			float x0 = sx(ascPre.soft_SX[a]), x1 = sx(ascPre.soft_EX[a]), y0 = sy(ascPre.soft_EY[a]), y1 = sy(ascPre.soft_SY[a]);
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  key {0,3} {1,-14} x {2:0}..{3:0} y {4:0}..{5:0}  tap {6:0} {7:0}",
+				a, ascPre.soft_STR[a] ?? "", x0, x1, y0, y1, (x0 + x1) / 2f, (y0 + y1) / 2f));
+			shown++;
+		}
+		if (shown == 0) Console.WriteLine("  (none)");
+	}
+}

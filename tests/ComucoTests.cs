@@ -1,0 +1,108 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The game's server client (comuco) against the server stand-in: requests as the game sends them, replies as its parser reads them.
+public class ComucoTests
+{
+	// boot/top registers a new player: the user id, the config keys and the stage boards (cached with their version) come back
+	[Fact]
+	public void BootFillsUserIdAndConfig()
+	{
+		With(() =>
+		{
+			ascPre.hartLimit = 0;
+			Assert.Equal(1, Ask(1));
+			Assert.True(ascPre.userID > 0);
+			Assert.Equal(99, ascPre.hartLimit);
+			Assert.Equal(eda.TBL_BANMEN[37], ascPre.banmem[37]);
+			Assert.Equal(ascPre.banVer, ascPre.gsb.floadBanmem());
+		});
+	}
+
+	// save/s uploads the records and answers a transfer code; save/l with that code brings the same records back
+	[Fact]
+	public void SaveUploadedAndLoadedByCode()
+	{
+		With(() =>
+		{
+			Ask(1);
+			for (int i = 0; i < ascPre.recordData.Length; i++) ascPre.recordData[i] = i * 3 + 1;
+			ascPre.recordData[ascPre.REC_USERID] = ascPre.userID;
+			ascPre.recordData[6] = 1;		// the server the save was made for, as the game keeps it
+			int[] saved = (int[])ascPre.recordData.Clone();
+			ascPre.con_tag = 0;
+			Assert.Equal(1, Ask(18));
+			Array.Clear(ascPre.recordData, 0, ascPre.recordData.Length);
+			ascPre.con_pass = ascPre.con_acode;
+			ascPre.con_svmode = 0;
+			Assert.Equal(1, Ask(19));
+			Assert.Equal(saved, ascPre.recordData);
+		});
+	}
+
+	// item/p with a receipt the billing never issued: the server answers 420, which the parser maps to -17 (invalid purchase)
+	[Fact]
+	public void UnissuedReceiptEndsInPurchaseError()
+	{
+		With(() =>
+		{
+			Ask(1);
+			ascPre.con_arti = ascPre.bbCodeID[0][0];
+			Assert.Equal(1, Ask(15));
+			Assert.False(string.IsNullOrEmpty(ascPre.con_trid));
+			ascPre.con_reci = "dummy";
+			Assert.Equal(-17, Ask(16));
+		});
+	}
+
+	// the parts of the game comuco's parser writes to; OSC only lends its save stream (its Start builds the scene)
+	static void With(Action test)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "zensatra-comuco-" + Guid.NewGuid().ToString("N"));
+		GameServer server = new GameServer();
+		server.Start();
+		string oldServer = Environment.GetEnvironmentVariable("ZENSATRA_SERVER"), oldData = Environment.GetEnvironmentVariable("ZENSATRA_DATA");
+		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
+		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
+		try
+		{
+			Host.Reset();
+			GameObject go = new GameObject("root");
+			ascPre.osc = go.AddComponent<OSC>();
+			ascPre.osc.enabled = false;
+			ascPre.gma = go.AddComponent<gameMain>();
+			ascPre.gsb = go.AddComponent<gamesub>();
+			ascPre.cmc = go.AddComponent<comuco>();
+			ascPre.basePath = Application.persistentDataPath;
+			ascPre.termID = SystemInfo.deviceUniqueIdentifier;
+			ascPre.userID = ascPre.banVer = ascPre.recordData[6] = 0;
+			test();
+		}
+		finally
+		{
+			Host.Reset();
+			Environment.SetEnvironmentVariable("ZENSATRA_SERVER", oldServer);
+			Environment.SetEnvironmentVariable("ZENSATRA_DATA", oldData);
+			server.Stop();
+			Directory.Delete(dir, true);
+		}
+	}
+
+	// one request on the game's line 1, stepped as OSC.FixedUpdate steps it each frame
+	static int Ask(int no)
+	{
+		ascPre.cmc.ConnectStart(1, no);
+		Stopwatch sw = Stopwatch.StartNew();
+		while (ascPre.cmc.busyComu(1) && sw.ElapsedMilliseconds < 20000)
+		{
+			Host.Frame();
+			ascPre.cmc.turnConnect();
+			Thread.Sleep(1);
+		}
+		return ascPre.cmc.comuResult[1];
+	}
+}

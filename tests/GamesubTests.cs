@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class GamesubTests {
+	static gamesub make() {
+		ascPre.gsb = new GameObject("gsb").AddComponent<gamesub>();
+		return ascPre.gsb;
+	}
+
+	// The user name as the title keeps it (recordData 24, 12 bytes): back the same, REC_MYCHARA untouched.
+	[Fact]
+	public void nameStoredAndLoadedThroughRecord() {
+		gamesub g = make();
+		ascPre.recordData[ascPre.REC_MYCHARA] = 7;
+		g.storeName("信長ABC", ascPre.recordData, 24, 12);
+		Assert.Equal("信長ABC", g.loadName(ascPre.recordData, 24, 12));
+		g.storeName("秀吉", ascPre.recordData, 24, 12);
+		Assert.Equal("秀吉", g.loadName(ascPre.recordData, 24, 12));
+		Assert.Equal(7, ascPre.recordData[ascPre.REC_MYCHARA]);
+	}
+
+	// A server date of now reads as now in getNowSec's seconds and as today's day code.
+	[Fact]
+	public void convTimeAgreesWithNow() {
+		gamesub g = make();
+		string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+		Assert.InRange(g.getNowSec() - g.convTime(now, 0), 0, 2);
+		Assert.Equal(g.getDDTime(), g.convTime(now, 2));
+	}
+
+	// The daily life present (slot 22): open until committed, then shut for the day.
+	[Fact]
+	public void getUpDateOpensOnceADay() {
+		gamesub g = make();
+		ascPre.recordData[22] = 0;
+		Assert.True(g.getUpDate(22, false) > 0);
+		Assert.True(g.getUpDate(22, true) > 0);
+		Assert.Equal(0, g.getUpDate(22, false));
+	}
+
+	// The life item's row in eda.DTBL_ITEM_LIST, as the share dialog draws it.
+	[Fact]
+	public void calBICodeFindsItemRow() {
+		gamesub g = make();
+		int code = g.calBICode(14) - 1;
+		Assert.Equal(14, eda.DTBL_ITEM_LIST[code * 8 + 4]);
+	}
+}
