@@ -8,21 +8,13 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using Zensatra.Ad;
 
 public static class Program
 {
-	// the base act's process numbers, named as ascPre names them
-	static readonly string[] PROCS = {
-		"TINIT_MAIN", "TITLE_MAIN", "TITLE_MAIN_R", "TITLE_MAIN_U", "TITLE_DEMO", "TITLE_SELECT", "DOWNLOAD_RES",
-		"LOBBY_MAIN", "TOMO_MAIN", "GAME_ESCAPE", "GAME_ESCAPE_S", "GAME_ESCAPE_I", "GAME_ESCAPE_IS", "NEXT_SCENE",
-		"NEXT_SCENE_S", "NEXT_SCENE_I", "NEXT_SCENE_IS", "GMAP_MAIN", "GMAP_ENDGAME", "GMAP_TITLE", "SETTEI_MAIN",
-		"TAKIRO_MAIN", "BUSYO_LIST", "SENSEKI_LIST", "SENSEKI_TANIN", "SHOP_MAIN", "FIRST_CHARA", "RANKING_MAIN",
-		"RANKING_RETURN", "ENDING_MAIN", "COBACT_BACK", "FIELD_MAIN", "FIELD_CONTINUE", "DMODE_MAIN", "HELL_HART",
-		"TUTO_MAIN"
-	};
-
 	static int Main(string[] args)
 	{
 		int frames = 300;
@@ -75,24 +67,28 @@ public static class Program
 		server.Start();
 		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
 		Console.WriteLine("server stand-in: " + server.Url + ", save folder: " + Application.persistentDataPath);
-		Scene.Build(adsample);
+		GameObject root = Scene.Build(adsample);
 
+		// the process numbers by the names ascPre gives them (TINIT_MAIN to TUTO_MAIN)
 		Dictionary<int, string> names = new Dictionary<int, string>();
-		foreach (string n in PROCS) names[(int)typeof(ascPre).GetField(n).GetRawConstantValue()] = n;
-		int act = -1, phase = -1, f0 = 0;
+		bool on = false;
+		foreach (FieldInfo fi in typeof(ascPre).GetFields())
+		{
+			on |= fi.Name == "TINIT_MAIN";
+			if (on && fi.IsLiteral && fi.FieldType == typeof(int) && !names.ContainsKey((int)fi.GetRawConstantValue())) names[(int)fi.GetRawConstantValue()] = fi.Name;
+			if (fi.Name == "TUTO_MAIN") break;
+		}
+		string seen = null;
+		int f0 = 0;
 		Stopwatch clock = Stopwatch.StartNew();
 		for (; f0 < frames && !Host.QuitRequested; f0++)
 		{
 			List<Action> todo;
 			if (acts.TryGetValue(f0, out todo)) foreach (Action a in todo) a();
 			Host.Frame();
-			if (!adsample && ascPre.baseAct > 0 && (ascPre.AW_ACTNO[ascPre.baseAct] != act || ascPre.AW_PHASE[ascPre.baseAct] != phase))
-			{
-				act = ascPre.AW_ACTNO[ascPre.baseAct];
-				phase = ascPre.AW_PHASE[ascPre.baseAct];
-				string n;
-				Console.WriteLine("frame " + f0 + ": act " + act + " (" + (names.TryGetValue(act, out n) ? n : "0x" + act.ToString("X")) + ") phase " + phase);
-			}
+			// the base act (the screen) and the dialog over it, or the ad sample's screen and ad managers, when they change
+			string now = adsample ? sample(root) : ascPre.baseAct == 0 ? null : "act " + show(names, ascPre.baseAct) + (ascPre.dipaAct > 0 ? ", dialog " + show(names, ascPre.dipaAct) : "");
+			if (now != seen) Console.WriteLine("frame " + f0 + ": " + (seen = now));
 			// 30 frames a second, as OSC.Awake asks
 			int wait = (int)((f0 + 1) * 1000L / 30 - clock.ElapsedMilliseconds);
 			if (wait > 0) Thread.Sleep(wait);
@@ -102,6 +98,28 @@ public static class Program
 		if (!adsample) keys();
 		server.Stop();
 		return 0;
+	}
+
+	static string show(Dictionary<int, string> names, int ix)
+	{
+		string n;
+		int act = ascPre.AW_ACTNO[ix];
+		return act + " (" + (names.TryGetValue(act, out n) ? n : "0x" + act.ToString("X")) + ") phase " + ascPre.AW_PHASE[ix];
+	}
+
+	static string sample(GameObject root)
+	{
+		const BindingFlags PRIV = BindingFlags.NonPublic | BindingFlags.Instance;
+		ZensatraAdSample z = root.GetComponent<ZensatraAdSample>();
+		string s = "ad sample " + typeof(ZensatraAdSample).GetField("state", PRIV).GetValue(z), movie = (string)typeof(ZensatraAdSample).GetField("movieResult", PRIV).GetValue(z);
+		if (movie.Length > 0) s += " (movie " + movie + ")";
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(AdManager)))
+		{
+			AdManager m = (AdManager)o;
+			s += ", " + m.name + (!m.isInitialized ? " loading" : m.adNetworkCurrent == null ? " no network" : " on " + m.adNetworkCurrent.id);
+			if (m.gameObject.GetComponentsInChildren<AdView>(false).Length > 0) s += " with banner";
+		}
+		return s;
 	}
 
 	static void at(Dictionary<int, List<Action>> acts, int f, Action a)

@@ -1,7 +1,7 @@
 // Stands in for the live-video SDK (NicoNico, NicoNicoPublisher) and its camera, a NicoNicoCamera
 // that keeps the values set on it. Nothing is captured or sent: the publish view is taken as
-// confirmed, ReadyForPublishing comes on the next frame, and a started broadcast runs on the
-// engine's clock.
+// confirmed, ReadyForPublishing comes on the next frame, a started broadcast runs on the
+// engine's clock, and the publish menu is taken as the user stopping the broadcast.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,8 +41,9 @@ public class NicoNico {
 		if(ReadyForPublishing != null) ReadyForPublishing(Publisher);
 	}
 
-	// the menu offers nothing without a user
+	// the menu's stop, taken as chosen
 	public void ShowPublishMenu() {
+		if(Publisher != null) Publisher.stop();
 	}
 
 	class camera : NicoNicoCamera {
@@ -97,5 +98,9 @@ public class NicoNicoPublisher {
 		if(IsPublishing) return;
 		startTime = Time.time;
 		IsPublishing = true;
+	}
+
+	internal void stop() {
+		IsPublishing = false;
 	}
 }

@@ -36,6 +36,8 @@ public class AdTests
 		try
 		{
 			string path = (string)typeof(AdResult).GetField("path", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			// the path is fixed when AdResult is first used, maybe in an earlier test's data folder
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.Delete(path);
 			AdConfig.Init("test", utilLib.BundleVersion);
 			GameObject view = new GameObject("AdView");

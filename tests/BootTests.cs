@@ -8,18 +8,24 @@ using Xunit;
 // The start: the game booted as example/ boots it (Scene.Build) on the engine stand-in, against the server stand-in.
 public class BootTests
 {
-	// no save yet: the server registers the player, the boot exchange runs and the title menu waits for taps
+	// no save yet: the server registers the player (kept in the save's record), the boot exchange runs, the
+	// notices are tapped through and the title menu waits for taps on its keys
 	[Fact]
 	public void BootReachesTitleMenuRegistered()
 	{
 		Boot(() =>
 		{
-			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1044);
-			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
+			Run(() =>
+			{
+				if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && Host.FrameCount % 10 == 0) Host.Tap(320, 480);
+				return ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN_R && ascPre.AW_PHASE[ascPre.baseAct] == 1044;
+			});
+			Assert.Equal(ascPre.TITLE_MAIN_R, ascPre.AW_ACTNO[ascPre.baseAct]);
 			Assert.Equal(1044, ascPre.AW_PHASE[ascPre.baseAct]);
 			Assert.True(ascPre.userID > 0);
 			Assert.Equal(ascPre.userID, ascPre.recordData[4]);
 			Assert.False(ascPre.appContact);
+			Assert.NotEqual(0, ascPre.softData[0]);
 		});
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -5,9 +6,13 @@ using Xunit;
 // The computer opponent as player drives it in a match: createAI when the match is set up, then on
 // each computer turn setAI and goThinkN (polled until it is no longer -2, as the turn phase does).
 // Each answer is checked with player's own checkBitan and played with its own bitanKoma.
-public class ReversiAITests
+public class ReversiAITests : IDisposable
 {
 	player pl = new GameObject("player").AddComponent<player>();
+
+	public void Dispose() {
+		Host.Reset();
+	}
 
 	object call(string name, params object[] a) {
 		return typeof(player).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(pl, a);

@@ -224,6 +224,8 @@ public class OSC : ascPre
 		initSoundSystem();
 		syncSaveData();
 		baseAct					=	makeAct(512,1,0);
+		cobaAct					=	makeAct(COBACT_BACK,0,0);
+		AW_ASTS[cobaAct]		|=	AS_SKEEP;
 		normalComu				=	false;
 
 		// FixedUpdate does nothing until Start has finished every setup step.
@@ -355,6 +357,10 @@ public class OSC : ascPre
 		//ニコリコの制御
 
 		turnNicoBot();
+
+		//動画広告の在庫確認
+
+		turnMovie();
 
 		//行動管理システムの稼働
 		nextAt				=	0;
@@ -2536,6 +2542,24 @@ public class OSC : ascPre
 	void	offNicoBot(){
 		nicoBot		=	false;
 		killDroid	(droNico,0,3);
+	}
+
+	//----------動画広告----------------------------------
+	// movieRetry ticks after the last check the server is asked for its stock (channel 3); with
+	// stock movieFlag is 256 until the next check, which moviePhase 257 marks as running.
+	void	turnMovie	(){
+		if(movieWait>0)	movieWait--;
+		if(!movieAds || !normalComu || userID==0)	return;
+		if(moviePhase>256){
+			if(cmc.busyComu(3))	return;
+			moviePhase	=	256;
+			movieFlag	=	(movieTable!=null && movieTable[0]!=0)?256:0;
+			movieRetry	=	(movieFlag!=0)?7200:1800;
+			return;
+		}
+		if(--movieRetry>0 || cmc.busyComu(3))	return;
+		cmc.ConnectStart(3,45);
+		moviePhase	=	257;
 	}
 
 	//----------サウンドシステム----------------------------------

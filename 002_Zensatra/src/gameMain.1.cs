@@ -59,13 +59,14 @@ public partial class gameMain : ascPre {
 		LOAD_IMAGE + (16 << 12) + REM_GMAP1,
 		LOAD_IMAGE + (17 << 12) + REM_GMAP1
 	};
-	// 18 is a darkened copy for locked points, 19 the additive glow, 21/22 the result text and its
-	// shadow.
+	// 18 is a darkened copy for locked points, 19 the additive glow, 6 the stage panel, 21/22 the
+	// result text and its shadow.
 	public int[] RLT_GMAP = {
 		LOAD_IMAGE + (MAB_GMAP << 12) + REM_GMAP1,
 		LOAD_IMAGE + (17 << 12) + REM_GMAP2,
 		LOAD_IMAGE + (18 << 12) + REM_GMAP1,
 		LOAD_IMAGE + (19 << 12) + REM_GMAP1,
+		LOAD_IMAGE + (MAB_RESULT << 12) + REM_RESULT,
 		LOAD_IMAGE + (21 << 12) + REM_RESULT,
 		LOAD_IMAGE + (22 << 12) + REM_RESULT
 	};
@@ -145,21 +146,526 @@ public partial class gameMain : ascPre {
 	int hanaAct, hanaMode, hanaRet, henbanRet, hanaPowa, hanaChange, hanaBuwa, hanaType, hanaHane;
 
 	int hartSpan = 1800;		// seconds for one life to come back
+	int[] dataList;				// the rows of a data list (generals, catalogue rows)
+	int rankSel;				// the ranking row whose records are shown
 
 #endregion
 
-#region 画面（次の課題）
+#region データ画面
 
+	/// <summary>
+	/// Group ACTNO_STAT: no act of this group is made anywhere in the game, so there is nothing to
+	/// run.
+	/// </summary>
 	public void procStat(int ix, int pmode, int ph) {
-		// screens: later issue
 	}
 
+	/// <summary>
+	/// The data screens, each the base act opened through GAME_ESCAPE_S (phase 0 after BASE_CLEAR),
+	/// and the new-general dialog, a slave act the map or the generals list waits on.
+	/// </summary>
 	public void procData(int ix, int pmode, int ph) {
-		// screens: later issue
+		int i, n;
+		if (pmode == BUSYO_SELDIA) {
+			// AW_COUNT3 is the general, AW_COUNT2 -1 when the map has just won it.
+			switch (ph) {
+			case 0:
+				i = AW_COUNT3[ix];
+				mesBuffer = new string[3];
+				mesBuffer[0] = "\n\n\n\n" + (AW_COUNT2[ix] < 0 ? "新しい武将\n" : "") + ply.getGloBusyoName(i) + "\n" + ply.getGloBusyoData(i, 0) + "\n\nこの武将で戦いますか？";
+				mesBuffer[1] = "はい";
+				mesBuffer[2] = "いいえ";
+				makePlaneSelect(mesBuffer, 320, CAM_SIZE, 40, 32, 32, 40, ix, 4355);
+				n = AW_SLAVE[ix];
+				driveAct(n);
+				exg.drawZoomImage(ply.materialBusyo(i), 0, -150, -5, 25, 20, 150, 150, 49290, 135, 135, AW_DROID[n][1], AW_DROID[n], 10);
+				AW_PHASE[ix] = 1;
+				break;
+			case 1:
+				if (AW_SLAVE[ix] > 0) break;
+				// "はい" makes it the player's general.
+				if (AW_SHARE[ix] == 1 && recordData[REC_MYCHARA] != AW_COUNT3[ix]) {
+					recordData[REC_MYCHARA] = AW_COUNT3[ix];
+					osc.saveRecord();
+				}
+				AW_SLAVE[AW_MASTOR[ix]] = 0;
+				killAct(ix);
+				break;
+			}
+		} else if (pmode == BUSYO_LIST) {
+			switch (ph) {
+			case 0:
+				n = 0;
+				dataList = new int[SIZEOF_BUSYO_REC];
+				for (i = 0; i < SIZEOF_BUSYO_REC; i++) {
+					if (pullBusyo(i) != 0) dataList[n++] = convIDXToBID(i);
+				}
+				makeDataScreen("武将一覧", SKEY_DATA_MODORU);
+				makeDataList(n, 140f, CUB_BUSYOS);
+				setFade(1, 256, 0, -1);
+				AW_PHASE[ix] = 1;
+				break;
+			case 1:
+				if (checkST(0)) {
+					playSE(3, 0, -1);
+					// Leaving the list, the new generals count as seen (the title's mark goes).
+					for (i = 0; i < SIZEOF_BUSYO_REC; i++) {
+						if ((pullBusyo(i) & 2) != 0) pushBusyo(i, pullBusyo(i) & ~2);
+					}
+					recordData[REC_EVENTBIT] &= ~(1 << BIT_EVENT_BGET);
+					osc.saveRecord();
+					setFade(129, 256, 0, -1);
+					nextProcess(GAME_ESCAPE_S);
+					break;
+				}
+				i = selectDataList();
+				if (i < 0) break;
+				playSE(4, 0, -1);
+				osc.pauseMegaPanel(0);
+				AW_SLAVE[ix] = makeAct(BUSYO_SELDIA, 0, ix);
+				AW_COUNT2[AW_SLAVE[ix]] = i;
+				AW_COUNT3[AW_SLAVE[ix]] = dataList[i];
+				AW_PHASE[ix] = 2;
+				break;
+			case 2:
+				if (AW_SLAVE[ix] > 0) break;
+				// The rows are drawn again (the mark of the general in use), then the list goes on.
+				fillArray(barManag[0], -1);
+				osc.renewGenList(0);
+				osc.resumeMegaPanel(0);
+				AW_PHASE[ix] = 1;
+				break;
+			}
+		} else if (pmode == SHOP_MAIN) {
+			switch (ph) {
+			case 0:
+				// The rows of the catalogue the server sent that the shop sells (type 1).
+				n = 0;
+				dataList = new int[bbType != null ? bbType.Length : 0];
+				for (i = 0; i < dataList.Length; i++) {
+					if (bbType[i] == 1) dataList[n++] = i;
+				}
+				makeDataScreen("ショップ", SKEY_DATA_MODORU);
+				makeDataList(n, 140f, -1);
+				setFade(1, 256, 0, -1);
+				AW_PHASE[ix] = 1;
+				break;
+			case 1:
+				if (checkST(0)) {
+					playSE(3, 0, -1);
+					setFade(129, 256, 0, -1);
+					nextProcess(GAME_ESCAPE_S);
+					break;
+				}
+				i = selectDataList();
+				if (i < 0) break;
+				playSE(4, 0, -1);
+				osc.pauseMegaPanel(0);
+				if (SEB[SEB_CHILD] != 0) {
+					makePlaneDialog("チャイルドロックがかかっています。\n保護者の方に設定をはずして\nもらわないと買い物はできません。",
+						320, CAM_SIZE, 70, 32, 32, 48, 0, 0, 2819);
+				} else {
+					// An item is bought into the player's own stock (OFFSET_TEMP up).
+					i = bbItem[dataList[i]];
+					makeBuyDialog(320, CAM_SIZE, 70, i < 1000 ? i + OFFSET_TEMP : i, -1);
+				}
+				AW_PHASE[ix] = 2;
+				break;
+			case 2:
+				if (dipaAct > 0) break;
+				fillArray(barManag[0], -1);
+				osc.renewGenList(0);
+				osc.resumeMegaPanel(0);
+				AW_PHASE[ix] = 1;
+				break;
+			}
+		} else if (pmode == SENSEKI_LIST || pmode == SENSEKI_TANIN) {
+			// The player's own records, or those of the player chosen in the ranking.
+			if (ph == 0) {
+				n = CUB[CUB_RANKPAGE];
+				makeDataScreen((pmode == SENSEKI_LIST ? userName : rankidName[n][rankSel]) + "の戦績", SKEY_DATA_MODORU);
+				exg.drawZoomImage(ply.materialBusyo(pmode == SENSEKI_LIST ? recordData[REC_MYCHARA] : rankidCID[n][rankSel]),
+					100f, 190f, 460f, 25f, 20f, 150f, 150f, 32906, 120f, 120f, gacame, drobal, 2);
+				exg.drawText(makeSenseki(pmode == SENSEKI_LIST), 40f, 280f, 460f, 32768, 28f, 40f, DIMO_COLOR, gacame, drobal, 3);
+				setFade(1, 256, 0, -1);
+				AW_PHASE[ix] = 1;
+			} else if (checkST(0)) {
+				playSE(3, 0, -1);
+				setFade(129, 256, 0, -1);
+				nextProcess(GAME_ESCAPE_S);
+			}
+		} else if (pmode == FIRST_CHARA) {
+			switch (ph) {
+			case 0:
+				// The five first generals (all owned from the start).
+				makeDataScreen("最初の武将を選んでください", 0);
+				for (i = 0; i < 5; i++) {
+					exg.drawZoomImage(ply.materialBusyo(i), 140f, 200f + i * 140f, 460f, 25f, 20f, 150f, 150f, 32906, 120f, 120f, gacame, drobal, 2 + i);
+					skeySetM(i + 1, SKEY_DBUT_MID, ply.getGloBusyoName(i), 32f, 32f, 32f, DBUT_COLOR_N, DBUT_COLOR_P);
+					osc.moveSkey(i + 1, 6, 420f, 200f + i * 140f, 0f);
+				}
+				setFade(1, 256, 0, -1);
+				AW_PHASE[ix] = 1;
+				break;
+			case 1:
+				for (i = 0; i < 5; i++) {
+					if (checkST(i + 1)) break;
+				}
+				if (i == 5) break;
+				playSE(4, 0, -1);
+				AW_COUNT1[ix] = i;
+				mesBuffer = new string[3];
+				mesBuffer[0] = "「" + ply.getGloBusyoName(i) + "」で始めますか？";
+				mesBuffer[1] = "はい";
+				mesBuffer[2] = "いいえ";
+				makePlaneSelect(mesBuffer, 320, CAM_SIZE, 40, 32, 32, 40, 0, 4355);
+				AW_PHASE[ix] = 2;
+				break;
+			case 2:
+				if (dipaAct > 0) break;
+				if (dipaRet != 1) {
+					AW_PHASE[ix] = 1;
+					break;
+				}
+				// The new player is made on the server with this general; the reply gives the ID.
+				recordData[REC_MYCHARA] = con_CID = AW_COUNT1[ix];
+				makeComuSeq(null, CON_MAKE_USER, PHP_COBOOM_RETRY);
+				AW_PHASE[ix] = 3;
+				break;
+			case 3:
+				if (coseqAct > 0) break;
+				if (cmc.comuResult[1] < 0) {
+					makePlaneDialog(getComuErrorMes(), 320, CAM_SIZE, 40, 32, 32, 48, -2, 0, 2819);
+					AW_PHASE[ix] = 4;
+					break;
+				}
+				recordData[REC_USERID] = userID;
+				osc.saveRecord();
+				setFade(129, 256, 0, -1);
+				pushProc(BASE_CLEAR | ACT_DELETE | TITLE_MAIN);
+				nextProcess(GAME_ESCAPE_S);
+				break;
+			case 4:
+				if (dipaAct > 0) break;
+				AW_PHASE[ix] = 1;
+				break;
+			}
+		} else if (pmode == RANKING_MAIN || pmode == RANKING_RETURN) {
+			// The two lists of the ranking reply (request 30); back from a player's records
+			// (RANKING_RETURN) the page and the scroll are kept.
+			switch (ph) {
+			case 0:
+				if (pmode == RANKING_MAIN) {
+					CUB[CUB_RANKPAGE] = CUB[CUB_RANKPOS] = 0;
+				}
+				makeDataScreen("ランキング", SKEY_DATA_MODORU);
+				skeySet(1, SKEY_RANK_TIME);
+				osc.moveSkey(1, 6, 180f, 150f, 0f);
+				skeySet(2, SKEY_RANK_WORLD);
+				osc.moveSkey(2, 6, 460f, 150f, 0f);
+				exg.drawText(getDayString(rankidNew) + "集計　あなたは" + rankidPart + "位", 320f, 100f, 465f, 32778, 24f, 24f, DIMO_COLOR, gacame, drobal, 2);
+				makeDataList(rankidVolm != null ? rankidVolm[CUB[CUB_RANKPAGE]] : 0, 210f, CUB_RANKPOS);
+				setFade(1, 256, 0, -1);
+				AW_PHASE[ix] = 1;
+				break;
+			case 1:
+				if (checkST(0)) {
+					playSE(3, 0, -1);
+					setFade(129, 256, 0, -1);
+					nextProcess(GAME_ESCAPE_S);
+					break;
+				}
+				for (i = 0; i < 2; i++) {
+					if (checkST(i + 1)) break;
+				}
+				if (i < 2) {
+					playSE(4, 0, -1);
+					CUB[CUB_RANKPAGE] = i;
+					CUB[CUB_RANKPOS] = 0;
+					makeDataList(rankidVolm != null ? rankidVolm[i] : 0, 210f, CUB_RANKPOS);
+					break;
+				}
+				i = selectDataList();
+				if (i < 0) break;
+				playSE(20, 0, -1);
+				rankSel = i;
+				setFade(129, 256, 0, -1);
+				pushProc(BASE_CLEAR | ACT_DELETE | RANKING_RETURN);
+				pushProc(BASE_CLEAR | ACT_DELETE | SENSEKI_TANIN);
+				nextProcess(GAME_ESCAPE_S);
+				break;
+			}
+		} else if (pmode == ENDING_MAIN) {
+			// The course's 60 lords roll by with their ending words; the key sends the credit and
+			// goes to the title (which tells of a course newly opened).
+			switch (ph) {
+			case 0:
+				makeDataScreen(eda.STB_COURSE_NAME[seleCourse], SKEY_END_RETURN);
+				makeDataList(60, 140f, -1);
+				setFade(1, 256, 0, -1);
+				AW_PHASE[ix] = 1;
+				break;
+			case 1:
+				if (checkST(0)) {
+					playSE(20, 0, -1);
+					con_rtype = seleCourse;
+					makeComuSeq(null, CON_SND_ENDING, PHP_COBOOM_RETRY);
+					setFade(129, 256, 0, -1);
+					pushProc(BASE_CLEAR | ACT_DELETE | TITLE_MAIN);
+					nextProcess(GAME_ESCAPE_S);
+					break;
+				}
+				if (!EVT_DOWN && megaY[0] > megaUnLimY[0]) {
+					megaY[0] -= 1f;
+				}
+				osc.renewGenList(0);
+				break;
+			}
+		}
 	}
 
+	/// <summary>
+	/// The settings (SETTEI_MAIN) and the transfer code (TAKIRO_MAIN). The title and the field
+	/// open them with setePhase 0 (seteMode 128 from a match) and keep their own phase in
+	/// AW_PHASE, so the phase here is setePhase.
+	/// </summary>
 	public void procConf(int ix, int pmode, int ph) {
-		// screens: later issue
+		int i;
+		switch (setePhase) {
+		case 0:
+			seniFix(false, false, false);
+			if (pmode == TAKIRO_MAIN) goto case 16;
+			makeDataScreen("設定", SKEY_DATA_MODORU);
+			for (i = 1; i <= 7; i++) {
+				osc.moveSkey(i, 6, 320f, 120f + i * 100f, 0f);
+			}
+			setSeteKey();
+			setFade(1, 256, 0, -1);
+			setePhase = 1;
+			break;
+		case 1:
+			if (checkST(0)) {
+				playSE(3, 0, -1);
+				osc.saveRecord();
+				setFade(129, 256, 0, -1);
+				nextProcess(GAME_ESCAPE_S);
+				break;
+			}
+			for (i = 1; i <= 7; i++) {
+				if (checkST(i)) break;
+			}
+			if (i > 7) break;
+			playSE(4, 0, -1);
+			switch (i) {
+			case 1:
+				SEB[SEB_SOUND_VOLM] = (SEB[SEB_SOUND_VOLM] + 1) % 6;
+				osc.syncSaveData();
+				break;
+			case 2:
+				SEB[SEB_SE_VOLM] = (SEB[SEB_SE_VOLM] + 1) % 6;
+				osc.syncSaveData();
+				break;
+			case 3:
+				SEB[SEB_VIB] ^= 1;
+				break;
+			case 4:
+				SEB[SEB_QUICK] ^= 1;
+				break;
+			case 5:
+				SEB[SEB_CHILD] ^= 1;
+				break;
+			case 6:
+				// Set, a game starts with no intrusion and is not asked about it.
+				recordData[REC_EVENTBIT] ^= OVS_TRDF;
+				break;
+			default:
+				osc.saveRecord();
+				setFade(129, 256, 0, -1);
+				setePhase = 2;
+				return;
+			}
+			setSeteKey();
+			break;
+		case 2:
+			// Between the two pages.
+			if (!checkFade(false)) break;
+			nextProcess(pmode == SETTEI_MAIN ? TAKIRO_MAIN : SETTEI_MAIN);
+			setePhase = 0;
+			break;
+		case 16:
+			// The save goes up to the server, which answers the code that moves it to another
+			// device (the title's 引っ越し).
+			makeDataScreen("引っ越しコード", SKEY_DATA_MODORU);
+			recordData[REC_SVTIME] = gsb.getNowMin();
+			con_tag = 0;
+			con_list = null;
+			makeComuSeq(null, CON_SV_SAVE, PHP_COBOOM_RETRY);
+			setFade(1, 256, 0, -1);
+			setePhase = 17;
+			break;
+		case 17:
+			if (coseqAct > 0) break;
+			if (cmc.comuResult[1] < 0) {
+				makePlaneDialog(getComuErrorMes(), 320, CAM_SIZE, 40, 32, 32, 48, -2, 0, 2819);
+			} else {
+				osc.saveRecord();
+				exg.drawText("あなたの引っ越しコード\n\n" + con_acode + "\n\n新しい端末のタイトル画面で\n「引っ越し」を選び\nこのコードを入れてください。",
+					320f, 420f, 460f, 32778, 32f, 44f, DIMO_COLOR, gacame, drobal, 2);
+			}
+			setePhase = 18;
+			break;
+		case 18:
+			if (!checkST(0)) break;
+			playSE(3, 0, -1);
+			setFade(129, 256, 0, -1);
+			setePhase = 2;
+			break;
+		}
+	}
+
+	// The setting keys 1-7 with the values they hold; the transfer code only from the title.
+	void setSeteKey() {
+		string[] s = {
+			"BGM　" + SEB[SEB_SOUND_VOLM],
+			"効果音　" + SEB[SEB_SE_VOLM],
+			"振動　" + (SEB[SEB_VIB] != 0 ? "あり" : "なし"),
+			"対戦演出　" + (SEB[SEB_QUICK] != 0 ? "短い" : "通常"),
+			"チャイルドロック　" + (SEB[SEB_CHILD] != 0 ? "あり" : "なし"),
+			"乱入対戦の確認　" + ((recordData[REC_EVENTBIT] & OVS_TRDF) != 0 ? "しない" : "する"),
+			"引っ越しコード"
+		};
+		for (int i = 0; i < s.Length; i++) {
+			skeySetM(i + 1, (i < 6 || (seteMode == 0 && userID > 0)) ? SKEY_DBUT_WIDE : 0, s[i], 32f, 32f, 32f, DBUT_COLOR_N, DBUT_COLOR_P);
+		}
+	}
+
+	// The backing of a data screen: a window over the screen, its title and the key 0 (none for 0).
+	void makeDataScreen(string tit, int key) {
+		exg.makeFreeWindow(DBOX_DATASC_MAKIB, 0f, 0f, 480f, 640f, GAMESC_SIZEY, 32768, gacame, drobal, 0);
+		exg.drawText(tit, 320f, 50f, 465f, 32778, 36f, 36f, DIMO_COLOR, gacame, drobal, 1);
+		skeyReset();
+		osc.skeySetVolm(null, 0, 10);
+		skeySet(0, key);
+		osc.moveSkey(0, 6, 60f, 1000f - via.besy, 0f);
+	}
+
+	/// <summary>
+	/// The list of a data screen on mega panel 0: vol rows of 100 from y down to above the keys,
+	/// the scroll kept in CUB[cub] (none for -1). The parts of a row hang under droList[slot*10].
+	/// </summary>
+	void makeDataList(int vol, float y, int cub) {
+		float h = 948f - via.besy - y;
+		barDMax[0] = (int)((h + 99f) / 100f) + 1;
+		osc.initMegaPanel(0, 10f, y, 620f, h, 0.4f, 80f, 0.2f);
+		if (droList != null) killDroid(droList);
+		droList = new GameObject[barDMax[0] * 10];
+		for (int i = 0; i < barDMax[0]; i++) {
+			exg.makeFreeWindow(DBOX_DATASC_SHOPBAR, 320f, 1500f, 470f, 600f, 92f, 32906, gacame, droList, i * 10);
+		}
+		osc.initBarList(0, vol, barDMax[0], null, 0, null, 0, cub);
+		osc.initBarList2(0, 100f, 0f, 100f, 10f, 0, 0);
+		osc.setUnderMega(0, true, cub >= 0 ? CUB[cub] : 0f, 0f, 0f, 0f, 0f);
+		barOver[0] = overDataLine;
+		osc.renewGenList(0);
+	}
+
+	// The row tapped (the finger lifted on the row it went down on), else -1. Scrolls the list.
+	int selectDataList() {
+		int i = -1;
+		if (TAP_UP && barHold[0] >= 0 && osc.calGenSelPos(0) == barHold[0]) {
+			i = barHold[0];
+			osc.changeGenHold(0, -1, false);
+		} else if (!EVT_DOWN && barHold[0] >= 0) {
+			osc.changeGenHold(0, -1, false);
+		}
+		osc.moveGenList(0, true);
+		return i;
+	}
+
+	// barOver of the data lists: row ofs into slot ofd (mod 1), placed at its y (mod -1 hides it).
+	void overDataLine(int page, int mod, int ofd, int ofs) {
+		GameObject[] dr = droList;
+		GameObject o = dr[ofd * 10];
+		int st = ofd * 10, i, p;
+		if (mod > 0) {
+			killDroid(dr, st + 1, 9);
+			switch (AW_ACTNO[baseAct]) {
+			case BUSYO_LIST:
+				i = dataList[ofs];
+				p = pullBusyo(convBIDToIDX(i));
+				exg.drawZoomImage(ply.materialBusyo(i), -240f, 0f, -2f, 25f, 20f, 150f, 150f, 49290, 80f, 80f, o, dr, st + 1);
+				exg.drawText(ply.getGloBusyoName(i), -180f, -20f, -4f, 49160, 32f, 32f, DIMO_COLOR, o, dr, st + 2);
+				exg.drawText(ply.getGloBusyoData(i, 0), -180f, 22f, -4f, 49160, 24f, 24f, DIMO_COLOR, o, dr, st + 3);
+				if (i == recordData[REC_MYCHARA] || (p & 2) != 0) {
+					exg.drawText(i == recordData[REC_MYCHARA] ? "使用中" : "NEW", 250f, 0f, -4f, 49162, 24f, 24f, 0xC00000, o, dr, st + 4);
+				}
+				break;
+			case SHOP_MAIN:
+				p = dataList[ofs];
+				i = bbItem[p];
+				if (i < 1000) {
+					int c = gsb.calBICode(i) - 1;
+					exg.drawZoomImage(matbox[3], -240f, 0f, -2f, eda.DTBL_ITEM_LIST[c * 8], eda.DTBL_ITEM_LIST[c * 8 + 1], 100f, 100f, 49290, 80f, 80f, o, dr, st + 1);
+					exg.drawText("所持 " + ply.getItemVolm(i + OFFSET_TEMP) + "/" + ply.getItemLimit(i), -180f, 22f, -4f, 49160, 24f, 24f, DIMO_COLOR, o, dr, st + 3);
+				}
+				exg.drawText(ply.getItemName(i), -180f, -20f, -4f, 49160, 32f, 32f, DIMO_COLOR, o, dr, st + 2);
+				exg.drawText(bbPrice[p][0] + "円～", 280f, 0f, -4f, 49161, 28f, 28f, DIMO_COLOR, o, dr, st + 4);
+				break;
+			case ENDING_MAIN:
+				i = 256 + seleCourse * 60 + ofs;
+				p = seleCourse * 60 + ofs;
+				exg.drawZoomImage(ply.materialBusyo(i), -240f, 0f, -2f, 25f, 20f, 150f, 150f, 49290, 80f, 80f, o, dr, st + 1);
+				exg.drawText(ply.getGloBusyoName(i), -180f, -20f, -4f, 49160, 32f, 32f, DIMO_COLOR, o, dr, st + 2);
+				exg.drawText(ply.getGloBusyoData(i, 1), -180f, 22f, -4f, 49160, 24f, 24f, DIMO_COLOR, o, dr, st + 3);
+				exg.drawText(getDayString(recordData[REC_END_DAY + p]) + "\n" + (recordData[REC_END_BAT + p] & PHP_ACTEND) + "戦", 280f, 0f, -4f, 49161, 20f, 24f, DIMO_COLOR, o, dr, st + 4);
+				break;
+			default:
+				p = CUB[CUB_RANKPAGE];
+				exg.drawText(rankidRank[p][ofs] + "位", -250f, 0f, -4f, 49162, 32f, 32f, rankidID[p][ofs] == userID ? 0xC00000 : DIMO_COLOR, o, dr, st + 2);
+				exg.drawZoomImage(ply.materialBusyo(rankidCID[p][ofs]), -160f, 0f, -2f, 25f, 20f, 150f, 150f, 49290, 80f, 80f, o, dr, st + 1);
+				exg.drawText(rankidName[p][ofs], -100f, 0f, -4f, 49160, 32f, 32f, DIMO_COLOR, o, dr, st + 3);
+				exg.drawText(rankidScore[p][ofs] + "点", 280f, 0f, -4f, 49161, 28f, 28f, DIMO_COLOR, o, dr, st + 4);
+				break;
+			}
+		}
+		overObjectPos(o, 2, 0f, mod < 0 ? 1500f : mesvec2.y + barDev[page] / 2f, 0f);
+	}
+
+	/// <summary>
+	/// The records screen's text: the player's own records as player.sensekiTas and ketSave keep
+	/// them (draws are the plays neither won nor lost), or for the player chosen in the ranking
+	/// the rank, the score and the matches against them when a friend.
+	/// </summary>
+	string makeSenseki(bool own) {
+		int[] r = recordData;
+		string s;
+		int i, p = CUB[CUB_RANKPAGE];
+		if (!own) {
+			s = "順位 " + rankidRank[p][rankSel] + "位　" + rankidScore[p][rankSel] + "点";
+			for (i = 0; i < netFriend; i++) {
+				if (friendID[i] == rankidID[p][rankSel]) {
+					s += "\n\nこの人との対戦\n" + friendWin[i] + "勝 " + friendLose[i] + "敗 " + friendDrawn[i] + "分";
+				}
+			}
+			return s;
+		}
+		s = "段位 " + eda.STB_REN_TITLE[r[REC_CBAT_REN] >> 16] + "　最多連勝 " + (r[REC_CBAT_REN] & PHP_ACTEND) + "　連勝中 " + r[REC_BEGIREN];
+		if (rankidVolm != null) {
+			s += "\nランキング " + rankidPart + "位";
+		}
+		string[] t = { "一人で対戦", "乱入対戦", "友達対戦" };
+		for (i = 0; i < 3; i++) {
+			p = REC_COU_PLY + i * 16;
+			s += "\n\n【" + t[i] + "】\n" + r[p] + "戦 " + r[p + 8] + "勝 " + r[p + 9] + "敗 " + (r[p] - r[p + 8] - r[p + 9]) + "分"
+				+ "\n完勝 " + r[p + 4] + "回　最短勝利 " + r[p + 6] + "手";
+		}
+		return s + "\n一人で勝つまで 最長" + r[REC_TIME_LONG] + "分 最短" + r[REC_TIME_SHORT] + "分 合計" + r[REC_TIME_TOTAL] + "分"
+			+ "\n\n【関所】\n" + r[REC_GATE_COU] + "戦 " + r[REC_GATE_WIN] + "勝 " + r[REC_GATE_LOSE] + "敗";
+	}
+
+	// A day code (yyyymmdd) as text, "----/--/--" for none.
+	string getDayString(int d) {
+		return d <= 0 ? "----/--/--" : (d / 10000) + "/" + gsb.getNumString(d / 100 % 100, 18) + "/" + gsb.getNumString(d % 100, 18);
 	}
 
 #endregion

@@ -99,6 +99,12 @@ namespace UnityEngine
 
 		public Component AddComponent(Type t)
 		{
+			// a RectTransform takes the place of the object's Transform, as in Unity
+			if (t == typeof(RectTransform))
+			{
+				if (!(tr is RectTransform)) { Transform o = tr; tr = new RectTransform(); tr.go = this; o.moveTo(tr); comps[comps.IndexOf(o)] = tr; }
+				return tr;
+			}
 			Component c = (Component)Activator.CreateInstance(t);
 			c.go = this;
 			comps.Add(c);
@@ -278,6 +284,15 @@ namespace UnityEngine
 			if (!wasActive && go.activeInHierarchy) Host.wake(go);
 		}
 		static float div(float a, float b) { return b == 0f ? a : a / b; }
+		internal void moveTo(Transform n)
+		{
+			n.localPosition = localPosition; n.localRotation = localRotation; n.localScale = localScale;
+			n.kids = kids; kids = new List<Transform>();
+			foreach (Transform k in n.kids) k.par = n;
+			n.par = par;
+			if (par != null) par.kids[par.kids.IndexOf(this)] = n;
+			par = null;
+		}
 
 		public Vector3 position
 		{
