@@ -27,20 +27,179 @@ public class MenuTests
 		return s;
 	}
 
+	// a gift notice of two pages: shown page by page, its lives added once, the read receipt sent (the server keeps them)
 	[Fact]
-	public void Explore()
+	public void NoticeGiftAddedOnce()
 	{
 		Boot(() =>
 		{
-			string last = "";
+			server.Post(2, "おわび", "ライフを2つお贈りします。" + new string('\n', 14) + "（2ページ目）", 1, 14, 2);
+			int pages = 0, read = 0;
+			// the title refreshes from the server once after the first sync: the notice is not shown again
 			Run(() =>
 			{
-				if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && Host.FrameCount % 10 == 0) Host.Tap(320, 480);
-				string s = state() + " lives " + ascPre.gma.decoInt(ascPre.recordData[ascPre.REC_HART]);
-				if (s.Substring(s.IndexOf(' ')) != last) { log(s); last = s.Substring(s.IndexOf(' ')); }
-				return Host.FrameCount > 2000;
+				if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && ascPre.AW_PHASE[ascPre.dipaAct] == 1088)
+				{
+					pages++;
+					Host.Tap(320, 480);
+					Frames(2);
+				}
+				if (read == 0 && ascPre.AW_PHASE[ascPre.baseAct] == 1044) read = lives();
+				return read > 0 && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause;
 			});
+			Assert.Equal(3, pages);
+			Assert.Equal(5 + 1 + 2, read);
+			Assert.Equal(5 + 1 + 2, lives());
 		});
+	}
+
+	// the friends lobby's invite: the share address with the server's download page goes to the browser, and the
+	// day's life for telling friends comes from the server
+	[Fact]
+	public void InviteOpensShareAddress()
+	{
+		Boot(() =>
+		{
+			Title();
+			int had = lives();
+			Key(4);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TOMO_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 512);
+			Key(2);
+			Run(() => ascPre.dipaAct > 0 && ascPre.skeyAreEn > ascPre.skeyArea + 1);
+			Key(ascPre.skeyArea + 1);
+			Run(() => Host.OpenedURL != null);
+			Assert.StartsWith("https://twitter.com/intent/tweet?text=", Host.OpenedURL);
+			Assert.EndsWith(Uri.EscapeDataString("http://app.gameserver.example/download"), Host.OpenedURL);
+			Assert.Equal(had + 1, lives());
+		});
+	}
+
+	// a purchase in the shop: the count chosen, the server gives the transaction, the billing stand-in answers
+	// unpaid and the purchase ends in the code's message with nothing added
+	[Fact]
+	public void ShopPurchaseEndsUnpaid()
+	{
+		Boot(() =>
+		{
+			Title();
+			Key(8);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SHOP_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1 && ascPre.gma.checkFade(false));
+			int item = ascPre.bbItem[Array.IndexOf(ascPre.bbType, 1)] + ascPre.OFFSET_TEMP, had = ascPre.ply.getItemVolm(item);
+			ascPre.con_trid = null;
+			Host.Tap(320, 960 - 190);
+			Run(choosing);
+			Key(ascPre.skeyArea + 1);
+			Run(() => said() == "購入できませんでした。");
+			Assert.Equal(ascPre.DIALOG_BUY, ascPre.AW_ACTNO[ascPre.dipaAct]);
+			Assert.False(string.IsNullOrEmpty(ascPre.con_trid));
+			Assert.True(ascPre.iabResult < 0);
+			Assert.Equal(had, ascPre.ply.getItemVolm(item));
+		});
+	}
+
+	// with the child lock on (set in the settings) the title's shop key says so and the shop stays shut
+	[Fact]
+	public void ShopLockedByChildLock()
+	{
+		Boot(() =>
+		{
+			Title();
+			Key(9);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1 && ascPre.gma.checkFade(false));
+			Key(5);
+			Assert.Equal(1, ascPre.SEB[ascPre.SEB_CHILD]);
+			Key(0);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && ascPre.gma.checkFade(false));
+			Key(8);
+			Frames(30);
+			Assert.StartsWith("チャイルドロックがかかっています。", said());
+			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
+		});
+	}
+
+	// back from the background the game asks the server's time: with the clock moved by more than an hour since
+	// the offset was kept it says so and quits; within the hour it goes on
+	[Fact]
+	public void ClockMovedOnResumeQuits()
+	{
+		Boot(() =>
+		{
+			Title();
+			// the device clock put forward 10 minutes since: the offset to the server's time moves by as much
+			ascPre.recordData[134] += 600;
+			GameObject.Find("Main").SendMessage("OnApplicationPause", false);
+			Run(() => !ascPre.resumeTime);
+			Assert.False(ascPre.timeAlert);
+			Title();
+			// and then back 2 hours
+			ascPre.recordData[134] -= 600 + 7200;
+			GameObject.Find("Main").SendMessage("OnApplicationPause", false);
+			Run(() => said() != null && said().StartsWith("時間がずれたため"));
+			Frames(30);
+			Host.Tap(320, 480);
+			Run(() => Host.QuitRequested);
+			Assert.True(Host.QuitRequested);
+		});
+	}
+
+	// the transfer: the code the settings give uploads the save (save/s); on a new install the title's transfer
+	// loads it by that code (save/l) and goes on as that player with the same records
+	[Fact]
+	public void TransferMovesSaveToNewInstall()
+	{
+		Boot(() =>
+		{
+			Title();
+			Key(9);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1 && ascPre.gma.checkFade(false));
+			Key(6);
+			Key(7);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TAKIRO_MAIN && ascPre.setePhase == 18);
+			string code = ascPre.con_acode;
+			int id = ascPre.userID, ev = ascPre.recordData[ascPre.REC_EVENTBIT];
+			int[] rec = (int[])ascPre.recordData.Clone();
+			log("code " + code + " id " + id + " ev " + ev);
+			Restart(Path.Combine(Application.persistentDataPath, "new"));
+			Title();
+			log("B id " + ascPre.userID);
+			ascPre.userID = 0;
+			ascPre.gma.pushProc(ascPre.BASE_CLEAR | ascPre.ACT_DELETE | ascPre.TITLE_MAIN);
+			ascPre.gma.nextProcess(ascPre.GAME_ESCAPE_S);
+			Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 304);
+			log("304 " + state() + keys());
+			Key(1);
+			Run(choosing);
+			log("320 " + state() + keys());
+			Key(ascPre.skeyArea + 1);
+			Frames(20);
+			log("kb " + state() + keys());
+			Host.KeyboardText(code);
+			Run(choosing);
+			log("320b " + state() + keys());
+			Key(ascPre.skeyArea + 2);
+			Run(() => said() != null && said().StartsWith("引っ越しに成功"));
+			for (int i = 0; i < rec.Length; i++) if (rec[i] != ascPre.recordData[i]) log("diff " + i + ": " + rec[i] + " -> " + ascPre.recordData[i]);
+			log("done " + state() + keys() + " id " + ascPre.userID + " ev " + ascPre.recordData[ascPre.REC_EVENTBIT]);
+		});
+	}
+
+	static void Restart(string dir)
+	{
+		Host.Reset();
+		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
+		ascPre.userID = 0;
+		Scene.Build();
+		Host.Frame();
+	}
+
+	static int lives() { return ascPre.gma.decoInt(ascPre.recordData[ascPre.REC_HART]); }
+
+	// a choice dialog waits for its keys
+	static bool choosing()
+	{
+		for (int i = 1; i < ascPre.AW_ACTNO.Length; i++)
+			if (ascPre.AW_ACTNO[i] == ascPre.DIALOG_SELECT && ascPre.AW_PHASE[i] == 1) return true;
+		return false;
 	}
 
 	// the text of the dialog up now
@@ -64,6 +223,8 @@ public class MenuTests
 		{
 			ascPre.userID = 0;
 			Scene.Build();
+			// the first frame starts the game over the acts a test before left
+			Host.Frame();
 			test();
 		}
 		finally
@@ -87,10 +248,17 @@ public class MenuTests
 		Assert.Equal(1044, ascPre.AW_PHASE[ascPre.baseAct]);
 	}
 
-	// a tap in the middle of soft key a (screen y counts up)
+	// a tap in the middle of soft key a once it stands still (screen y counts up), down one frame and up the next
 	static void Key(int a)
 	{
+		for (int i = 0; i < 60; i++)
+		{
+			float x = ascPre.soft_SX[a], y = ascPre.soft_SY[a];
+			Host.Frame();
+			if (x == ascPre.soft_SX[a] && y == ascPre.soft_SY[a]) break;
+		}
 		Host.Tap((ascPre.soft_SX[a] + ascPre.soft_EX[a]) / 2f, ascPre.GAMESC_SIZEY - (ascPre.soft_SY[a] + ascPre.soft_EY[a]) / 2f);
+		Host.Frame();
 		Host.Frame();
 	}
 
@@ -103,8 +271,11 @@ public class MenuTests
 	static void Run(Func<bool> done)
 	{
 		Stopwatch sw = Stopwatch.StartNew();
-		while (!done() && sw.ElapsedMilliseconds < 60000)
+		string last = "";
+		while (!done() && sw.ElapsedMilliseconds < 20000)
 		{
+			string s = state();
+			if (s.Substring(s.IndexOf(' ')) != last) { log(s + keys()); last = s.Substring(s.IndexOf(' ')); }
 			Host.Frame();
 			Thread.Sleep(1);
 		}

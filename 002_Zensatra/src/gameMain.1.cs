@@ -93,7 +93,8 @@ public partial class gameMain : ascPre {
 	// Result text (u, v) per star count + 4.
 	int[] TBL_REMOJI = {
 		0, 1400, 0, 1400, 0, 1400, 0, 1400,
-		0, 1400, 300, 1400, 0, 1550, 300, 1550
+		0, 1400, 300, 1400, 0, 1550, 300, 1550,
+		0, 1700
 	};
 	// Petal kinds 1..7: source u, v, w, h and drawn w, h.
 	int[] TBL_SIZE_BIRA = {
@@ -433,7 +434,9 @@ public partial class gameMain : ascPre {
 		int i;
 		switch (setePhase) {
 		case 0:
-			seniFix(false, false, false);
+			// The screen that opened it is cleared away (its acts too; the field comes back from
+			// its own phase).
+			seniFix(true, false, false);
 			if (pmode == TAKIRO_MAIN) goto case 16;
 			makeDataScreen("設定", SKEY_DATA_MODORU);
 			for (i = 1; i <= 7; i++) {

@@ -622,10 +622,10 @@ public partial class gameMain : ascPre {
 			case 1056:
 				AW_PHASE[ix] = 1088;
 				con_list = "";			// リストの初期化
-				// Gifts come only with category 2 pages; each gift entry is three ints: type, id
-				// and count.
+				// Gifts come only with category 2 notices, given on their first page; each gift
+				// entry is three ints: type, id and count.
 				if(AW_COUNT1[ix] == 2	// ポータルの場合
-					&& fuyoItem[AW_COUNT2[ix]].Length>0){
+					&& AW_COUNT3[ix] == 0 && fuyoItem[AW_COUNT2[ix]].Length>0){
 					fuyoCount++;		// 付録回数情報を記録する
 					for(int i=0; i<fuyoItem[AW_COUNT2[ix]].Length / 3; i++){
 						int ta = fuyoItem[AW_COUNT2[ix]][i*3+0],

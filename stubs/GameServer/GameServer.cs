@@ -53,6 +53,7 @@ public class GameServer
 	Dictionary<string, int[]> trids = new Dictionary<string, int[]>();
 	Dictionary<int, int[]> logs = new Dictionary<int, int[]>();
 	List<wait> waits = new List<wait>();
+	List<KeyValuePair<int, note>> posted = new List<KeyValuePair<int, note>>();
 	HashSet<int>[][] arrival = new HashSet<int>[3][];
 	int seq = 100, rooms;
 	byte[] png;
@@ -82,6 +83,7 @@ public class GameServer
 		foreach(short[] b in eda.TBL_BANMEN) foreach(short s in b) banver = (banver * 31 + s) & 0xffff;
 		banver = banver % 900 + 100;
 		png = new UnityEngine.Texture2D(320, 50).EncodeToPNG();
+		Post(2, "ようこそ", "ライフを1つお贈りします。", 1, 14, 1);
 		lis = new HttpListener();
 		lis.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		lis.Start();
@@ -108,7 +110,7 @@ public class GameServer
 			try {
 				MemoryStream m = new MemoryStream();
 				c.Request.InputStream.CopyTo(m);
-				r = serve(c.Request.Headers["X-Example-Host"] ?? "", c.Request.Url.AbsolutePath, c.Request.ContentType, m.ToArray());
+				lock(this) r = serve(c.Request.Headers["X-Example-Host"] ?? "", c.Request.Url.AbsolutePath, c.Request.ContentType, m.ToArray());
 				c.Response.StatusCode = r != null ? 200 : 404;
 			} catch(Exception e) {
 				Console.Error.WriteLine("GameServer: " + e);
@@ -169,9 +171,11 @@ public class GameServer
 			u.seen = now;
 			if(no == 2) u.chara = n(f, "cid");
 			sec[CFG] = bin(w => {
-				w.Write((ushort)4);
+				w.Write((ushort)6);
 				w.Write(cfg(120, 0, HARTLIMIT));
 				w.Write(cfg(140, banver, null));
+				w.Write(cfg(180, 0, "http://app.gameserver.example/download"));
+				w.Write(cfg(410, 0, "support@gameserver.example"));
 				w.Write(cfg(460, 100, null));
 				w.Write(cfg(500, 1, null));
 			});
@@ -319,7 +323,12 @@ public class GameServer
 		case 31:
 			if(u == null){ st = 201; break; }
 			List<string> ids = new List<string>(s(f, no == 20 ? "newsids" : (no == 21 ? "giftids" : "mailids")).Split(','));
-			u.notes[no == 20 ? 0 : (no == 31 ? 1 : 2)].RemoveAll(x => ids.Contains("" + x.id));
+			List<note> rd = u.notes[no == 20 ? 0 : (no == 31 ? 1 : 2)];
+			// a gift's lives are the player's once the game says it was read
+			refill(u, now);
+			foreach(note e in rd.FindAll(x => ids.Contains("" + x.id)))
+				for(int i = 0; i + 2 < e.items.Length; i += 3) if(e.items[i] == 1 && e.items[i + 1] == 14) u.lives += e.items[i + 2];
+			rd.RemoveAll(x => ids.Contains("" + x.id));
 			break;
 		case 22:
 			if(u != null) u.mode = n(f, "mode");
@@ -407,16 +416,28 @@ public class GameServer
 		u.appid = appid;
 		u.name = name ?? "ゲスト";
 		u.fid = u.id.ToString("D9");
-		note g = new note();
-		g.id = ++seq;
-		g.date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-		g.title = "ようこそ";
-		g.mes = "ライフを1つお贈りします。";
-		g.items = new int[]{1, 14, 1};
-		u.notes[2].Add(g);
+		foreach(KeyValuePair<int, note> p in posted) u.notes[p.Key].Add(p.Value);
 		users[u.id] = u;
 		devices[appid ?? ""] = u.id;
 		return u;
+	}
+
+	/// <summary>
+	/// A notice as the operator posts it, to every player and each one made later: kind 0 news, 1 mail, 2 gift
+	/// (items: type, id, count each; type 1 an item, 14 lives).
+	/// </summary>
+	public void Post(int kind, string title, string mes, params int[] items)
+	{
+		note g = new note();
+		g.date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+		g.title = title;
+		g.mes = mes;
+		g.items = kind == 2 ? items : new int[0];
+		lock(this){
+			g.id = ++seq;
+			posted.Add(new KeyValuePair<int, note>(kind, g));
+			foreach(user u in users.Values) u.notes[kind].Add(g);
+		}
 	}
 
 	user find(Predicate<user> p)
@@ -471,6 +492,7 @@ public class GameServer
 			w.Write(key);
 			w.Write(val);
 			if(extra is int) w.Write((int)extra);
+			if(extra is string) str(w, (string)extra);
 		});
 	}
 
