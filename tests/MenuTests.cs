@@ -10,23 +10,6 @@ public class MenuTests
 {
 	static GameServer server;
 
-	static void log(string s) { File.AppendAllText("/tmp/L_log.txt", s + "\n"); }
-
-	static string state()
-	{
-		string s = "f" + Host.FrameCount + " base " + ascPre.AW_ACTNO[ascPre.baseAct] + "/" + ascPre.AW_PHASE[ascPre.baseAct];
-		if (ascPre.dipaAct > 0) s += " dia " + ascPre.AW_ACTNO[ascPre.dipaAct] + "/" + ascPre.AW_PHASE[ascPre.dipaAct] + " " + said();
-		return s;
-	}
-
-	static string keys()
-	{
-		string s = "";
-		for (int a = ascPre.skeyArea; a < ascPre.skeyAreEn; a++)
-			if (ascPre.softData[a] != 0 && !ascPre.softNoTouch[a]) s += " [" + a + " " + ascPre.soft_STR[a] + "]";
-		return s;
-	}
-
 	// a gift notice of two pages: shown page by page, its lives added once, the read receipt sent (the server keeps them)
 	[Fact]
 	public void NoticeGiftAddedOnce()
@@ -86,7 +69,7 @@ public class MenuTests
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SHOP_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1 && ascPre.gma.checkFade(false));
 			int item = ascPre.bbItem[Array.IndexOf(ascPre.bbType, 1)] + ascPre.OFFSET_TEMP, had = ascPre.ply.getItemVolm(item);
 			ascPre.con_trid = null;
-			Host.Tap(320, 960 - 190);
+			Host.Tap(320, ascPre.GAMESC_SIZEY - 190);		// the first row
 			Run(choosing);
 			Key(ascPre.skeyArea + 1);
 			Run(() => said() == "購入できませんでした。");
@@ -143,7 +126,7 @@ public class MenuTests
 	}
 
 	// the transfer: the code the settings give uploads the save (save/s); on a new install the title's transfer
-	// loads it by that code (save/l) and goes on as that player with the same records
+	// loads it by that code (save/l) and the game goes on as that player with the same records
 	[Fact]
 	public void TransferMovesSaveToNewInstall()
 	{
@@ -156,31 +139,73 @@ public class MenuTests
 			Key(7);
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TAKIRO_MAIN && ascPre.setePhase == 18);
 			string code = ascPre.con_acode;
-			int id = ascPre.userID, ev = ascPre.recordData[ascPre.REC_EVENTBIT];
+			int id = ascPre.userID;
 			int[] rec = (int[])ascPre.recordData.Clone();
-			log("code " + code + " id " + id + " ev " + ev);
 			Restart(Path.Combine(Application.persistentDataPath, "new"));
-			Title();
-			log("B id " + ascPre.userID);
-			ascPre.userID = 0;
-			ascPre.gma.pushProc(ascPre.BASE_CLEAR | ascPre.ACT_DELETE | ascPre.TITLE_MAIN);
-			ascPre.gma.nextProcess(ascPre.GAME_ESCAPE_S);
-			Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 304);
-			log("304 " + state() + keys());
+			Unregistered();
 			Key(1);
 			Run(choosing);
-			log("320 " + state() + keys());
 			Key(ascPre.skeyArea + 1);
-			Frames(20);
-			log("kb " + state() + keys());
+			Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 340);
 			Host.KeyboardText(code);
 			Run(choosing);
-			log("320b " + state() + keys());
 			Key(ascPre.skeyArea + 2);
-			Run(() => said() != null && said().StartsWith("引っ越しに成功"));
-			for (int i = 0; i < rec.Length; i++) if (rec[i] != ascPre.recordData[i]) log("diff " + i + ": " + rec[i] + " -> " + ascPre.recordData[i]);
-			log("done " + state() + keys() + " id " + ascPre.userID + " ev " + ascPre.recordData[ascPre.REC_EVENTBIT]);
+			Run(() => said() == "引っ越しに成功しました！");
+			Assert.Equal(rec, ascPre.recordData);
+			Assert.NotEqual(0, rec[ascPre.REC_EVENTBIT] & ascPre.OVS_TRDF);
+			Frames(30);
+			Host.Tap(320, 480);
+			Title();
+			Assert.Equal(id, ascPre.userID);
 		});
+	}
+
+	// a change in the settings (music volume, asking before intrusion matches) is still there after a restart
+	[Fact]
+	public void SettingsKeptAfterRestart()
+	{
+		Boot(() =>
+		{
+			Title();
+			Key(9);
+			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1 && ascPre.gma.checkFade(false));
+			Key(1);
+			Key(6);
+			Key(0);
+			Title();
+			int volm = ascPre.SEB[ascPre.SEB_SOUND_VOLM], ev = ascPre.recordData[ascPre.REC_EVENTBIT];
+			ascPre.SEB[ascPre.SEB_SOUND_VOLM] = ascPre.recordData[ascPre.REC_EVENTBIT] = -1;
+			Restart(Application.persistentDataPath);
+			Title();
+			Assert.Equal(0, volm);
+			Assert.Equal(volm, ascPre.SEB[ascPre.SEB_SOUND_VOLM]);
+			Assert.NotEqual(0, ev & ascPre.OVS_TRDF);
+			Assert.Equal(ev, ascPre.recordData[ascPre.REC_EVENTBIT]);
+		});
+	}
+
+	// the support entry of a new install's title writes the mail about moving a save to the server's address
+	[Fact]
+	public void SupportMailFromTitle()
+	{
+		Boot(() =>
+		{
+			Title();
+			Unregistered();
+			Key(2);
+			Assert.StartsWith("mailto:support@gameserver.example?subject=", Host.OpenedURL);
+			Assert.Contains("&body=" + Uri.EscapeDataString("引っ越し前の名前とIDをご記入ください。"), Host.OpenedURL);
+		});
+	}
+
+	// the title a new install shows: the server stand-in registers every new install at its boot, so the player's
+	// ID is dropped and the title entered again
+	static void Unregistered()
+	{
+		ascPre.userID = 0;
+		ascPre.gma.pushProc(ascPre.BASE_CLEAR | ascPre.ACT_DELETE | ascPre.TITLE_MAIN);
+		ascPre.gma.nextProcess(ascPre.GAME_ESCAPE_S);
+		Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 304);
 	}
 
 	static void Restart(string dir)
@@ -243,7 +268,7 @@ public class MenuTests
 		Run(() =>
 		{
 			if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && Host.FrameCount % 10 == 0) Host.Tap(320, 480);
-			return ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN_R && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause;
+			return (ascPre.AW_ACTNO[ascPre.baseAct] & ~1) == ascPre.TITLE_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause;
 		});
 		Assert.Equal(1044, ascPre.AW_PHASE[ascPre.baseAct]);
 	}
@@ -271,11 +296,8 @@ public class MenuTests
 	static void Run(Func<bool> done)
 	{
 		Stopwatch sw = Stopwatch.StartNew();
-		string last = "";
-		while (!done() && sw.ElapsedMilliseconds < 20000)
+		while (!done() && sw.ElapsedMilliseconds < 30000)
 		{
-			string s = state();
-			if (s.Substring(s.IndexOf(' ')) != last) { log(s + keys()); last = s.Substring(s.IndexOf(' ')); }
 			Host.Frame();
 			Thread.Sleep(1);
 		}

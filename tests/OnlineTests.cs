@@ -67,7 +67,8 @@ public class OnlineTests
 			Host.KeyboardText("あいことば");
 			Assert.True(Run(() => Phase() == 512));
 			Key(3);
-			Assert.True(Run(() => ascPre.match[0] == 1));
+			// the server's first answer: no one yet, asked again later
+			Assert.True(Run(() => ascPre.AW_PHASE[ascPre.cobaAct] == 1026));
 			Post(server, "create/top", "userid", "500", "appid", "other", "name", "Other");
 			Post(server, "battle/matching", "userid", "500", "type", "4", "option", "0", "targetid", "0", "password", "あいことば");
 			Assert.True(Run(() => PhotonNetwork.room != null && ascPre.pho.roomPhase > 0));
@@ -94,7 +95,9 @@ public class OnlineTests
 			Assert.True(Run(() => Banner(AdManager.GetInstance("zensatra")) != null));
 			AdView v = Banner(AdManager.GetInstance("zensatra"));
 			Assert.Equal(0f, v.bannerRectT.anchorMin.y);
-			// the queue, clicked with no send going on (the ad library's requests: frames wait on the clock)
+			// the queue, clicked with no send going on (the ad library's requests: frames wait on the clock);
+			// its file lives at the first save folder of the process: the mode a fresh one starts in
+			AdResult.instance.resultSendMode = AdConfig.ResultSendMode.EveryTime;
 			const BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
 			IList results = (IList)typeof(AdResult).GetField("results", bf).GetValue(AdResult.instance);
 			Assert.True(Run(() => { Thread.Sleep(1); return !(bool)typeof(AdResult).GetField("connecting", bf).GetValue(AdResult.instance); }, 3000));
@@ -125,7 +128,8 @@ public class OnlineTests
 			int ha = Array.IndexOf(ascPre.AW_ACTNO, ascPre.GMAP_HANA), p = -1;
 			Assert.True(Run(() => (p = Array.FindIndex(ascPre.AW_WARRAY[ha][2], j => j == 7)) >= 0 && ascPre.AW_WARRAY[ha][0][p] == 256 && ascPre.AW_WFARRAY[ha][0][p] < 500));
 			Tap(ascPre.AW_WFARRAY[ha][0][p], ascPre.AW_WFARRAY[ha][1][p]);
-			Assert.True(Run(() => ascPre.dipaAct > 0 && ascPre.movieToken != ""));
+			Assert.True(Run(() => Phase() == 1412 && ascPre.dipaAct > 0));
+			Assert.NotEmpty(ascPre.movieToken);
 			Key(16);
 			Assert.True(Run(() => Phase() == 1344));
 			Assert.Equal(2, ascPre.con_movResult);

@@ -68,6 +68,8 @@ public class eda {
 
 	static string[] STB_Z_HEAD = {"足軽頭", "侍大将", "家老"};
 	static int[] TBL_BAN_TENKI = {0, 1, 0, 4, 3, 2};
+	// 面の無料アイテム（最初は寝返り＝調略、続いて炎・火薬玉・牛）
+	static int[] TBL_BAN_ITEM = {1, 0, 2, 4};
 
 	static eda() {
 		int i;
@@ -101,7 +103,7 @@ public class eda {
 		return d;
 	}
 
-	// 盤：60面ごとに6,8,10,12マス、3面に1つは横+2。4面ごとに平地/外周草/四隅川/木4本。中央に4駒
+	// 盤：60面ごとに6,8,10,12マス、3面に1つは横+2。4面ごとに平地/外周草/四隅川/木4本。中央に4駒、鍵と落雷
 	static short[] makeBan(int st) {
 		int s = 6 + Math.Min(st / 60, 3) * 2;
 		int w = (st % 3 == 2 && s < 12) ? s + 2 : s, h = s;
@@ -110,7 +112,7 @@ public class eda {
 		b[0] = (short)((w << 8) | h);
 		b[1] = (short)(((12 - w) / 2 << 8) | (12 - h) / 2);
 		for (c = 0; c < n; c++) {
-			b[2] |= (short)(c < 3 ? 1 << c : 16);
+			b[2] |= (short)(1 << TBL_BAN_ITEM[c]);
 			b[3] |= (short)((1 + st / 120) << (c * 4));
 		}
 		b[6] = (short)(st / 12 % 3 | TBL_BAN_TENKI[st / 12 % 6] << 8);
@@ -128,6 +130,10 @@ public class eda {
 					b[38 + r + y * w + x] = (short)((((x == w / 2) == (y == h / 2)) ? 2 : 1) << 8);
 			}
 		}
+		// 鍵（0x1f）は中央左上の初手のマス、イベント0番（落雷）は中央左下のマス
+		b[10] = 1;
+		b[38 + r + (h / 2 - 2) * w + w / 2 - 1] = 0x1f;
+		b[38 + r + (h / 2 + 1) * w + w / 2 - 1] = 0x11;
 		return b;
 	}
 }
