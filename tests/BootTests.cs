@@ -55,6 +55,8 @@ public class BootTests
 		{
 			ascPre.userID = 0;
 			Scene.Build();
+			// the first frame starts the game over the acts a test before left
+			Host.Frame();
 			test();
 		}
 		finally

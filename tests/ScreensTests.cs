@@ -237,6 +237,8 @@ public class ScreensTests
 		{
 			ascPre.userID = 0;
 			Scene.Build();
+			// the first frame starts the game over the acts a test before left
+			Host.Frame();
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN_R && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause);
 			Frames(5);
 			Assert.Equal(1044, ascPre.AW_PHASE[ascPre.baseAct]);

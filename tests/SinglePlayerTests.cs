@@ -101,6 +101,7 @@ public class SinglePlayerTests
 			Assert.Equal(-4, ascPre.rescStar);
 			Assert.Equal(1, ascPre.recordData[64]);
 			Assert.Equal(1, ascPre.recordData[73]);
+			// the loss on stage 1, for the map to show
 			Assert.Equal(65536 * 33, ascPre.recordData[40]);
 			Assert.Equal(lives - 1, Lives());
 		});
@@ -116,13 +117,14 @@ public class SinglePlayerTests
 			Title();
 			ascPre.recordData[16] = ascPre.recordData[40] = 11;
 			Key(0);
+			// no intrusion
 			Choose(null, 50);
 			Map();
 			Point(12);
 			Key(1);
 			Turn();
 			Suspend();
-			int ev = Saved(), last = Saved(true);
+			int last, ev = Saved(out last);
 			Resume();
 			Cell(ev);
 			Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 12848);
@@ -151,13 +153,14 @@ public class SinglePlayerTests
 			ascPre.recordData[16] = ascPre.recordData[40] = 239;
 			ascPre.recordData[20] = 19;
 			Key(0);
+			// no intrusion
 			Choose(null, 50);
 			Map();
 			Point(12);
 			Key(1);
 			Turn();
 			Suspend();
-			int ev = Saved();
+			int last, ev = Saved(out last);
 			Resume();
 			Cell(ev);
 			Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 12848);
@@ -297,8 +300,8 @@ public class SinglePlayerTests
 		Frames(1);
 	}
 
-	// the match's models whose parts the field looks up, and the battle camera under its base (Cbase), as the
-	// game's scene holds them: for example/Scene.cs
+	// the match's models whose parts the field looks up, and the battle camera on its base (Cbase), as the game's
+	// scene holds them (example/Scene.cs doesn't build them yet)
 	static void Models()
 	{
 		GameObject.Find("Battle Camera").transform.SetParent(GameObject.Find("Cbase").transform, false);
@@ -454,15 +457,16 @@ public class SinglePlayerTests
 	}
 
 	// the suspended match set near its end: every square the player's but the stage's event square, the computer's
-	// stone above it and the computer's last square; returns the event square (or, with last, that last square)
-	static int Saved(bool last = false)
+	// stone above it and the computer's last square; returns the event square and that last square
+	static int Saved(out int last)
 	{
 		List<int> sq = Squares();
 		int ev = sq.Find(c => (ascPre.recordData[0x800 + c] & 0x1f0000) >= ascPre.BOV_EVE && (ascPre.recordData[0x800 + c] & 0x1f0000) < ascPre.BOV_KEY);
 		foreach (int c in sq) ascPre.recordData[0x890 + c] = 1;
 		ascPre.recordData[0x890 + ev] = 0;
-		ascPre.recordData[0x890 + ev - 12] = ascPre.recordData[0x890 + sq[sq.Count - 1]] = 2;
-		return last ? sq[sq.Count - 1] : ev;
+		last = sq[sq.Count - 1];
+		ascPre.recordData[0x890 + ev - 12] = ascPre.recordData[0x890 + last] = 2;
+		return ev;
 	}
 
 	static int Count(Func<int, bool> f, bool first = false)

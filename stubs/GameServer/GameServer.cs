@@ -107,16 +107,18 @@ public class GameServer
 			HttpListenerContext c;
 			try { c = l.GetContext(); } catch(Exception) { return; }
 			byte[] r = null;
+			int st = 500;
 			try {
 				MemoryStream m = new MemoryStream();
 				c.Request.InputStream.CopyTo(m);
 				lock(this) r = serve(c.Request.Headers["X-Example-Host"] ?? "", c.Request.Url.AbsolutePath, c.Request.ContentType, m.ToArray());
-				c.Response.StatusCode = r != null ? 200 : 404;
+				st = r != null ? 200 : 404;
 			} catch(Exception e) {
 				Console.Error.WriteLine("GameServer: " + e);
-				c.Response.StatusCode = 500;
+				r = null;
 			}
 			try {
+				c.Response.StatusCode = st;
 				if(r != null) c.Response.OutputStream.Write(r, 0, r.Length);
 				c.Response.Close();
 			} catch(Exception) {
