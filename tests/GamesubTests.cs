@@ -20,13 +20,17 @@ public class GamesubTests {
 		Assert.Equal(7, ascPre.recordData[ascPre.REC_MYCHARA]);
 	}
 
-	// A server date of now reads as now in getNowSec's seconds and as today's day code.
+	// A server date of now reads as now in getNowSec's seconds, and as today's day code with its hour
+	// as the lives' "期間限定" line unpacks it.
 	[Fact]
 	public void convTimeAgreesWithNow() {
 		gamesub g = make();
-		string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+		DateTime dt = DateTime.Now;
+		string now = dt.ToString("yyyy-MM-dd HH:mm:ss");
 		Assert.InRange(g.getNowSec() - g.convTime(now, 0), 0, 2);
-		Assert.Equal(g.getDDTime(), g.convTime(now, 2));
+		int dd = g.convTime(now, 2);
+		Assert.Equal(g.getDDTime(), dd & 0xffff);
+		Assert.Equal(new[] { dt.Year, dt.Month, dt.Day, dt.Hour }, new[] { (dd & 127) + 2000, (dd >> 7) & 15, (dd >> 11) & 31, (dd >> 16) & 31 });
 	}
 
 	// The daily life present (slot 22): open until committed, then shut for the day.

@@ -668,7 +668,7 @@ public partial class gameMain : ascPre {
 
 	// A day code (yyyymmdd) as text, "----/--/--" for none.
 	string getDayString(int d) {
-		return d <= 0 ? "----/--/--" : (d / 10000) + "/" + gsb.getNumString(d / 100 % 100, 18) + "/" + gsb.getNumString(d % 100, 18);
+		return d <= 0 ? "----/--/--" : ((d & 127) + 2000) + "/" + gsb.getNumString((d >> 7) & 15, 18) + "/" + gsb.getNumString((d >> 11) & 31, 18);
 	}
 
 #endregion

@@ -119,13 +119,14 @@ public class gamesub : ascPre
 
 	/// <summary>
 	/// Server date text ("yyyy-MM-dd HH:mm:ss", local time). Mode 2 gives the day code as
-	/// getDDTime does, any other mode the time in getNowSec's seconds. Text that is no date gives 0.
+	/// getDDTime does with the hour in bits 16-20, any other mode the time in getNowSec's seconds.
+	/// Text that is no date gives 0.
 	/// </summary>
 	public int convTime(string str, int mode)
 	{
 		DateTime dt;
 		if (!DateTime.TryParse(str, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dt)) return 0;
-		if (mode == 2) return dt.Year * 10000 + dt.Month * 100 + dt.Day;
+		if (mode == 2) return dayCode(dt) | (dt.Hour << 16);
 		return (int)(dt.ToUniversalTime() - EPOCH).TotalSeconds;
 	}
 
@@ -143,12 +144,17 @@ public class gamesub : ascPre
 	}
 
 	/// <summary>
-	/// Today's day code, yyyymmdd in local time.
+	/// Today's day code in local time, as the title and the lives show it: year - 2000 in bits 0-6,
+	/// month in bits 7-10, day in bits 11-15.
 	/// </summary>
 	public int getDDTime()
 	{
-		DateTime dt = DateTime.Now;
-		return dt.Year * 10000 + dt.Month * 100 + dt.Day;
+		return dayCode(DateTime.Now);
+	}
+
+	static int dayCode(DateTime dt)
+	{
+		return (dt.Year - 2000) | (dt.Month << 7) | (dt.Day << 11);
 	}
 
 	/// <summary>
