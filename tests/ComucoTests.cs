@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -8,14 +7,14 @@ using Xunit;
 // The game's server client (comuco) against the server stand-in: requests as the game sends them, replies as its parser reads them.
 public class ComucoTests
 {
-	// boot/top registers a new player: the user id, the config keys and the stage boards (cached with their version) come back
+	// create/top registers a new player: the user id, the config keys and the stage boards (cached with their version) come back
 	[Fact]
-	public void BootFillsUserIdAndConfig()
+	public void CreateFillsUserIdAndConfig()
 	{
 		With(() =>
 		{
 			ascPre.hartLimit = 0;
-			Assert.Equal(1, Ask(1));
+			Assert.Equal(1, Ask(2));
 			Assert.True(ascPre.userID > 0);
 			Assert.Equal(99, ascPre.hartLimit);
 			Assert.Equal(eda.TBL_BANMEN[37], ascPre.banmem[37]);
@@ -29,7 +28,7 @@ public class ComucoTests
 	{
 		With(() =>
 		{
-			Ask(1);
+			Ask(2);
 			for (int i = 0; i < ascPre.recordData.Length; i++) ascPre.recordData[i] = i * 3 + 1;
 			ascPre.recordData[ascPre.REC_USERID] = ascPre.userID;
 			ascPre.recordData[6] = 1;		// the server the save was made for, as the game keeps it
@@ -50,7 +49,7 @@ public class ComucoTests
 	{
 		With(() =>
 		{
-			Ask(1);
+			Ask(2);
 			ascPre.con_arti = ascPre.bbCodeID[0][0];
 			Assert.Equal(1, Ask(15));
 			Assert.False(string.IsNullOrEmpty(ascPre.con_trid));
@@ -59,37 +58,17 @@ public class ComucoTests
 		});
 	}
 
-	// the parts of the game comuco's parser writes to; OSC only lends its save stream (its Start builds the scene)
+	// the parts of the game comuco's parser writes to, with the client itself, as for a new install
 	static void With(Action test)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "zensatra-comuco-" + Guid.NewGuid().ToString("N"));
-		GameServer server = new GameServer();
-		server.Start();
-		string oldServer = Environment.GetEnvironmentVariable("ZENSATRA_SERVER"), oldData = Environment.GetEnvironmentVariable("ZENSATRA_DATA");
-		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
-		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
-		try
+		Play.With(() =>
 		{
-			Host.Reset();
-			GameObject go = new GameObject("root");
-			ascPre.osc = go.AddComponent<OSC>();
-			ascPre.osc.enabled = false;
-			ascPre.gma = go.AddComponent<gameMain>();
-			ascPre.gsb = go.AddComponent<gamesub>();
-			ascPre.cmc = go.AddComponent<comuco>();
+			ascPre.cmc = ascPre.osc.gameObject.AddComponent<comuco>();
 			ascPre.basePath = Application.persistentDataPath;
 			ascPre.termID = SystemInfo.deviceUniqueIdentifier;
 			ascPre.userID = ascPre.banVer = ascPre.recordData[6] = 0;
 			test();
-		}
-		finally
-		{
-			Host.Reset();
-			Environment.SetEnvironmentVariable("ZENSATRA_SERVER", oldServer);
-			Environment.SetEnvironmentVariable("ZENSATRA_DATA", oldData);
-			server.Stop();
-			Directory.Delete(dir, true);
-		}
+		});
 	}
 
 	// one request on the game's line 1, stepped as OSC.FixedUpdate steps it each frame

@@ -11,7 +11,7 @@ public class GameMainTests
 	[Fact]
 	public void LifeSpentComesBackAfterCharge()
 	{
-		With(() =>
+		Play.With(() =>
 		{
 			ascPre.recordData[ascPre.REC_GENTAD_DEND] = 0;
 			ascPre.tbonus = ascPre.gma.encoInt(0);
@@ -34,7 +34,7 @@ public class GameMainTests
 	[Fact]
 	public void GeneralRecordSurvivesSave()
 	{
-		With(() =>
+		Play.With(() =>
 		{
 			ascPre.osc.initScenarioSave();
 			ascPre.gma.getBusyo(256 + 60 + 7, 3);
@@ -51,29 +51,5 @@ public class GameMainTests
 			Assert.Equal(0, g.pullBusyo(g.convBIDToIDX(256 + 7)));
 			Assert.Equal(256 + 60 + 7, g.convIDXToBID(g.convBIDToIDX(256 + 60 + 7)));
 		});
-	}
-
-	static void With(Action test)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "zensatra-gamemain-" + Guid.NewGuid().ToString("N"));
-		string oldData = Environment.GetEnvironmentVariable("ZENSATRA_DATA");
-		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
-		try
-		{
-			Host.Reset();
-			GameObject go = new GameObject("root");
-			ascPre.osc = go.AddComponent<OSC>();
-			ascPre.osc.enabled = false;
-			ascPre.gma = go.AddComponent<gameMain>();
-			ascPre.gsb = go.AddComponent<gamesub>();
-			ascPre.ply = go.AddComponent<player>();
-			test();
-		}
-		finally
-		{
-			Host.Reset();
-			Environment.SetEnvironmentVariable("ZENSATRA_DATA", oldData);
-			if (Directory.Exists(dir)) Directory.Delete(dir, true);
-		}
 	}
 }

@@ -1,15 +1,12 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The title's menu jobs, each run from the start as example/ runs it (Scene.Build) against the server stand-in.
 public class MenuTests
 {
-	static GameServer server;
-
 	// a gift notice of two pages: shown page by page, its lives added once, the read receipt sent (the server keeps them)
 	[Fact]
 	public void NoticeGiftAddedOnce()
@@ -18,21 +15,22 @@ public class MenuTests
 		{
 			server.Post(2, "おわび", "ライフを2つお贈りします。" + new string('\n', 14) + "（2ページ目）", 1, 14, 2);
 			int pages = 0, read = 0;
+			Unregistered();
+			First(0);
 			// the title refreshes from the server once after the first sync: the notice is not shown again
 			Run(() =>
 			{
 				if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && ascPre.AW_PHASE[ascPre.dipaAct] == 1088)
 				{
 					pages++;
-					Host.Tap(320, 480);
-					Frames(2);
+					Tap(320, 480);
 				}
-				if (read == 0 && ascPre.AW_PHASE[ascPre.baseAct] == 1044) read = lives();
+				if (read == 0 && ascPre.AW_PHASE[ascPre.baseAct] == 1044) read = Lives();
 				return read > 0 && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause;
 			});
 			Assert.Equal(3, pages);
 			Assert.Equal(5 + 1 + 2, read);
-			Assert.Equal(5 + 1 + 2, lives());
+			Assert.Equal(5 + 1 + 2, Lives());
 		});
 	}
 
@@ -44,7 +42,7 @@ public class MenuTests
 		Boot(() =>
 		{
 			Title();
-			int had = lives();
+			int had = Lives();
 			Key(4);
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TOMO_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 512);
 			Key(2);
@@ -53,7 +51,7 @@ public class MenuTests
 			Run(() => Host.OpenedURL != null);
 			Assert.StartsWith("https://twitter.com/intent/tweet?text=", Host.OpenedURL);
 			Assert.EndsWith(Uri.EscapeDataString("http://app.gameserver.example/download"), Host.OpenedURL);
-			Assert.Equal(had + 1, lives());
+			Assert.Equal(had + 1, Lives());
 		});
 	}
 
@@ -69,10 +67,10 @@ public class MenuTests
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SHOP_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1 && ascPre.gma.checkFade(false));
 			int item = ascPre.bbItem[Array.IndexOf(ascPre.bbType, 1)] + ascPre.OFFSET_TEMP, had = ascPre.ply.getItemVolm(item);
 			ascPre.con_trid = null;
-			Host.Tap(320, ascPre.GAMESC_SIZEY - 190);		// the first row
-			Run(choosing);
+			Tap(320, 190);		// the first row
+			Run(Choosing);
 			Key(ascPre.skeyArea + 1);
-			Run(() => said() == "購入できませんでした。");
+			Run(() => Said() == "購入できませんでした。");
 			Assert.Equal(ascPre.DIALOG_BUY, ascPre.AW_ACTNO[ascPre.dipaAct]);
 			Assert.False(string.IsNullOrEmpty(ascPre.con_trid));
 			Assert.True(ascPre.iabResult < 0);
@@ -95,7 +93,7 @@ public class MenuTests
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && ascPre.gma.checkFade(false));
 			Key(8);
 			Frames(30);
-			Assert.StartsWith("チャイルドロックがかかっています。", said());
+			Assert.StartsWith("チャイルドロックがかかっています。", Said());
 			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
 		});
 	}
@@ -117,7 +115,7 @@ public class MenuTests
 			// and then back 2 hours
 			ascPre.recordData[134] -= 600 + 7200;
 			GameObject.Find("Main").SendMessage("OnApplicationPause", false);
-			Run(() => said() != null && said().StartsWith("時間がずれたため"));
+			Run(() => Said() != null && Said().StartsWith("時間がずれたため"));
 			Frames(30);
 			Host.Tap(320, 480);
 			Run(() => Host.QuitRequested);
@@ -144,13 +142,13 @@ public class MenuTests
 			Restart(Path.Combine(Application.persistentDataPath, "new"));
 			Unregistered();
 			Key(1);
-			Run(choosing);
+			Run(Choosing);
 			Key(ascPre.skeyArea + 1);
 			Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 340);
 			Host.KeyboardText(code);
-			Run(choosing);
+			Run(Choosing);
 			Key(ascPre.skeyArea + 2);
-			Run(() => said() == "引っ越しに成功しました！");
+			Run(() => Said() == "引っ越しに成功しました！");
 			Assert.Equal(rec, ascPre.recordData);
 			Assert.NotEqual(0, rec[ascPre.REC_EVENTBIT] & ascPre.OVS_TRDF);
 			Frames(30);
@@ -190,116 +188,10 @@ public class MenuTests
 	{
 		Boot(() =>
 		{
-			Title();
 			Unregistered();
 			Key(2);
 			Assert.StartsWith("mailto:support@gameserver.example?subject=", Host.OpenedURL);
 			Assert.Contains("&body=" + Uri.EscapeDataString("引っ越し前の名前とIDをご記入ください。"), Host.OpenedURL);
 		});
-	}
-
-	// the title a new install shows: the server stand-in registers every new install at its boot, so the player's
-	// ID is dropped and the title entered again
-	static void Unregistered()
-	{
-		ascPre.userID = 0;
-		ascPre.gma.pushProc(ascPre.BASE_CLEAR | ascPre.ACT_DELETE | ascPre.TITLE_MAIN);
-		ascPre.gma.nextProcess(ascPre.GAME_ESCAPE_S);
-		Run(() => ascPre.AW_PHASE[ascPre.baseAct] == 304);
-	}
-
-	static void Restart(string dir)
-	{
-		Host.Reset();
-		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
-		ascPre.userID = 0;
-		Scene.Build();
-		Host.Frame();
-	}
-
-	static int lives() { return ascPre.gma.decoInt(ascPre.recordData[ascPre.REC_HART]); }
-
-	// a choice dialog waits for its keys
-	static bool choosing()
-	{
-		for (int i = 1; i < ascPre.AW_ACTNO.Length; i++)
-			if (ascPre.AW_ACTNO[i] == ascPre.DIALOG_SELECT && ascPre.AW_PHASE[i] == 1) return true;
-		return false;
-	}
-
-	// the text of the dialog up now
-	static string said()
-	{
-		for (int i = 1; i < ascPre.AW_ACTNO.Length; i++)
-			if ((ascPre.AW_ACTNO[i] == ascPre.DIALOG_TIME || ascPre.AW_ACTNO[i] == ascPre.DIALOG_SELECT) && ascPre.AW_STRING[i] != null)
-				return ascPre.AW_STRING[i][0];
-		return null;
-	}
-
-	static void Boot(Action test)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "zensatra-menu-" + Guid.NewGuid().ToString("N"));
-		server = new GameServer();
-		server.Start();
-		string oldServer = Environment.GetEnvironmentVariable("ZENSATRA_SERVER"), oldData = Environment.GetEnvironmentVariable("ZENSATRA_DATA");
-		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
-		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
-		try
-		{
-			ascPre.userID = 0;
-			Scene.Build();
-			// the first frame starts the game over the acts a test before left
-			Host.Frame();
-			test();
-		}
-		finally
-		{
-			Host.Reset();
-			Environment.SetEnvironmentVariable("ZENSATRA_SERVER", oldServer);
-			Environment.SetEnvironmentVariable("ZENSATRA_DATA", oldData);
-			server.Stop();
-			Directory.Delete(dir, true);
-		}
-	}
-
-	// boot to the title menu, tapping through the notices
-	static void Title()
-	{
-		Run(() =>
-		{
-			if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && Host.FrameCount % 10 == 0) Host.Tap(320, 480);
-			return (ascPre.AW_ACTNO[ascPre.baseAct] & ~1) == ascPre.TITLE_MAIN && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause;
-		});
-		Assert.Equal(1044, ascPre.AW_PHASE[ascPre.baseAct]);
-	}
-
-	// a tap in the middle of soft key a once it stands still (screen y counts up), down one frame and up the next
-	static void Key(int a)
-	{
-		for (int i = 0; i < 60; i++)
-		{
-			float x = ascPre.soft_SX[a], y = ascPre.soft_SY[a];
-			Host.Frame();
-			if (x == ascPre.soft_SX[a] && y == ascPre.soft_SY[a]) break;
-		}
-		Host.Tap((ascPre.soft_SX[a] + ascPre.soft_EX[a]) / 2f, ascPre.GAMESC_SIZEY - (ascPre.soft_SY[a] + ascPre.soft_EY[a]) / 2f);
-		Host.Frame();
-		Host.Frame();
-	}
-
-	static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++) { Host.Frame(); Thread.Sleep(1); }
-	}
-
-	// frames as the game sees them; a short sleep lets the server's replies come within the game's frame counts
-	static void Run(Func<bool> done)
-	{
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!done() && sw.ElapsedMilliseconds < 30000)
-		{
-			Host.Frame();
-			Thread.Sleep(1);
-		}
 	}
 }

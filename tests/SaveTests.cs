@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,16 +9,8 @@ public class SaveTests
 	[Fact]
 	public void V14SaveKeepsDistinctEntries()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "zensatra-save-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
-		try
+		Play.With(() =>
 		{
-			Host.Reset();
-			GameObject go = new GameObject("root");
-			ascPre.osc = go.AddComponent<OSC>();
-			ascPre.osc.enabled = false;
-			ascPre.gma = go.AddComponent<gameMain>();
-			ascPre.gsb = go.AddComponent<gamesub>();
 			Array.Clear(ascPre.recordData, 0, ascPre.recordData.Length);
 			for (int i = 0; i < 48; i++) ascPre.recordData[3120 + i] = 1000 + i;
 			for (int i = 0; i < 40; i++) ascPre.recordData[3080 + i] = 2000 + i;
@@ -30,12 +21,6 @@ public class SaveTests
 					Assert.Equal(1008 + e * 8 + j, ascPre.recordData[3176 + e * 4 + j]);
 					Assert.Equal(2000 + e * 8 + j, ascPre.recordData[3080 + e * 4 + j]);
 				}
-		}
-		finally
-		{
-			Host.Reset();
-			Environment.SetEnvironmentVariable("ZENSATRA_DATA", null);
-			if (Directory.Exists(dir)) Directory.Delete(dir, true);
-		}
+		});
 	}
 }

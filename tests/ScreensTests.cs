@@ -1,9 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The data and settings screens (gameMain procData/procConf), opened as the title and the map open them, on the
 // game booted as example/ boots it (Scene.Build) against the server stand-in.
@@ -16,17 +15,18 @@ public class ScreensTests
 	{
 		Boot(() =>
 		{
+			Title();
 			ascPre.gma.getBusyo(263, 3);
-			TapKey(6);
+			Key(6);
 			Run(() => At(ascPre.BUSYO_LIST, 1));
 			Assert.Equal(7, ascPre.barMax[0]);		// 0-4, 263 and the first animal general
-			TapAt(320, 140 + 5 * 100 + 50);
+			Tap(320, 140 + 5 * 100 + 50);
 			Run(() => ascPre.AW_SLAVE[ascPre.baseAct] > 0 && ascPre.skeyArea > 0 && ascPre.softData[ascPre.skeyArea + 1] != 0);
-			TapKey(ascPre.skeyArea + 1);
+			Key(ascPre.skeyArea + 1);
 			Run(() => At(ascPre.BUSYO_LIST, 1));
 			Assert.Equal(263, ascPre.recordData[ascPre.REC_MYCHARA]);
 			Assert.Equal(3, ascPre.gma.pullBusyo(ascPre.gma.convBIDToIDX(263)));
-			TapKey(0);
+			Key(0);
 			Run(() => At(ascPre.TITLE_MAIN, 1044));
 			Assert.Equal(1, ascPre.gma.pullBusyo(ascPre.gma.convBIDToIDX(263)));
 			Assert.Equal(0, ascPre.recordData[ascPre.REC_EVENTBIT] & 2);
@@ -40,15 +40,16 @@ public class ScreensTests
 	{
 		Boot(() =>
 		{
+			Title();
 			ascPre.recordData[16] = 3;
 			ascPre.recordData[40] = (1 << 16) + 3;		// stage 3 (a boss) just won
-			TapKey(0);
+			Key(0);
 			// the map (523) waits on its notice of the new general, then (524) on the dialog
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.GMAP_TITLE && ascPre.AW_PHASE[ascPre.baseAct] == 523 && ascPre.dipaAct > 0);
-			TapAt(320, 480);
+			Tap(320, 480);
 			Run(() => Seldia() > 0 && ascPre.skeyArea > 0 && ascPre.softData[ascPre.skeyArea + 1] != 0);
 			Assert.Equal(524, ascPre.AW_PHASE[ascPre.baseAct]);
-			TapKey(ascPre.skeyArea + 1);
+			Key(ascPre.skeyArea + 1);
 			Run(() => ascPre.AW_PHASE[ascPre.baseAct] != 524);
 			Assert.Equal(256, ascPre.recordData[ascPre.REC_MYCHARA]);
 			Assert.NotEqual(0, ascPre.gma.pullBusyo(ascPre.gma.convBIDToIDX(256)));
@@ -61,13 +62,14 @@ public class ScreensTests
 	{
 		Boot(() =>
 		{
+			Title();
 			ascPre.rankidVolm = null;
-			TapKey(5);
+			Key(5);
 			Run(() => At(ascPre.SENSEKI_LIST, 1));
 			Assert.NotNull(ascPre.rankidVolm);
 			Assert.Equal(1, ascPre.rankidPart);
 			Assert.NotNull(ascPre.drobal[3]);
-			TapKey(0);
+			Key(0);
 			Run(() => At(ascPre.TITLE_MAIN, 1044));
 			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
 		});
@@ -79,18 +81,19 @@ public class ScreensTests
 	{
 		Boot(() =>
 		{
-			TapKey(7);
+			Title();
+			Key(7);
 			Run(() => At(ascPre.RANKING_MAIN, 1));
-			TapKey(2);
+			Key(2);
 			Run(() => ascPre.CUB[ascPre.CUB_RANKPAGE] == 1);
 			Assert.Equal(ascPre.rankidVolm[1], ascPre.barMax[0]);
-			TapAt(320, 210 + 50);
+			Tap(320, 210 + 50);
 			Run(() => At(ascPre.SENSEKI_TANIN, 1));
 			Assert.Equal(ascPre.userID, ascPre.rankidID[1][0]);
-			TapKey(0);
+			Key(0);
 			Run(() => At(ascPre.RANKING_RETURN, 1));
 			Assert.Equal(1, ascPre.CUB[ascPre.CUB_RANKPAGE]);
-			TapKey(0);
+			Key(0);
 			Run(() => At(ascPre.TITLE_MAIN, 1044));
 			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
 		});
@@ -103,13 +106,14 @@ public class ScreensTests
 	{
 		Boot(() =>
 		{
-			TapKey(8);
+			Title();
+			Key(8);
 			Run(() => At(ascPre.SHOP_MAIN, 1));
 			int row = Array.IndexOf(ascPre.bbType, 1);
 			ascPre.OTAMESI = true;
 			try
 			{
-				TapAt(320, 140 + 50);
+				Tap(320, 140 + 50);
 				Run(() => ascPre.dipaAct > 0 && ascPre.AW_SLAVE[ascPre.dipaAct] > 0);
 				Assert.Equal(ascPre.DIALOG_BUY, ascPre.AW_ACTNO[ascPre.dipaAct]);
 				Assert.Equal(ascPre.bbItem[row] + ascPre.OFFSET_TEMP, ascPre.AW_COUNT1[ascPre.dipaAct]);
@@ -122,41 +126,21 @@ public class ScreensTests
 		});
 	}
 
-	// a new player picks the first general: the server makes the player with it and the title goes on
-	[Fact]
-	public void FirstGeneralMakesPlayer()
-	{
-		Boot(() =>
-		{
-			int old = ascPre.userID;
-			ascPre.userID = 0;
-			ascPre.gma.pushProc(ascPre.BASE_CLEAR | ascPre.ACT_DELETE | ascPre.FIRST_CHARA);
-			ascPre.gma.nextProcess(ascPre.GAME_ESCAPE_S);
-			Run(() => At(ascPre.FIRST_CHARA, 1));
-			TapKey(3);
-			Run(() => ascPre.dipaAct > 0 && ascPre.skeyArea > 0 && ascPre.softData[ascPre.skeyArea + 1] != 0);
-			TapKey(ascPre.skeyArea + 1);
-			Run(() => At(ascPre.TITLE_MAIN, 1044));
-			Assert.True(ascPre.userID > 0 && ascPre.userID != old);
-			Assert.Equal(ascPre.userID, ascPre.recordData[ascPre.REC_USERID]);
-			Assert.Equal(2, ascPre.recordData[ascPre.REC_MYCHARA]);
-		});
-	}
-
 	// the ending the map opens after the last stage rolls the course's lords; its key goes to the title
 	[Fact]
 	public void EndingRollsAndGoesToTitle()
 	{
 		Boot(() =>
 		{
+			Title();
 			ascPre.seleCourse = 0;
 			ascPre.gma.pushProc(ascPre.BASE_CLEAR | ascPre.ACT_DELETE | ascPre.ENDING_MAIN);
 			ascPre.gma.nextProcess(ascPre.GAME_ESCAPE_S);
 			Run(() => At(ascPre.ENDING_MAIN, 1));
 			Assert.Equal(60, ascPre.barMax[0]);
-			for (int i = 0; i < 30; i++) Host.Frame();
+			Frames(30);
 			Assert.True(ascPre.megaY[0] < 0f);
-			TapKey(0);
+			Key(0);
 			Run(() => At(ascPre.TITLE_MAIN, 1044));
 			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
 		});
@@ -169,22 +153,23 @@ public class ScreensTests
 	{
 		Boot(() =>
 		{
-			TapKey(9);
+			Title();
+			Key(9);
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1);
 			Assert.Equal(5, ascPre.SEB[ascPre.SEB_SOUND_VOLM]);
-			TapKey(1);
+			Key(1);
 			Frames(2);
-			TapKey(5);
+			Key(5);
 			Frames(2);
 			Assert.Equal(0, ascPre.SEB[ascPre.SEB_SOUND_VOLM]);
 			Assert.Equal(1, ascPre.SEB[ascPre.SEB_CHILD]);
 			ascPre.con_acode = null;
-			TapKey(7);
+			Key(7);
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TAKIRO_MAIN && ascPre.setePhase == 18);
 			Assert.Equal(12, ascPre.con_acode.Length);
-			TapKey(0);
+			Key(0);
 			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1);
-			TapKey(0);
+			Key(0);
 			Run(() => At(ascPre.TITLE_MAIN, 1044));
 			ascPre.SEB[ascPre.SEB_SOUND_VOLM] = 5;
 			ascPre.SEB[ascPre.SEB_CHILD] = 0;
@@ -199,72 +184,5 @@ public class ScreensTests
 	{
 		int s = ascPre.AW_SLAVE[ascPre.baseAct];
 		return s > 0 && ascPre.AW_ACTNO[s] == ascPre.BUSYO_SELDIA ? s : 0;
-	}
-
-	static bool At(int act, int phase)
-	{
-		return ascPre.AW_ACTNO[ascPre.baseAct] == act && ascPre.AW_PHASE[ascPre.baseAct] == phase && ascPre.gma.checkFade(false)
-			&& ascPre.coseqAct == 0 && ascPre.dipaAct == 0;
-	}
-
-	// a soft key tapped at the middle of its hit box (screen pixels, y up; the screen is the 640x960 layout)
-	static void TapKey(int pt)
-	{
-		TapAt((ascPre.soft_SX[pt] + ascPre.soft_EX[pt]) / 2f, (ascPre.soft_SY[pt] + ascPre.soft_EY[pt]) / 2f);
-	}
-
-	static void TapAt(float x, float y)
-	{
-		Host.Tap(x, ascPre.GAMESC_SIZEY - y);
-		Frames(2);
-	}
-
-	static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++) Host.Frame();
-	}
-
-	// boots to the title menu (the first notices tapped away), then runs the test
-	static void Boot(Action test)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "zensatra-screens-" + Guid.NewGuid().ToString("N"));
-		GameServer server = new GameServer();
-		server.Start();
-		string oldServer = Environment.GetEnvironmentVariable("ZENSATRA_SERVER"), oldData = Environment.GetEnvironmentVariable("ZENSATRA_DATA");
-		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
-		Environment.SetEnvironmentVariable("ZENSATRA_DATA", dir);
-		try
-		{
-			ascPre.userID = 0;
-			Scene.Build();
-			// the first frame starts the game over the acts a test before left
-			Host.Frame();
-			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TITLE_MAIN_R && ascPre.AW_PHASE[ascPre.baseAct] == 1044 && !ascPre.scanPause);
-			Frames(5);
-			Assert.Equal(1044, ascPre.AW_PHASE[ascPre.baseAct]);
-			test();
-		}
-		finally
-		{
-			Host.Reset();
-			Environment.SetEnvironmentVariable("ZENSATRA_SERVER", oldServer);
-			Environment.SetEnvironmentVariable("ZENSATRA_DATA", oldData);
-			server.Stop();
-			Directory.Delete(dir, true);
-		}
-	}
-
-	// frames as the game sees them, a notice on the way tapped away; a short sleep lets the
-	// server's replies come within the game's frame counts
-	static void Run(Func<bool> done)
-	{
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!done() && sw.ElapsedMilliseconds < 60000)
-		{
-			if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.OSIRASE_MAIN && ascPre.AW_PHASE[ascPre.dipaAct] == 1088) TapAt(320, 480);
-			Host.Frame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
 	}
 }

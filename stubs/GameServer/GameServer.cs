@@ -164,7 +164,10 @@ public class GameServer
 		switch(no){
 		case 1:
 		case 2:
-			if(u == null) u = make(n(f, "userid"), s(f, "appid"), no == 2 ? s(f, "name") : null);
+			// only create/top makes a new player; boot/top takes on again a player that an earlier run
+			// of this stand-in made (its players are kept in memory only)
+			if(u == null && no == 1 && n(f, "userid") <= 0){ st = 201; break; }
+			if(u == null) u = make(n(f, "userid"), s(f, "appid"), s(f, "name"));
 			else if(u.appid != s(f, "appid")){
 				st = 504;		// moved to another device by its transfer code
 				break;
@@ -315,7 +318,9 @@ public class GameServer
 			break;
 		case 40:
 			int dv;
+			// a device no player was made on is unknown
 			if(devices.TryGetValue(s(f, "appid"), out dv)) sec[USER] = usr(users[dv]);
+			else st = 201;
 			break;
 		case 41:
 			sec[TIME] = time(now);
@@ -413,12 +418,14 @@ public class GameServer
 	user make(int id, string appid, string name)
 	{
 		user u = new user();
-		if(id <= 0) while(users.ContainsKey(id = ++seq));
+		bool fresh = id <= 0;
+		if(fresh) while(users.ContainsKey(id = ++seq));
 		u.id = id;
 		u.appid = appid;
-		u.name = name ?? "ゲスト";
+		u.name = name != "" ? name : "ゲスト";
 		u.fid = u.id.ToString("D9");
-		foreach(KeyValuePair<int, note> p in posted) u.notes[p.Key].Add(p.Value);
+		// a player taken on again has had the notices posted before
+		if(fresh) foreach(KeyValuePair<int, note> p in posted) u.notes[p.Key].Add(p.Value);
 		users[u.id] = u;
 		devices[appid ?? ""] = u.id;
 		return u;
