@@ -1,10 +1,13 @@
 // The start: does the engine host's part for the game (or its ad sample) and no more. Builds the scene, starts
 // the game-server stand-in on 127.0.0.1, runs the engine stand-in's loop at 30 frames a second with the taps,
-// back keys and button presses given, prints where the game is and, at the end, the soft keys to tap.
+// back keys and button presses given, prints where the game is and, at the end, the soft keys to tap. Lines typed
+// while it runs (tap X Y, back, text TEXT, press LABEL, keys) are done before the next frame. With --server it
+// uses another game's server stand-in, so that the two games meet online.
 //
 //   dotnet run --project example -- [--frames N] [--tap FRAME X Y]... [--back FRAME]... [--text FRAME TEXT]...
-//                                   [--data DIR] [--adsample [--press FRAME LABEL]...]
+//                                   [--data DIR] [--server URL] [--adsample [--press FRAME LABEL]...]
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
@@ -19,6 +22,7 @@ public static class Program
 	{
 		int frames = 300;
 		bool adsample = false;
+		string url = null;
 		// frame -> what the player does before that frame
 		Dictionary<int, List<Action>> acts = new Dictionary<int, List<Action>>();
 		try
@@ -30,6 +34,7 @@ public static class Program
 				case "--frames": frames = int.Parse(args[++i]); break;
 				case "--data": Environment.SetEnvironmentVariable("ZENSATRA_DATA", args[++i]); break;
 				case "--adsample": adsample = true; break;
+				case "--server": url = args[++i]; break;
 				case "--tap":
 					{
 						int f = int.Parse(args[++i]);
@@ -59,15 +64,22 @@ public static class Program
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
 		{
 			Console.Error.WriteLine(e.Message);
-			Console.Error.WriteLine("usage: example [--frames N] [--tap FRAME X Y]... [--back FRAME]... [--text FRAME TEXT]... [--data DIR] [--adsample [--press FRAME LABEL]...]");
+			Console.Error.WriteLine("usage: example [--frames N] [--tap FRAME X Y]... [--back FRAME]... [--text FRAME TEXT]... [--data DIR] [--server URL] [--adsample [--press FRAME LABEL]...]");
 			return 2;
 		}
 
-		GameServer server = new GameServer();
-		server.Start();
-		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", server.Url);
-		Console.WriteLine("server stand-in: " + server.Url + ", save folder: " + Application.persistentDataPath);
+		GameServer server = null;
+		if (url == null)
+		{
+			server = new GameServer();
+			server.Start();
+			url = server.Url;
+		}
+		Environment.SetEnvironmentVariable("ZENSATRA_SERVER", url);
+		Console.WriteLine("server stand-in: " + url + ", save folder: " + Application.persistentDataPath);
 		GameObject root = Scene.Build(adsample);
+		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
+		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) typed.Enqueue(l); }) { IsBackground = true }.Start();
 
 		// the process numbers by the names ascPre gives them (TINIT_MAIN to TUTO_MAIN)
 		Dictionary<int, string> names = new Dictionary<int, string>();
@@ -85,6 +97,8 @@ public static class Program
 		{
 			List<Action> todo;
 			if (acts.TryGetValue(f0, out todo)) foreach (Action a in todo) a();
+			string line;
+			while (typed.TryDequeue(out line)) command(line.Trim().Split(' ', 2));
 			Host.Frame();
 			// the base act (the screen) and the dialog over it, or the ad sample's screen and ad managers, when they change
 			string now = adsample ? sample(root) : ascPre.baseAct == 0 ? null : "act " + show(names, ascPre.baseAct) + (ascPre.dipaAct > 0 ? ", dialog " + show(names, ascPre.dipaAct) : "");
@@ -96,8 +110,31 @@ public static class Program
 		Console.WriteLine(Host.QuitRequested ? "the game quit at frame " + f0 : "ran " + f0 + " frames");
 		if (Host.OpenedURL != null) Console.WriteLine("last opened URL: " + Host.OpenedURL);
 		if (!adsample) keys();
-		server.Stop();
+		if (server != null) server.Stop();
 		return 0;
+	}
+
+	static void command(string[] c)
+	{
+		try
+		{
+			switch (c[0])
+			{
+			case "tap":
+				string[] xy = c[1].Split(' ');
+				Host.Tap(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+				break;
+			case "back": Host.Back(); break;
+			case "text": Host.KeyboardText(c[1]); break;
+			case "press": Host.PressButton(c[1]); break;
+			case "keys": keys(); break;
+			default: Console.WriteLine("? tap X Y, back, text TEXT, press LABEL, keys"); break;
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+		{
+			Console.WriteLine("? tap X Y, back, text TEXT, press LABEL, keys");
+		}
 	}
 
 	static string show(Dictionary<int, string> names, int ix)
@@ -148,5 +185,13 @@ public static class Program
 			shown++;
 		}
 		if (shown == 0) Console.WriteLine("  (none)");
+		// in a match, on this player's turn, the squares a piece may be put on
+		if (ascPre.AW_ACTNO[ascPre.baseAct] != ascPre.FIELD_MAIN || ascPre.AW_PHASE[ascPre.baseAct] != 4176 || ascPre.plSide != 1) return;
+		for (int c = 0; c < 144; c++)
+		{
+			if (ascPre.checkBoard[c] <= 256) continue;
+			Vector3 p = ascPre.btCamera.WorldToScreenPoint(ascPre.coliObject[c].transform.position);
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  square {0,3} row {1,2} column {2,2}  tap {3:0} {4:0}", c, c / 12, c % 12, p.x, p.y));
+		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stands in for the AdColony movie-ad SDK's Unity plugin (AdNetworkMovie's "adcolony" network).
-// No ad service is reached and no ad is shown or paid out: a zone given to Configure counts as
-// available, and showing it ends at once with OnVideoFinished(false), no video shown.
+// No ad service is reached and nothing is drawn: a zone given to Configure counts as available, and
+// showing it ends at once with OnVideoFinished(true), as a movie watched to the end.
 using System;
 using System.Collections.Generic;
 
@@ -23,6 +23,6 @@ public static class AdColony
 	public static void ShowVideoAd(string zoneId)
 	{
 		if (OnVideoFinished != null)
-			OnVideoFinished(false);
+			OnVideoFinished(true);
 	}
 }

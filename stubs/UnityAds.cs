@@ -1,5 +1,5 @@
-// Stands in for Unity Ads (UnityEngine.Advertisements): no ad is shown or paid out. Show's callback
-// comes back on the next frame with Skipped, an ad not watched to the end.
+// Stands in for Unity Ads (UnityEngine.Advertisements): nothing is drawn and no ad service is reached.
+// Show's callback comes back on the next frame with Finished, as a movie watched to the end.
 using System;
 using System.Collections;
 
@@ -34,7 +34,7 @@ namespace UnityEngine.Advertisements {
 			yield return null;
 			isShowing = false;
 			Object.Destroy(p.gameObject);
-			if(options != null && options.resultCallback != null) options.resultCallback(ShowResult.Skipped);
+			if(options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
 		}
 	}
 }

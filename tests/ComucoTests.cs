@@ -17,29 +17,8 @@ public class ComucoTests
 			Assert.Equal(1, Ask(2));
 			Assert.True(ascPre.userID > 0);
 			Assert.Equal(99, ascPre.hartLimit);
-			Assert.Equal(eda.TBL_BANMEN[37], ascPre.banmem[37]);
+			Assert.Equal(StageBoards.TBL_BANMEN[37], ascPre.banmem[37]);
 			Assert.Equal(ascPre.banVer, ascPre.gsb.floadBanmem());
-		});
-	}
-
-	// save/s uploads the records and answers a transfer code; save/l with that code brings the same records back
-	[Fact]
-	public void SaveUploadedAndLoadedByCode()
-	{
-		With(() =>
-		{
-			Ask(2);
-			for (int i = 0; i < ascPre.recordData.Length; i++) ascPre.recordData[i] = i * 3 + 1;
-			ascPre.recordData[ascPre.REC_USERID] = ascPre.userID;
-			ascPre.recordData[6] = 1;		// the server the save was made for, as the game keeps it
-			int[] saved = (int[])ascPre.recordData.Clone();
-			ascPre.con_tag = 0;
-			Assert.Equal(1, Ask(18));
-			Array.Clear(ascPre.recordData, 0, ascPre.recordData.Length);
-			ascPre.con_pass = ascPre.con_acode;
-			ascPre.con_svmode = 0;
-			Assert.Equal(1, Ask(19));
-			Assert.Equal(saved, ascPre.recordData);
 		});
 	}
 

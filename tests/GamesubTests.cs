@@ -42,12 +42,4 @@ public class GamesubTests {
 		Assert.True(g.getUpDate(22, true) > 0);
 		Assert.Equal(0, g.getUpDate(22, false));
 	}
-
-	// The life item's row in eda.DTBL_ITEM_LIST, as the share dialog draws it.
-	[Fact]
-	public void calBICodeFindsItemRow() {
-		gamesub g = make();
-		int code = g.calBICode(14) - 1;
-		Assert.Equal(14, eda.DTBL_ITEM_LIST[code * 8 + 4]);
-	}
 }

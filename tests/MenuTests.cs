@@ -78,6 +78,32 @@ public class MenuTests
 		});
 	}
 
+	// a paid purchase of the shop's first row: the billing pays (the test's own call), the server checks the receipt,
+	// the game adds the row's amount and uploads its save; installed again on the device, the server's save has them
+	[Fact]
+	public void ShopPaidPurchaseAddsItems()
+	{
+		Boot(() =>
+		{
+			Title();
+			Key(8);
+			Run(() => At(ascPre.SHOP_MAIN, 1));
+			int row = Array.IndexOf(ascPre.bbType, 1), item = ascPre.bbItem[row] + ascPre.OFFSET_TEMP, had = ascPre.ply.getItemVolm(item);
+			IABPlugin.testPaid(ascPre.bbCode[row][0]);
+			Tap(320, 190);
+			Run(Choosing);
+			Key(ascPre.skeyArea + 1);
+			Run(() => Said() != null && Said().EndsWith("円で購入しました。"));
+			Assert.Equal(had + ascPre.bbVolm[row][0], ascPre.ply.getItemVolm(item));
+			string dir = Path.Combine(Application.persistentDataPath, "again");
+			Directory.CreateDirectory(dir);
+			File.Copy(Path.Combine(Application.persistentDataPath, ".deviceid"), Path.Combine(dir, ".deviceid"));
+			Restart(dir);
+			Title();
+			Assert.Equal(had + ascPre.bbVolm[row][0], ascPre.ply.getItemVolm(item));
+		});
+	}
+
 	// with the child lock on (set in the settings) the title's shop key says so and the shop stays shut
 	[Fact]
 	public void ShopLockedByChildLock()
@@ -182,15 +208,17 @@ public class MenuTests
 		});
 	}
 
-	// the support entry of a new install's title writes the mail about moving a save to the server's address
+	// the support entry of a new install's title writes the mail about moving a save; check/appid's 201 carries no
+	// config, so it goes to the game's built-in address (a new process has read no server's address yet)
 	[Fact]
 	public void SupportMailFromTitle()
 	{
 		Boot(() =>
 		{
+			ascPre.supAdress = null;
 			Unregistered();
 			Key(2);
-			Assert.StartsWith("mailto:support@gameserver.example?subject=", Host.OpenedURL);
+			Assert.StartsWith("mailto:support@studio.example?subject=", Host.OpenedURL);
 			Assert.Contains("&body=" + Uri.EscapeDataString("引っ越し前の名前とIDをご記入ください。"), Host.OpenedURL);
 		});
 	}

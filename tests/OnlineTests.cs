@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -24,10 +26,7 @@ public class OnlineTests
 			Assert.Equal(ascPre.DIALOG_TIME, ascPre.AW_ACTNO[ascPre.dipaAct]);
 			Assert.Equal(0, ascPre.matchMode);
 			Settle(512);
-			Key(2);
-			Run(() => Phase() == 2052);
-			Host.KeyboardText("あいことば");
-			Run(() => Phase() == 512);
+			Passphrase();
 			Assert.Equal("あいことば", ascPre.gsb.loadName(ascPre.recordData, 128, 24));
 		});
 	}
@@ -64,10 +63,7 @@ public class OnlineTests
 		{
 			Title();
 			Lobby(3, ascPre.LOBBY_MAIN);
-			Key(2);
-			Run(() => Phase() == 2052);
-			Host.KeyboardText("あいことば");
-			Run(() => Phase() == 512);
+			Passphrase();
 			Key(3);
 			// the server's first answer: no one yet, asked again later
 			Run(() => ascPre.AW_PHASE[ascPre.cobaAct] == 1026);
@@ -81,6 +77,101 @@ public class OnlineTests
 			Assert.Equal(ascPre.DIALOG_TIME, ascPre.AW_ACTNO[ascPre.dipaAct]);
 			Assert.Null(PhotonNetwork.room);
 			Assert.NotEqual(512, ascPre.matchMode);
+		});
+	}
+
+	// two games on one server stand-in: this one hosts, a second started as example/ with --server joins by the same
+	// passphrase (its taps typed in as it prints where it is); a move each way crosses over, the host retreats, and
+	// both come to the result; the match is kept for each of them
+	[Fact]
+	public void TwoGamesPlayOnlineMatchToResult()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "zensatra-guest-" + Guid.NewGuid().ToString("N"));
+		Process g = null;
+		List<string> lines = new List<string>();
+		int from = 0;
+		Func<string, int> at = t => { lock (lines) return lines.FindIndex(from, l => l.Contains(t)); };
+		Action<string> wait = t => { Run(() => at(t) >= 0); from = at(t) + 1; };
+		Func<string> last = () => { lock (lines) return lines.Count > 0 ? lines[lines.Count - 1] : ""; };
+		Action<string> tell = c => g.StandardInput.WriteLine(c);
+		Boot(() =>
+		{
+			pace = 33;
+			try
+			{
+				g = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll") + " --frames 100000 --server "
+					+ server.Url + " --data " + dir + " --tap 330 320 300 --tap 400 420 760 --tap 420 170 444 --tap 490 320 480")
+					{ RedirectStandardInput = true, RedirectStandardOutput = true });
+				g.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+				g.BeginOutputReadLine();
+				Title();
+				Lobby(3, ascPre.LOBBY_MAIN);
+				Passphrase();
+				wait("TITLE_MAIN) phase 1044");
+				tell("tap 460 300");
+				wait("LOBBY_MAIN) phase 480");
+				Run(() => { if (Host.FrameCount % 30 == 0) tell("tap 320 480"); return at("LOBBY_MAIN) phase 512") >= 0; });
+				tell("tap 445 662");
+				wait("phase 2052");
+				tell("text あいことば");
+				wait("LOBBY_MAIN) phase 512");
+				// the one searching first hosts
+				Key(3);
+				Run(() => ascPre.AW_PHASE[ascPre.cobaAct] == 1026);
+				tell("tap 555 658");
+				Run(() => Phase() == 1872 && ascPre.cobaMode == 11);
+				Key(1);
+				wait("LOBBY_MAIN) phase 1872");
+				tell("tap 320 57");
+				Choose("対戦する");
+				wait("phase 1884, dialog 1547 (DIALOG_SELECT) phase 1");
+				tell("tap 170 334");
+				// the match: each side's dialogs read; the guest's move typed in from its squares on its turn, the host's
+				// tapped on its own, then the host's menu
+				int guest = 0, host = 0, since = 0;
+				string l = "";
+				Run(() =>
+				{
+					// the stage's notice slides in: its key is tapped once it stands still
+					if (l != last()) { l = last(); since = Host.FrameCount; }
+					if (Host.FrameCount - since == 60 && l.Contains("phase 4113, dialog 1546 (DIALOG_TIME) phase 1")) tell("tap 320 480");
+					if (Host.FrameCount - since == 60 && l.Contains("phase 4117, dialog 1547 (DIALOG_SELECT) phase 1")) tell("tap 350 350");
+					if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.DIALOG_TIME && Host.FrameCount % 20 == 0) Host.Tap(320, 480);
+					if (Phase() == 4117 && ascPre.AW_COUNT1[ascPre.baseAct] == 0 && Has("確認")) Key(Find("確認"));
+					if (Phase() != 4176 || ascPre.tutoAct > 0 || ascPre.dipaAct > 0) return false;
+					if (ascPre.plSide == 2 && guest == 0 && l.Contains("FIELD_MAIN) phase 4176") && Host.FrameCount % 60 == 0) tell("keys");
+					int sq = at("  square");
+					if (sq >= 0 && guest == 0)
+					{
+						tell("tap " + lines[sq].Substring(lines[sq].IndexOf("tap ") + 4));
+						guest = ascPre.komaVolm[0] + ascPre.komaVolm[1];
+					}
+					if (ascPre.plSide == 1 && host == 0)
+					{
+						host = ascPre.komaVolm[0] + ascPre.komaVolm[1];
+						Cell(Count(c => ascPre.checkBoard[c] > 256, true));
+					}
+					return ascPre.plSide == 1 && guest > 0 && host > 0 && ascPre.komaVolm[0] + ascPre.komaVolm[1] == 6;
+				}, 6000, true);
+				Key(0);
+				Choose("退却");
+				Choose("退却する");
+				Run(() => Phase() == 14624);
+				wait("FIELD_MAIN) phase 14624");
+				Assert.True(ascPre.rescStar < 0);
+				Assert.Equal(0, ascPre.komaVolm[0]);
+				IDictionary users = (IDictionary)typeof(GameServer).GetField("users", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+				// the server's battle log for each: a loss for the host, a win for the guest
+				Func<int, int, int[]> rel = (u, o) => (int[])((IDictionary)users[u].GetType().GetField("rel").GetValue(users[u]))[o];
+				Assert.Equal(1, rel(ascPre.userID, ascPre.aiteID)[3]);
+				Assert.Equal(1, rel(ascPre.aiteID, ascPre.userID)[2]);
+			}
+			finally
+			{
+				pace = 1;
+				if (g != null) { g.Kill(); g.WaitForExit(); }
+				if (Directory.Exists(dir)) Directory.Delete(dir, true);
+			}
 		});
 	}
 
@@ -112,8 +203,8 @@ public class OnlineTests
 		});
 	}
 
-	// the special petal asks the server for a movie, the movie ends (the stand-in never pays), the end goes
-	// back with the start's token and nothing is given
+	// the special petal asks the server for a movie, the movie is watched to the end, the end goes back with
+	// the start's token and the item the petal offered is given
 	[Fact]
 	public void RewardMoviePetalStartsAndEndsMovie()
 	{
@@ -126,7 +217,7 @@ public class OnlineTests
 			int calm = 0;
 			Run(() => (calm = ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.GMAP_MAIN && Phase() == 1344 && !ascPre.suspTime ? calm + 1 : 0) > 40);
 			Assert.Equal(256, ascPre.movieFlag);
-			int lives = ascPre.gma.decoInt(ascPre.recordData[33]), item = ascPre.gma.decoInt(ascPre.recordData[217]);
+			int lives = ascPre.gma.decoInt(ascPre.recordData[33]);
 			// the save's petal countdown at its last petal
 			ascPre.recordData[46] = 1;
 			int ha = Array.IndexOf(ascPre.AW_ACTNO, ascPre.GMAP_HANA), p = -1;
@@ -134,12 +225,13 @@ public class OnlineTests
 			Tap(ascPre.AW_WFARRAY[ha][0][p], ascPre.AW_WFARRAY[ha][1][p]);
 			Run(() => Phase() == 1412 && ascPre.dipaAct > 0);
 			Assert.NotEmpty(ascPre.movieToken);
+			int it = 208 + (ascPre.movieItem & 0xffff), item = ascPre.gma.decoInt(ascPre.recordData[it]);
 			Key(16);
 			Run(() => Phase() == 1344);
-			Assert.Equal(2, ascPre.con_movResult);
+			Assert.Equal(1, ascPre.con_movResult);
 			Assert.Equal("", ascPre.movieToken);
 			Assert.Equal(lives, ascPre.gma.decoInt(ascPre.recordData[33]));
-			Assert.Equal(item, ascPre.gma.decoInt(ascPre.recordData[217]));
+			Assert.Equal(item + 1, ascPre.gma.decoInt(ascPre.recordData[it]));
 		});
 	}
 
@@ -192,6 +284,15 @@ public class OnlineTests
 		Key(key);
 		Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == act && Phase() >= 480);
 		Settle(512);
+	}
+
+	// the passphrase key, the passphrase typed, back in the lobby
+	static void Passphrase()
+	{
+		Key(2);
+		Run(() => Phase() == 2052);
+		Host.KeyboardText("あいことば");
+		Run(() => Phase() == 512);
 	}
 
 	static void Settle(int ph)

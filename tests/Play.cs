@@ -123,11 +123,14 @@ public static class Play
 			+ (ascPre.dipaAct > 0 ? ", dialog " + ascPre.AW_ACTNO[ascPre.dipaAct] + " phase " + ascPre.AW_PHASE[ascPre.dipaAct] : ""));
 	}
 
-	// one frame; a short sleep lets the server's replies come within the game's frame counts
+	// the sleep after each frame: a short one lets the server's replies come within the game's frame counts; 33
+	// keeps pace with a game started as example/ (30 frames a second)
+	public static int pace = 1;
+
 	public static void Step()
 	{
 		Host.Frame();
-		Thread.Sleep(1);
+		Thread.Sleep(pace);
 	}
 
 	public static void Frames(int n)

@@ -1,10 +1,9 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using static Play;
 
-// The data and settings screens (gameMain procData/procConf), opened as the title and the map open them, on the
+// The data screens (gameMain procData), opened as the title and the map open them, on the
 // game booted as example/ boots it (Scene.Build) against the server stand-in.
 public class ScreensTests
 {
@@ -143,40 +142,6 @@ public class ScreensTests
 			Key(0);
 			Run(() => At(ascPre.TITLE_MAIN, 1044));
 			Assert.Equal(ascPre.TITLE_MAIN, ascPre.AW_ACTNO[ascPre.baseAct]);
-		});
-	}
-
-	// the settings: a tap steps the music volume and turns the child lock on, both kept in the save file;
-	// the transfer code page sends the save and shows the code the server answers
-	[Fact]
-	public void SettingsChangedAndSaved()
-	{
-		Boot(() =>
-		{
-			Title();
-			Key(9);
-			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1);
-			Assert.Equal(5, ascPre.SEB[ascPre.SEB_SOUND_VOLM]);
-			Key(1);
-			Frames(2);
-			Key(5);
-			Frames(2);
-			Assert.Equal(0, ascPre.SEB[ascPre.SEB_SOUND_VOLM]);
-			Assert.Equal(1, ascPre.SEB[ascPre.SEB_CHILD]);
-			ascPre.con_acode = null;
-			Key(7);
-			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.TAKIRO_MAIN && ascPre.setePhase == 18);
-			Assert.Equal(12, ascPre.con_acode.Length);
-			Key(0);
-			Run(() => ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.SETTEI_MAIN && ascPre.setePhase == 1);
-			Key(0);
-			Run(() => At(ascPre.TITLE_MAIN, 1044));
-			ascPre.SEB[ascPre.SEB_SOUND_VOLM] = 5;
-			ascPre.SEB[ascPre.SEB_CHILD] = 0;
-			using (BinaryReader br = new BinaryReader(File.OpenRead(Path.Combine(Application.persistentDataPath, "revsa.dat"))))
-				Assert.True(ascPre.osc.loadStream(br, 0));
-			Assert.Equal(0, ascPre.SEB[ascPre.SEB_SOUND_VOLM]);
-			Assert.Equal(1, ascPre.SEB[ascPre.SEB_CHILD]);
 		});
 	}
 

@@ -709,7 +709,7 @@ public class comuco : ascPre
 		if (bytes[cursor++] != 0)
 		{
 			num6 = (bytes[cursor++] + cursor);
-			recordData[4] = userID = convertInt32(bytes, ref cursor);
+			userID = convertInt32(bytes, ref cursor);
 			crcvName = convertString(bytes, ref cursor);
 			userFID = convertString(bytes, ref cursor);
 			cursor = num6;

@@ -54,10 +54,12 @@ public partial class gameMain : ascPre {
 		LOAD_IMAGE + (19 << 12) + REM_TSEL,
 		LOAD_SOUND + (44 << 12) + (BGM_TITLE & SF_DATA_MASK)
 	};
-	// Slot 17 holds the same sheet as 16; the lobby darkens it for pressed rows.
+	// Slot 17 holds the same sheet as 16; the lobby darkens it for pressed rows. 6 is the result sheet
+	// the online match's battle panel is drawn on.
 	public int[] RLT_LOBBY = {
 		LOAD_IMAGE + (16 << 12) + REM_GMAP1,
-		LOAD_IMAGE + (17 << 12) + REM_GMAP1
+		LOAD_IMAGE + (17 << 12) + REM_GMAP1,
+		LOAD_IMAGE + (MAB_RESULT << 12) + REM_RESULT
 	};
 	// 18 is a darkened copy for locked points, 19 the additive glow, 6 the stage panel, 21/22 the
 	// result text and its shadow.
@@ -1371,7 +1373,7 @@ public partial class gameMain : ascPre {
 		exg.drawZoomImage(matbox[10], 90f + x, py, 454f, 25f, 20f, 150f, 150f, 32906, 110f, 110f, gacame, drobal, 21);
 		exg.drawText(userName, 170f + x, py - 24f, 454f, 32776, 32f, 32f, 32f, DIMO_COLOR, gacame, drobal, 22);
 		if (sw >= 2) {
-			exg.drawText("ID：" + gsb.makeIDString(userFID, false), 170f + x, py + 24f, 454f, 32776, 28f, 28f, 28f, DIMO_COLOR, gacame, drobal, 23);
+			exg.drawText(gsb.makeIDString(userFID, false), 170f + x, py + 24f, 454f, 32776, 28f, 28f, 28f, DIMO_COLOR, gacame, drobal, 23);
 		}
 	}
 

@@ -900,7 +900,7 @@ public partial class player : ascPre
 					}
 				}
 				ascPre.con_volm = 1;
-				ascPre.gma.makeComuSeq( null, 13, PHP_MFIELD_TEND );
+				ascPre.gma.makeComuSeq( null, 12, PHP_MFIELD_TEND );
 				ascPre.AW_PHASE[ix] = 13059;
 				return;
 			case 13059:

@@ -12,7 +12,7 @@ using System.Text;
 using System.Threading;
 using MsgPack;
 
-public class GameServer
+public partial class GameServer
 {
 	// index.php/... paths in comuco's request-number order (comuco.url_list, 101- follow 47)
 	static readonly string[] PATHS = {
@@ -80,7 +80,7 @@ public class GameServer
 		shop.Add(new int[]{ascPre.EI_SEKISYO, 0});
 		shop.Add(new int[]{ascPre.EI_RENSYO, 0});
 		// the boards' version follows their content, so a cached copy of other boards is replaced
-		foreach(short[] b in eda.TBL_BANMEN) foreach(short s in b) banver = (banver * 31 + s) & 0xffff;
+		foreach(short[] b in StageBoards.TBL_BANMEN) foreach(short s in b) banver = (banver * 31 + s) & 0xffff;
 		banver = banver % 900 + 100;
 		png = new UnityEngine.Texture2D(320, 50).EncodeToPNG();
 		Post(2, "ようこそ", "ライフを1つお贈りします。", 1, 14, 1);
@@ -129,6 +129,7 @@ public class GameServer
 
 	byte[] serve(string host, string path, string type, byte[] body)
 	{
+		if(path.StartsWith("/photon/")) return photon(path.Substring(8), body);
 		if(host.EndsWith("adserver.example")) return ad(path, body);
 		if(host.StartsWith("res.") || path.StartsWith("/res/")) return res(path.Substring(path.LastIndexOf('/') + 1));
 		if(!path.StartsWith("/index.php/")) return null;
@@ -225,11 +226,15 @@ public class GameServer
 			int bs;
 			u.best.TryGetValue(n(f, "stage"), out bs);
 			if(ev > bs){ u.best[n(f, "stage")] = ev; u.score += ev - bs; }
+			// a loss or a draw (no stars) costs a life; the game then reads its lives with heart/top
+			if(ev <= 0){ refill(u, now); spend(u, now, 1); }
 			break;
 		case 11:
 			if(u == null){ st = 201; break; }
 			int me = n(f, "s"), he = n(f, "tgs"), lg = n(f, "log");
 			if(t != null && t != u && logs.Remove(lg)){
+				// both games of an online match report it: the other's log of it is closed too, so it counts once
+				foreach(int k in new List<int>(logs.Keys)) if(logs[k][0] == tid && logs[k][1] == u.id) logs.Remove(k);
 				rel(u, tid)[me > he ? 2 : (me < he ? 3 : 4)]++;
 				rel(t, u.id)[me < he ? 2 : (me > he ? 3 : 4)]++;
 				if(me > he) u.wins++;
@@ -263,10 +268,8 @@ public class GameServer
 		case 101:
 			if(u == null){ st = 201; break; }
 			refill(u, now);
-			if(no == 13){
-				if(u.lives >= HAFO && u.lives - n(f, "v") < HAFO) u.since = now;
-				u.lives = Math.Max(0, u.lives - n(f, "v"));
-			}else if(no == 35) u.since -= n(f, "v");
+			if(no == 13) spend(u, now, n(f, "v"));
+			else if(no == 35) u.since -= n(f, "v");
 			else if(no == 101) add = n(f, "v");
 			u.lives += add;
 			sec[HART] = hart(u, now, add);
@@ -341,7 +344,7 @@ public class GameServer
 			if(u != null) u.mode = n(f, "mode");
 			break;
 		case 23:
-			t = t ?? find(x => x.fid == s(f, "friendid"));
+			if(f.ContainsKey("friendid")) t = find(x => x.fid == s(f, "friendid"));
 			if(u == null || t == null){ st = 501; break; }
 			user q = t;
 			sec[ONE] = blk(w => {
@@ -488,6 +491,12 @@ public class GameServer
 		u.since = u.lives >= HAFO ? 0 : u.since + k * CHARGE;
 	}
 
+	void spend(user u, long now, int v)
+	{
+		if(u.lives >= HAFO && u.lives - v < HAFO) u.since = now;
+		u.lives = Math.Max(0, u.lives - v);
+	}
+
 	// the shop's article ids: row * 100 + tier
 	int row(int article) { int r = article / 100 - 1; return r >= 0 && r < shop.Count && article % 100 < 3 ? r : -1; }
 	static int vol(int tier) { return tier == 0 ? 1 : tier * 5; }
@@ -519,13 +528,13 @@ public class GameServer
 		});
 	}
 
-	// the stage boards, the same the game's own table holds
+	// the stage boards (StageBoards.cs)
 	byte[] ban()
 	{
 		byte[] b = bin(w => {
 			w.Write((ushort)0);
-			w.Write((ushort)eda.TBL_BANMEN.Length);
-			foreach(short[] s in eda.TBL_BANMEN) foreach(short v in s) w.Write(v);
+			w.Write((ushort)StageBoards.TBL_BANMEN.Length);
+			foreach(short[] s in StageBoards.TBL_BANMEN) foreach(short v in s) w.Write(v);
 		});
 		return bin(w => { w.Write(b.Length); w.Write(b); });
 	}

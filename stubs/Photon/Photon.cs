@@ -1,11 +1,14 @@
 // Stands in for Photon PUN (PhotonNetwork, Room, RoomInfo, PhotonView, PhotonTargets, PunRPC,
-// Photon.MonoBehaviour). The server is in-process: its rooms live in memory, shared by the whole
-// process, and every answer comes back on a later frame through the callbacks PUN sends to the
-// scene's behaviours.
+// Photon.MonoBehaviour). The rooms, their properties and the RPCs in transit are kept by the game-server
+// stand-in (stubs/GameServer/PhotonRooms.cs), reached over HTTP at ZENSATRA_SERVER as the game's own requests
+// are, so the games that share one server stand-in meet in its rooms. Every answer comes back on a later
+// frame through the callbacks PUN sends to the scene's behaviours.
 using System;
 using System.Collections;
-using System.Collections.Generic;
+using System.Globalization;
+using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using UnityEngine;
 
 namespace Photon {
@@ -26,48 +29,42 @@ public class RoomInfo {
 	public int playerCount;
 	public bool open;
 	public ExitGames.Client.Photon.Hashtable customProperties;
+
+	// as the server stand-in sends it
+	internal RoomInfo(Hashtable a) {
+		name = (string)a["name"];
+		playerCount = Convert.ToInt32(a["count"]);
+		open = (bool)a["open"];
+		customProperties = new ExitGames.Client.Photon.Hashtable();
+		foreach(DictionaryEntry e in (Hashtable)a["props"]) customProperties[e.Key] = e.Value;
+	}
 }
 
 public class Room : RoomInfo {
-	internal bool visible;
-	internal int maxPlayers;
-	internal string[] lobbyProps;
-	// each player is the PhotonViews its scene held when it came in
-	internal List<PhotonView[]> players = new List<PhotonView[]>();
-
-	/// <summary>
-	/// The room as the lobby lists it: only the properties named for the lobby.
-	/// </summary>
-	internal RoomInfo info() {
-		RoomInfo r = new RoomInfo();
-		r.name = name;
-		r.playerCount = playerCount;
-		r.open = open;
-		r.customProperties = new ExitGames.Client.Photon.Hashtable();
-		if(lobbyProps != null) foreach(string k in lobbyProps) if(customProperties.ContainsKey(k)) r.customProperties[k] = customProperties[k];
-		return r;
+	internal Room(Hashtable a) : base(a) {
 	}
 }
 
 public class PhotonView : Photon.MonoBehaviour {
 	/// <summary>
 	/// Others: the method marked [PunRPC] runs, on a later frame, on each other player's view of the
-	/// same name. Nothing is sent when this player is alone or in no room.
+	/// same name. Nothing is sent when this player is in no room.
 	/// </summary>
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters) {
-		Room rm = PhotonNetwork.room;
-		if(rm == null) return;
-		foreach(PhotonView[] p in rm.players) {
-			if(p == PhotonNetwork.me) continue;
-			foreach(PhotonView v in p) if(v.name == name) PhotonNetwork.later(1, () => v.call(methodName, parameters));
-		}
+		if(PhotonNetwork.room == null) return;
+		Hashtable q = new Hashtable();
+		q["call"] = new ArrayList { name, methodName, new ArrayList(parameters) };
+		PhotonNetwork.ask("rpc", q);
 	}
 
-	void call(string methodName, object[] parameters) {
-		if(this == null) return;
+	internal void call(string methodName, ArrayList args) {
 		foreach(UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>()) {
 			MethodInfo m = mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if(m != null && m.IsDefined(typeof(PunRPC), true)) m.Invoke(mb, parameters);
+			if(m == null || !m.IsDefined(typeof(PunRPC), true)) continue;
+			ParameterInfo[] ps = m.GetParameters();
+			object[] v = new object[ps.Length];
+			for(int i = 0; i < v.Length; i++) v[i] = Convert.ChangeType(args[i], ps[i].ParameterType, CultureInfo.InvariantCulture);
+			m.Invoke(mb, v);
 		}
 	}
 }
@@ -81,12 +78,45 @@ public static class PhotonNetwork {
 	public static bool connected { get; private set; }
 	public static Room room { get; private set; }
 	static bool inLobby;
-	internal static PhotonView[] me;
-	static Dictionary<string, Room> rooms = new Dictionary<string, Room>();
+	// this game on the server stand-in
+	static readonly string me = Guid.NewGuid().ToString("N");
+	static readonly HttpClient http = new HttpClient();
 
 	class pump : UnityEngine.MonoBehaviour {
+		// in a room, each frame: its players and properties as the server keeps them, and the RPCs sent here
+		void Update() {
+			if(room == null) return;
+			Hashtable a = ask("poll", null) as Hashtable;
+			if(a == null) {
+				// the server has no place for this player in the room any more
+				room = null;
+				send("OnLeftRoom");
+				return;
+			}
+			room = new Room(a);
+			foreach(ArrayList c in (ArrayList)a["calls"])
+				foreach(UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(PhotonView)))
+					if(o.name == (string)c[0]) ((PhotonView)o).call((string)c[1], (ArrayList)c[2]);
+		}
 	}
 	static pump pm;
+
+	// a request to the server stand-in, with this player and its room; its answer, or null when there is none
+	internal static object ask(string op, Hashtable q) {
+		string url = Environment.GetEnvironmentVariable("ZENSATRA_SERVER");
+		if(string.IsNullOrEmpty(url)) return null;
+		q = q ?? new Hashtable();
+		q["me"] = me;
+		if(room != null) q["room"] = room.name;
+		try {
+			HttpResponseMessage r = http.Send(new HttpRequestMessage(HttpMethod.Post, url + "/photon/" + op) {
+				Content = new StringContent(MiniJSON.jsonEncode(q), Encoding.UTF8)
+			});
+			return MiniJSON.jsonDecode(r.Content.ReadAsStringAsync().Result);
+		} catch(HttpRequestException) {
+			return null;
+		}
+	}
 
 	internal static void later(int frames, Action a) {
 		if(pm == null) pm = new GameObject("PhotonMono").AddComponent<pump>();
@@ -124,10 +154,13 @@ public static class PhotonNetwork {
 		if(inRoom) later(1, () => send("OnLeftRoom"));
 	}
 
+	/// <summary>
+	/// The rooms that are visible, with only the properties named for the lobby.
+	/// </summary>
 	public static RoomInfo[] GetRoomList() {
-		List<RoomInfo> r = new List<RoomInfo>();
-		if(inLobby) foreach(Room rm in rooms.Values) if(rm.visible) r.Add(rm.info());
-		return r.ToArray();
+		ArrayList l = inLobby ? ask("list", null) as ArrayList : null;
+		if(l == null) return new RoomInfo[0];
+		return Array.ConvertAll(l.ToArray(), a => new RoomInfo((Hashtable)a));
 	}
 
 	/// <summary>
@@ -135,14 +168,7 @@ public static class PhotonNetwork {
 	/// </summary>
 	public static bool JoinRoom(string roomName) {
 		if(!inLobby) return false;
-		later(1, () => {
-			Room rm;
-			if(!rooms.TryGetValue(roomName, out rm) || !rm.open || rm.playerCount >= rm.maxPlayers) {
-				send("OnPhotonRandomJoinFailed");
-				return;
-			}
-			enter(rm);
-		});
+		later(1, () => enter(ask("join", new Hashtable { { "room", roomName } }), "OnPhotonRandomJoinFailed"));
 		return true;
 	}
 
@@ -153,23 +179,9 @@ public static class PhotonNetwork {
 	public static bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers,
 		ExitGames.Client.Photon.Hashtable customRoomProperties, string[] propsToListInLobby) {
 		if(!inLobby) return false;
-		later(1, () => {
-			string nm = roomName ?? Guid.NewGuid().ToString();
-			if(rooms.ContainsKey(nm)) {
-				send("OnPhotonCreateRoomFailed");
-				return;
-			}
-			Room rm = new Room();
-			rm.name = nm;
-			rm.visible = isVisible;
-			rm.open = isOpen;
-			rm.maxPlayers = maxPlayers;
-			rm.lobbyProps = propsToListInLobby;
-			rm.customProperties = new ExitGames.Client.Photon.Hashtable();
-			if(customRoomProperties != null) foreach(DictionaryEntry e in customRoomProperties) rm.customProperties[e.Key] = e.Value;
-			rooms[nm] = rm;
-			enter(rm);
-		});
+		Hashtable q = new Hashtable { { "room", roomName ?? Guid.NewGuid().ToString() }, { "visible", isVisible }, { "open", isOpen },
+			{ "max", maxPlayers }, { "props", customRoomProperties ?? new Hashtable() }, { "lobby", propsToListInLobby ?? new string[0] } };
+		later(1, () => enter(ask("create", q), "OnPhotonCreateRoomFailed"));
 		return true;
 	}
 
@@ -185,21 +197,19 @@ public static class PhotonNetwork {
 		return true;
 	}
 
-	static void enter(Room rm) {
-		me = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(PhotonView)), o => (PhotonView)o);
-		rm.players.Add(me);
-		rm.playerCount = rm.players.Count;
-		room = rm;
+	static void enter(object a, string failed) {
+		if(a == null) {
+			send(failed);
+			return;
+		}
+		room = new Room((Hashtable)a);
 		inLobby = false;
 		send("OnJoinedRoom");
 	}
 
 	static void leave() {
 		if(room == null) return;
-		room.players.Remove(me);
-		room.playerCount = room.players.Count;
-		if(room.playerCount == 0) rooms.Remove(room.name);
+		ask("leave", null);
 		room = null;
-		me = null;
 	}
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
 		public static bool GetMouseButton(int b) { return b == 0 && held; }
 		public static bool GetKey(KeyCode k) { return k == KeyCode.Escape && escape; }
-		public static bool GetKeyDown(KeyCode k) { return k == KeyCode.Escape && escape; }
 
 		internal static void tap(float x, float y) { taps.Add(new Vector2(x, y)); }
 		internal static void back() { backAsked = true; }

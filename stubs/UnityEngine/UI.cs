@@ -47,14 +47,8 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		internal string nm;
-		public string name { get { return nm; } }
-	}
-
+	// the namespace a game file names in a using; nothing of it is called
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() { return new Scene { nm = "main" }; }
 	}
 }
