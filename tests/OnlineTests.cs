@@ -51,6 +51,17 @@ public class OnlineTests
 			Assert.Equal(new[] { 1, 0 }, new[] { ascPre.friendSts[0], ascPre.friendBlo[0] });
 			Row(16);
 			Assert.Equal(0, ascPre.netFriend);
+			// a search by ID finds the player with that ID, not the one last asked about
+			Post("create/top", "userid", "501", "appid", "third", "name", "Third");
+			Key(3);
+			Run(() => Phase() == 2308);
+			Key(16);
+			Run(() => Phase() == 2324);
+			Host.KeyboardText("501");
+			Run(() => Phase() == 2308);
+			Key(17);
+			Run(() => Phase() == 2370 && ascPre.dipaAct > 0);
+			Assert.Equal(501, ascPre.con_1ID);
 		});
 	}
 

@@ -119,6 +119,8 @@ public partial class GameServer
 			}
 			try {
 				c.Response.StatusCode = st;
+				// the length told first: the reply goes out in one piece, with no closing chunk left to wait on
+				c.Response.ContentLength64 = r != null ? r.Length : 0;
 				if(r != null) c.Response.OutputStream.Write(r, 0, r.Length);
 				c.Response.Close();
 			} catch(Exception) {
