@@ -119,7 +119,8 @@ public class OnlineTests
 				Lobby(3, ascPre.LOBBY_MAIN);
 				Passphrase();
 				wait("TITLE_MAIN) phase 1044");
-				tell("tap 460 300");
+				// the title's menu takes the tap once its keys stand still
+				Run(() => { if (Host.FrameCount % 60 == 0) tell("tap 460 300"); return at("GAME_ESCAPE_S") >= 0; });
 				wait("LOBBY_MAIN) phase 480");
 				Run(() => { if (Host.FrameCount % 30 == 0) tell("tap 320 480"); return at("LOBBY_MAIN) phase 512") >= 0; });
 				tell("tap 445 662");
