@@ -208,8 +208,8 @@ public class MenuTests
 		});
 	}
 
-	// the support entry of a new install's title writes the mail about moving a save; check/appid's 201 carries no
-	// config, so it goes to the game's built-in address (a new process has read no server's address yet)
+	// the support entry of a new install's title writes the mail about moving a save to the address the settings of
+	// check/appid's reply give (comuco reads them on its 201 too; a new process has read no address before)
 	[Fact]
 	public void SupportMailFromTitle()
 	{
@@ -218,7 +218,7 @@ public class MenuTests
 			ascPre.supAdress = null;
 			Unregistered();
 			Key(2);
-			Assert.StartsWith("mailto:support@studio.example?subject=", Host.OpenedURL);
+			Assert.StartsWith("mailto:support@gameserver.example?subject=", Host.OpenedURL);
 			Assert.Contains("&body=" + Uri.EscapeDataString("引っ越し前の名前とIDをご記入ください。"), Host.OpenedURL);
 		});
 	}

@@ -178,15 +178,7 @@ public partial class GameServer
 			u.mode = n(f, "mode");
 			u.seen = now;
 			if(no == 2) u.chara = n(f, "cid");
-			sec[CFG] = bin(w => {
-				w.Write((ushort)6);
-				w.Write(cfg(120, 0, HARTLIMIT));
-				w.Write(cfg(140, banver, null));
-				w.Write(cfg(180, 0, "http://app.gameserver.example/download"));
-				w.Write(cfg(410, 0, "support@gameserver.example"));
-				w.Write(cfg(460, 100, null));
-				w.Write(cfg(500, 1, null));
-			});
+			sec[CFG] = config();
 			sec[USER] = usr(u);
 			sec[HART] = hart(u, now, 0);
 			if(n(f, "stgver") != banver) sec[BAN] = ban();
@@ -326,6 +318,8 @@ public partial class GameServer
 			// a device no player was made on is unknown
 			if(devices.TryGetValue(s(f, "appid"), out dv)) sec[USER] = usr(users[dv]);
 			else st = 201;
+			// comuco reads the settings whatever the status: a new install gets them too
+			sec[CFG] = config();
 			break;
 		case 41:
 			sec[TIME] = time(now);
@@ -497,6 +491,19 @@ public partial class GameServer
 	{
 		if(u.lives >= HAFO && u.lives - v < HAFO) u.since = now;
 		u.lives = Math.Max(0, u.lives - v);
+	}
+
+	byte[] config()
+	{
+		return bin(w => {
+			w.Write((ushort)6);
+			w.Write(cfg(120, 0, HARTLIMIT));
+			w.Write(cfg(140, banver, null));
+			w.Write(cfg(180, 0, "http://app.gameserver.example/download"));
+			w.Write(cfg(410, 0, "support@gameserver.example"));
+			w.Write(cfg(460, 100, null));
+			w.Write(cfg(500, 1, null));
+		});
 	}
 
 	// the shop's article ids: row * 100 + tier
