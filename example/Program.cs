@@ -128,7 +128,7 @@ public static class Program
 			case "text": Host.KeyboardText(c[1]); break;
 			case "press": Host.PressButton(c[1]); break;
 			case "keys": keys(); break;
-			default: Console.WriteLine("? tap X Y, back, text TEXT, press LABEL, keys"); break;
+			default: throw new FormatException();
 			}
 		}
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)

@@ -140,7 +140,8 @@ public class OnlineTests
 				tell("tap 170 334");
 				// the match: each side's dialogs read; the guest's move typed in from its squares on its turn, the host's
 				// tapped on its own, then the host's menu
-				int guest = 0, host = 0, since = 0;
+				int since = 0;
+				bool guest = false, host = false;
 				string l = "";
 				Run(() =>
 				{
@@ -151,19 +152,19 @@ public class OnlineTests
 					if (ascPre.dipaAct > 0 && ascPre.AW_ACTNO[ascPre.dipaAct] == ascPre.DIALOG_TIME && Host.FrameCount % 20 == 0) Host.Tap(320, 480);
 					if (Phase() == 4117 && ascPre.AW_COUNT1[ascPre.baseAct] == 0 && Has("確認")) Key(Find("確認"));
 					if (Phase() != 4176 || ascPre.tutoAct > 0 || ascPre.dipaAct > 0) return false;
-					if (ascPre.plSide == 2 && guest == 0 && l.Contains("FIELD_MAIN) phase 4176") && Host.FrameCount % 60 == 0) tell("keys");
+					if (ascPre.plSide == 2 && !guest && l.Contains("FIELD_MAIN) phase 4176") && Host.FrameCount % 60 == 0) tell("keys");
 					int sq = at("  square");
-					if (sq >= 0 && guest == 0)
+					if (sq >= 0 && !guest)
 					{
 						tell("tap " + lines[sq].Substring(lines[sq].IndexOf("tap ") + 4));
-						guest = ascPre.komaVolm[0] + ascPre.komaVolm[1];
+						guest = true;
 					}
-					if (ascPre.plSide == 1 && host == 0)
+					if (ascPre.plSide == 1 && !host)
 					{
-						host = ascPre.komaVolm[0] + ascPre.komaVolm[1];
+						host = true;
 						Cell(Count(c => ascPre.checkBoard[c] > 256, true));
 					}
-					return ascPre.plSide == 1 && guest > 0 && host > 0 && ascPre.komaVolm[0] + ascPre.komaVolm[1] == 6;
+					return ascPre.plSide == 1 && guest && host && ascPre.komaVolm[0] + ascPre.komaVolm[1] == 6;
 				}, 6000, true);
 				Key(0);
 				Choose("退却");
