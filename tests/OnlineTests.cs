@@ -116,6 +116,7 @@ public class OnlineTests
 				g.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
 				g.BeginOutputReadLine();
 				Title();
+				int lives = ascPre.gma.decoInt(ascPre.recordData[33]);
 				Lobby(3, ascPre.LOBBY_MAIN);
 				Passphrase();
 				wait("TITLE_MAIN) phase 1044");
@@ -178,6 +179,9 @@ public class OnlineTests
 				Func<int, int, int[]> rel = (u, o) => (int[])((IDictionary)users[u].GetType().GetField("rel").GetValue(users[u]))[o];
 				Assert.Equal(1, rel(ascPre.userID, ascPre.aiteID)[3]);
 				Assert.Equal(1, rel(ascPre.aiteID, ascPre.userID)[2]);
+				// the loss costs the host a life, as it reads its lives back; the winner keeps his
+				Assert.Equal(lives - 1, ascPre.gma.decoInt(ascPre.recordData[33]));
+				Assert.Equal(lives, (int)users[ascPre.aiteID].GetType().GetField("lives").GetValue(users[ascPre.aiteID]));
 			}
 			finally
 			{

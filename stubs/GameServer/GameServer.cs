@@ -233,6 +233,8 @@ public partial class GameServer
 				rel(t, u.id)[me < he ? 2 : (me > he ? 3 : 4)]++;
 				if(me > he) u.wins++;
 			}
+			// a loss or a draw costs the reporting player a life, as a stage's does; each game reports for itself
+			if(me <= he){ refill(u, now); spend(u, now, 1); }
 			sec[LOG] = log(u, tid, lg);
 			break;
 		case 5:
