@@ -221,7 +221,7 @@ public partial class GameServer
 			u.best.TryGetValue(n(f, "stage"), out bs);
 			if(ev > bs){ u.best[n(f, "stage")] = ev; u.score += ev - bs; }
 			// a loss or a draw (no stars) costs a life; the game then reads its lives with heart/top
-			if(ev <= 0){ refill(u, now); spend(u, now, 1); }
+			if(ev <= 0) spend(u, now, 1);
 			break;
 		case 11:
 			if(u == null){ st = 201; break; }
@@ -234,7 +234,7 @@ public partial class GameServer
 				if(me > he) u.wins++;
 			}
 			// a loss or a draw costs the reporting player a life, as a stage's does; each game reports for itself
-			if(me <= he){ refill(u, now); spend(u, now, 1); }
+			if(me <= he) spend(u, now, 1);
 			sec[LOG] = log(u, tid, lg);
 			break;
 		case 5:
@@ -489,8 +489,10 @@ public partial class GameServer
 		u.since = u.lives >= HAFO ? 0 : u.since + k * CHARGE;
 	}
 
+	// the lives refilled to now, then v of them spent
 	void spend(user u, long now, int v)
 	{
+		refill(u, now);
 		if(u.lives >= HAFO && u.lives - v < HAFO) u.since = now;
 		u.lives = Math.Max(0, u.lives - v);
 	}
