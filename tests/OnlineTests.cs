@@ -116,7 +116,7 @@ public class OnlineTests
 				g.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
 				g.BeginOutputReadLine();
 				Title();
-				int lives = ascPre.gma.decoInt(ascPre.recordData[33]);
+				int lives = Lives();
 				Lobby(3, ascPre.LOBBY_MAIN);
 				Passphrase();
 				wait("TITLE_MAIN) phase 1044");
@@ -180,7 +180,7 @@ public class OnlineTests
 				Assert.Equal(1, rel(ascPre.userID, ascPre.aiteID)[3]);
 				Assert.Equal(1, rel(ascPre.aiteID, ascPre.userID)[2]);
 				// the loss costs the host a life, as it reads its lives back; the winner keeps his
-				Assert.Equal(lives - 1, ascPre.gma.decoInt(ascPre.recordData[33]));
+				Assert.Equal(lives - 1, Lives());
 				Assert.Equal(lives, (int)users[ascPre.aiteID].GetType().GetField("lives").GetValue(users[ascPre.aiteID]));
 			}
 			finally
@@ -234,7 +234,7 @@ public class OnlineTests
 			int calm = 0;
 			Run(() => (calm = ascPre.AW_ACTNO[ascPre.baseAct] == ascPre.GMAP_MAIN && Phase() == 1344 && !ascPre.suspTime ? calm + 1 : 0) > 40);
 			Assert.Equal(256, ascPre.movieFlag);
-			int lives = ascPre.gma.decoInt(ascPre.recordData[33]);
+			int lives = Lives();
 			// the save's petal countdown at its last petal
 			ascPre.recordData[46] = 1;
 			int ha = Array.IndexOf(ascPre.AW_ACTNO, ascPre.GMAP_HANA), p = -1;
@@ -247,7 +247,7 @@ public class OnlineTests
 			Run(() => Phase() == 1344);
 			Assert.Equal(1, ascPre.con_movResult);
 			Assert.Equal("", ascPre.movieToken);
-			Assert.Equal(lives, ascPre.gma.decoInt(ascPre.recordData[33]));
+			Assert.Equal(lives, Lives());
 			Assert.Equal(item + 1, ascPre.gma.decoInt(ascPre.recordData[it]));
 		});
 	}
