@@ -50,6 +50,7 @@ public class Mojida : MonoBehaviour {
 	}
 	//----	単一文字描画での文字配置パラメータ作成		----
 	public void reactionData(int sw){
+		if (meshFilter.sharedMesh != null) Destroy(meshFilter.sharedMesh);
 		meshFilter.mesh	= null;
 		meshFilter.mesh	= CreateSpriteMesh();
 		// 1 marks the mesh as built; initComp resets it to 0.
