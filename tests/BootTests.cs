@@ -40,4 +40,18 @@ public class BootTests
 			Assert.Equal(0, ascPre.userID);
 		});
 	}
+
+	// a save cut off before its version (an interrupted write) is a broken save: the boot goes on from new settings
+	[Fact]
+	public void ShortSaveFileBootsAsBroken()
+	{
+		Boot(() =>
+		{
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "revsa.dat"), new byte[2]);
+			Restart();
+			Host.Frame();
+			Assert.True(ascPre.saveBreak);
+			Assert.Equal(0, ascPre.userID);
+		});
+	}
 }

@@ -2018,10 +2018,10 @@ public class OSC : ascPre
 			FileStream fs = new FileStream(basePath+SD_NAME , FileMode.Open, FileAccess.Read);
 			BinaryReader br = new BinaryReader(fs);
 			lsError		=	0;
-			// An empty file is treated like a broken one: it sets saveBreak and falls back to
-			// default data.
+			// A file too short for its version (empty, or cut off) is treated like a broken one: it
+			// sets saveBreak and falls back to default data.
 			lp	=	(int)(br.BaseStream.Length);
-			if(lp>0 && loadStream(br,0)){
+			if(lp>=4 && loadStream(br,0)){
 				loaded	=	true;
 				if(sw)	recordData[1]++;
 				if(OVER_ID>0)	recordData[4]=	OVER_ID;
