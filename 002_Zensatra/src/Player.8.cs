@@ -881,7 +881,7 @@ public partial class player : ascPre
 				{
 					continue;
 				}
-				float z = this.calGunZ(this.tePosDotY + ascPre.mesvec2.y) - 2f;
+				float z = this.calGunZ(ascPre.mesvec2.y) - 2f;
 				this.setObjectPosSlave(this.bitanObject[dir][sto][i], ascPre.mesvec2.x, ascPre.mesvec2.y, z);
 			}
 		}
