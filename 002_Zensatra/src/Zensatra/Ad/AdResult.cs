@@ -295,14 +295,16 @@ namespace Zensatra.Ad
 				ConnectorExecAdResult connector = gameObject.AddComponent<ConnectorExecAdResult>();
 				yield return StartCoroutine(connector.Connect(resultsSend));
 
-				connecting = false;
 				bool success = connector.success;
 				Destroy(connector);
 
 				// If banners fail, movie results are not sent and nothing is removed; everything
 				// is sent again on the next try.
 				if (!success)
+				{
+					connecting = false;
 					yield break;
+				}
 			}
 
 			List<ResultMovie> resultsSendMovie = new List<ResultMovie>(resultsMovie);
@@ -323,6 +325,7 @@ namespace Zensatra.Ad
 			// meanwhile remains for the next send.
 			results.RemoveAll(obj => resultsSend.Contains(obj));
 			resultsMovie.RemoveAll(obj => resultsSendMovie.Contains(obj));
+			connecting = false;
 
 			Save();
 		}
