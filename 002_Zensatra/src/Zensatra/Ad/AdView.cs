@@ -206,10 +206,13 @@ namespace Zensatra.Ad
 				else
 				{
 					AssetBundle bannerBundle = www.assetBundle;
-					CreateBannerImage(bannerBundle);
-					// Unload(false) frees the bundle but keeps the instantiated banner and its
-					// assets.
-					bannerBundle.Unload(false);
+					if (bannerBundle != null)
+					{
+						CreateBannerImage(bannerBundle);
+						// Unload(false) frees the bundle but keeps the instantiated banner and its
+						// assets.
+						bannerBundle.Unload(false);
+					}
 				}
 			}
 		}
