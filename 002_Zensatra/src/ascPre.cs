@@ -2379,7 +2379,7 @@ public class ascPre : UnityEngine.MonoBehaviour
 					return 0;
 				}
 				for (link = 1; link < AB_NORMAL; link++) {
-					if ((AW_ASTS[link] & EFFECT_ACT) != 0) {
+					if ((AW_ASTS[link] & AS_EFFECT) != 0) {
 						killAct(link);
 						break;
 					}
@@ -2391,7 +2391,7 @@ public class ascPre : UnityEngine.MonoBehaviour
 			ix = ab_AkiLink;
 		}
 		AW_ACTNO[ix] = type & MASK_ACTFIX;
-		// EFFECT_ACT is kept in the status, so this task can later be evicted by the rule above.
+		// EFFECT_ACT is kept in the status as AS_EFFECT, so this task can later be evicted by the rule above.
 		AW_ASTS[ix] = ((type & EFFECT_ACT) != 0) ? (AS_SYSTEM | AS_EFFECT) : AS_SYSTEM;
 		AW_MASTOR[ix] = hand;
 		// Only normal-pool slots come from the free list. Reserved slots are found by scanning.
@@ -2545,7 +2545,7 @@ public class ascPre : UnityEngine.MonoBehaviour
 		AW_STRING[ix] = null;
 		AW_PX[ix] = AW_PY[ix] = 0f;
 		AW_PHASE[ix] = AW_SLAVE[ix] = 0;
-		// The status goes back to AS_SYSTEM, which drops AD_WANTEND, EFFECT_ACT and AS_SKEEP.
+		// The status goes back to AS_SYSTEM, which drops AD_WANTEND, AS_EFFECT and AS_SKEEP.
 		AW_ASTS[ix] = AS_SYSTEM;
 	}
 
