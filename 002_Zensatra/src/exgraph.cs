@@ -57,7 +57,7 @@ public class exgraph : ascPre {
     droray[st].GetComponent<Renderer>().sharedMaterial=mat;
     // A zero source width means "use the whole texture"; tw is then taken from it only when the
     // caller also gave no display width.
-    if(w==0) {
+    if(w==0 && mat.mainTexture!=null) {
       w=mat.mainTexture.width; h=mat.mainTexture.height;
       if(tw==0) {
         tw=w; th=h;
@@ -721,7 +721,7 @@ public class exgraph : ascPre {
       mahob.workTriangles[i*6+5]=i*4+3;
     }
     p=0;
-    for(i=0; i<vol; i++) {
+    for(i=0; i<vol && k<str.Length; i++) {
       char c=str[k++];
       d=c;
       // A newline moves down by crsz and restarts x from that line's alignment. lpx=0 is left
@@ -1076,7 +1076,7 @@ public class exgraph : ascPre {
           vch[k+2].y=vch[k+3].y=lpy-v-j*dsy-u/2;
         }
         // Bit 128 lifts the top edge toward the camera by a tenth of the quad's size, tilting it.
-        vch[k].z=vch[k+1].z=(anc&128)!=0 ? -(u/10) : 0;
+        vch[k].z=vch[k+1].z=(anc&128)!=0 ? -(((anc&64)!=0 ? u : dsy)/10) : 0;
         vch[k+2].z=vch[k+3].z=0;
         cch[k]=cch[k+1]=cch[k+2]=cch[k+3]=nob.vertexColor;
         k+=4;
@@ -1424,7 +1424,7 @@ public class exgraph : ascPre {
     for(j=0; j<vol; j++) {
       // Records are always stepped through even when they are skipped, so bit j always refers to
       // record j.
-      if(sw<0 || (sw&(1<<j))!=0) {
+      if(sw<0 || (j<32 && (sw&(1<<j))!=0)) {
         nob.workTriangles[k]=sp+2;
         nob.workTriangles[k+4]=nob.workTriangles[k+1]=sp;
         nob.workTriangles[k+3]=nob.workTriangles[k+2]=sp+3;
@@ -1735,7 +1735,7 @@ public class exgraph : ascPre {
         if((anc&32)==0) {
           dii0=dy*dcw+dx; kax=dcw; kmx=-dcw*w+1;
         }else {
-          dii0=(dy+w)*dcw+dx+h-1; kax=-dcw; kmx=dcw*w-1;
+          dii0=(dy+w-1)*dcw+dx+h-1; kax=-dcw; kmx=dcw*w-1;
         }
       }else {
         if((anc&32)==0) {
