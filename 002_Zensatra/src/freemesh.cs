@@ -28,10 +28,12 @@ public class freemesh : MonoBehaviour {
 	public	void	reactionData( int sw )
 	{
 		if( (meshFilter.mesh == null) || ( (sw&16) != 0 ) ){
+			if( meshFilter.sharedMesh != null ) Destroy( meshFilter.sharedMesh );
 			meshFilter.mesh	= CreateFreeMesh();
 		}else{
 			// Vertices go first so the triangle indices assigned last can reference them; normals
 			// are not recalculated on reuse.
+			meshFilter.mesh.Clear();
 			meshFilter.mesh.vertices		= workVertices;
 			meshFilter.mesh.uv				= workUVs;
 			meshFilter.mesh.uv2				= workUVs2;
