@@ -249,9 +249,9 @@ public partial class gameMain : ascPre{
 	// テロップシステム開始
 	public void makeTelop(string str , float x , float y , float z , float fx , float fy , int col , int col2 , int tim , int chk){
 		if(telopAct > 0){
-			// A running caption is restarted only when the third counter, y or text differs;
+			// A running caption is restarted only when the check value, y or text differs;
 			// otherwise the call returns and the running caption keeps going.
-			if(AW_COUNT3[telopAct] != chk || AW_PY[telopAct] != y || !str.Equals(AW_STRING[telopAct][0])){
+			if(AW_CHSTS[telopAct] != chk || AW_PY[telopAct] != y || !str.Equals(AW_STRING[telopAct][0])){
 				killAct(telopAct);
 			}
 			else{
