@@ -189,6 +189,33 @@ public class SinglePlayerTests
 		});
 	}
 
+	// the map, too, takes a match left by its menu back up, as the same kind of match
+	[Fact]
+	public void SuspendedMatchResumesFromMap()
+	{
+		Boot(() =>
+		{
+			Title();
+			Map();
+			Point(1);
+			Key(1);
+			Turn();
+			int type = ascPre.gameType;
+			Suspend();
+			// on the map with the match kept (the title's first key would offer to delete it): a life spent while the
+			// app was away redraws it
+			ascPre.recordData[5] = 0;
+			Key(0);
+			Map();
+			ascPre.recordData[5] = 1;
+			ascPre.recordData[ascPre.REC_HART] = ascPre.gma.encoInt(Lives() - 1);
+			ascPre.catchPause = true;
+			Choose("確認");
+			Turn();
+			Assert.Equal(type, ascPre.gameType);
+		});
+	}
+
 	// with no life left a stage can't start: the game offers lives, the purchase ends unpaid with the game's message,
 	// and a life comes back once its time has passed
 	[Fact]

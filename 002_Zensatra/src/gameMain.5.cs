@@ -1262,8 +1262,8 @@ public partial class gameMain : ascPre {
 					Array.Copy(recordData, REC_SV_BACK, recordData, 2048, 512);
 				}
 				recordData[REC_SV_TYPE] = recordData[REC_SV_GOVER] = recordData[REC_SV_GORG];
-				// i here is whatever the earlier phase left in it.
-				recordData[REC_SV_TYPE] = i|64;
+				// The type is the original type with the 64 flag added.
+				recordData[REC_SV_TYPE] = recordData[REC_SV_GORG]|64;
 				mesBuffer = new string[2];
 				mesBuffer[0] = "中断データから再開します。\n\n"+gma.getStringSaveData(0);
 				mesBuffer[1] = "確認";
