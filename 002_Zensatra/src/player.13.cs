@@ -176,9 +176,9 @@ public partial class player : ascPre {
 		int m;
 		// The grid hit test applies to the stage row and to any row in the two-row layout. In the
 		// three-row layout, taps below the band are split by screen half into the 45-wide cells.
-		if (rescMode == 0 || tuY < (632 + 20) + reoffy) {
+		if (!(rescMode > 0 || (gameType & 0x1f) == 16) || tuY < (632 + 20) + reoffy) {
 			int i = (int)((tuX - 35) / 94);
-			int j = (int)((tuY - 602) / 113);
+			int j = (int)((tuY - 602 - reoffy) / 113);
 			// Column and row are clamped to 0..5 and 0..1, so taps on the edge never index outside
 			// rescIList.
 			i = (i >= 0 ? i <= 6 - 1 ? i : 6 - 1 : 0);
@@ -196,6 +196,9 @@ public partial class player : ascPre {
 				int l = (int)((tuX - 321) / 46);
 				l = (l >= 0 ? l <= 6 - 1 ? l : 6 - 1 : 0);
 				m = rescIList[l + 1 * 2 * 6];
+			}
+			if (m < 0) {
+				return false;
 			}
 		}
 		orgItem = m;
