@@ -700,9 +700,9 @@ public partial class player : ascPre
 							goto case 264;
 
 						case 264:	// 調整応答
-							// Redirects this actor into the item handler with item 0 and phase 0,
+							// Redirects this actor into the item handler with item 1 and phase 0,
 							// so the event replays the item animation at the event position.
-							useItem = 0;
+							useItem = 1;
 							AW_ACTNO[ ix ] = BIMOVE_MAIN;
 							AW_PHASE[ ix ] = 0;
 							break;
