@@ -528,7 +528,7 @@ public partial class player : ascPre
 		// and everything is destroyed at 140. After that the method returns false.
 		if (dd0 > 140) return false;
 
-		if (dd0 == 140) { killDroid(AW_DROID[ix],0,AW_COUNT3[ix]); return true;}
+		if (dd0 == 140) { killDroid(AW_DROID[ix],0,AW_COUNT3[ix]*2); return true;}
 		//
 
 		if (dd0 == 60) {
@@ -660,7 +660,8 @@ public partial class player : ascPre
 			if (!checkBitan(side,true)) return false;
 			for (dd0=0;dd0<144;dd0++) {
 				int sd1 = backBoard[dd0];
-				if ((sd1 & 0xf0) != 0x50  || (sd1 & 0xf00) != 0) { checkBoard[dd0] = 0; sw = true; }
+				if ((sd1 & 0xf0) != 0x50  || (sd1 & 0xf00) != 0) { checkBoard[dd0] = 0; }
+				else if (checkBoard[dd0] > 0) sw = true;
 
 			}
 			return sw;
