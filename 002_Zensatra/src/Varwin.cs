@@ -34,6 +34,7 @@ public class Varwin : MonoBehaviour {
 	}
 	//----	単一文字描画での文字配置パラメータ作成		----
 	public void reactionData(int sw){
+		if (meshFilter.sharedMesh != null) Destroy(meshFilter.sharedMesh);
 		meshFilter.mesh	= null;
 		meshFilter.mesh	= CreateSpriteMesh();
 
