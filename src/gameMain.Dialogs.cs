@@ -308,7 +308,7 @@ public partial class gameMain : ascPre {
 					mesBuffer = new string[2];
 					mesBuffer[0] = ply.getItemName(AW_COUNT1[ix]) + "を購入しました。";
 					mesBuffer[1] = "確認";
-					makePlaneSelect(mesBuffer, 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, ix, BGM_TITLE);
+					makePlaneSelect(mesBuffer, 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, ix, 259);
 					dipaRet = 1;
 					AW_PHASE[ix] = 2048;
 				}else if(AW_COUNT1[ix] < 0){
@@ -394,11 +394,11 @@ public partial class gameMain : ascPre {
 			case 768:
 				if(AW_COUNT1[ix] >= 1000){
 					makePlaneDialog(ply.getItemName(AW_COUNT1[ix]) + "を "
-						+ bbPrice[AW_COUNT3[ix]][AW_COUNT2[ix]] + "円で購入中です。", 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, 0, ix, BGM_TITLE);
+						+ bbPrice[AW_COUNT3[ix]][AW_COUNT2[ix]] + "円で購入中です。", 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, 0, ix, 259);
 				}else{
 					makePlaneDialog("アイテム「" + ply.getItemName(AW_COUNT1[ix]) + "」を"
 						+ bbVolm[AW_COUNT3[ix]][AW_COUNT2[ix]] + "個、\n"
-						+ bbPrice[AW_COUNT3[ix]][AW_COUNT2[ix]] + "円で購入中です。", 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, 0, ix, BGM_TITLE);
+						+ bbPrice[AW_COUNT3[ix]][AW_COUNT2[ix]] + "円で購入中です。", 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, 0, ix, 259);
 				}
 				driveAct(AW_SLAVE[ix]);
 				// ネットアクセス開始
@@ -412,7 +412,7 @@ public partial class gameMain : ascPre {
 				// Setting the slave's AW_COUNT1 to 1 asks the purchasing-message dialog to close
 				// itself.
 				AW_COUNT1[AW_SLAVE[ix]] = 1;		// 購入中表示を消す
-				AW_PHASE[ix] = REC_GENDOU_ID;
+				AW_PHASE[ix] = 770;
 				break;
 			///////////
 			case 770:
@@ -494,7 +494,7 @@ public partial class gameMain : ascPre {
 					mesBuffer[0] = ply.getItemName(AW_COUNT1[ix]) + "を購入しました。";
 				}
 				mesBuffer[1] = "確認";
-				makePlaneSelect(mesBuffer, 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, ix, BGM_TITLE);
+				makePlaneSelect(mesBuffer, 320, CAM_SIZE, AW_PZ[ix]-5, 32, 32, 48, ix, 259);
 				dipaRet = 1;
 				AW_PHASE[ix] = 2048;
 				break;
@@ -1356,7 +1356,7 @@ public partial class gameMain : ascPre {
 					mesBuffer = new String[2];
 					mesBuffer[0] = getComuErrorMes() + "\n確認後にアプリを終了します。";
 					mesBuffer[1] = "確認";
-					makePlaneSelect(mesBuffer, 320, CAM_SIZE,  9, 32, 32, 40,  ix, REC_GENDOU_AI);
+					makePlaneSelect(mesBuffer, 320, CAM_SIZE,  9, 32, 32, 40,  ix, 771);
 					AW_PHASE[ix] = 264;
 					break;
 				}

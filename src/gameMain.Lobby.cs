@@ -528,7 +528,7 @@ public partial class gameMain : ascPre
 			ascPre.mesBuffer = new string[3];
 			ascPre.mesBuffer[0] = "この友達と接続しています。\nしばらくお待ちください。";
 			ascPre.mesBuffer[1] = "キャンセル";
-			makePlaneSelect( ascPre.mesBuffer , 320 , CAM_SIZE , 40 , 32,32,40 , 0 , BGM_TITLE );
+			makePlaneSelect( ascPre.mesBuffer , 320 , CAM_SIZE , 40 , 32,32,40 , 0 , 259 );
 			driveAct( ascPre.dipaAct );
 			ascPre.cocoMatch = 0;
 			// 45*60 = 2700 frames of matching wait, shared with the passphrase search.
@@ -551,7 +551,7 @@ public partial class gameMain : ascPre
 			ascPre.mesBuffer = new string[3];
 			ascPre.mesBuffer[0] = "合言葉で検索中です。\nしばらくお待ちください。";
 			ascPre.mesBuffer[1] = "キャンセル";
-			makePlaneSelect( ascPre.mesBuffer , 320 , CAM_SIZE , 40 , 32,32,40 , 0 , BGM_TITLE );
+			makePlaneSelect( ascPre.mesBuffer , 320 , CAM_SIZE , 40 , 32,32,40 , 0 , 259 );
 			driveAct( ascPre.dipaAct );
 			ascPre.cocoMatch = 0;
 			ascPre.cocoTime = 45 * 60;
@@ -686,7 +686,7 @@ public partial class gameMain : ascPre
 			makeCountDown( 540 , 855 +ascPre.reoffy , 65 , 61 , 1 );
 			makeComuTeam( 16 , ascPre.mesBuffer , 1 , 0 , null , ascPre.ply.ready2P );
 			ascPre.intLocal[0] = 0;
-			makeAct( WATCH_MAP , REC_GENDOU_WIN , 0 );
+			makeAct( WATCH_MAP , 0x0305 , 0 );
 
 			ascPre.AW_PHASE[ix] = 1872;
 			break;
@@ -768,14 +768,14 @@ public partial class gameMain : ascPre
 		case 1920 :	//スタート
 			skeyReset();
 			ascPre.intLocal[0] = 1;
-			makeAct( EFFECT_TURN , REC_GENDOU_WIN , 0 );
+			makeAct( EFFECT_TURN , 0x0305 , 0 );
 			ascPre.AW_PHASE[ix] = 1921;
 			break;
 		case 1921 :	//マッチング結果表示．
 			// Waits for the turn effect to count intLocal[0] down to 0.
 			if( ascPre.intLocal[0] > 0 ) break;
 			ascPre.cobaAnser = 16;
-			makePlaneDialog( "あなたの" +ascPre.ply.getSenKou( true )+ "で対戦をはじめます。" , 320 , CAM_SIZE , 40 , 32,32,48 , 120 , 0 , BGM_TITLE );
+			makePlaneDialog( "あなたの" +ascPre.ply.getSenKou( true )+ "で対戦をはじめます。" , 320 , CAM_SIZE , 40 , 32,32,48 , 120 , 0 , 259 );
 			ascPre.AW_PHASE[ix] = 1922;
 			break;
 		case 1922 :	//エスケープ
@@ -891,7 +891,7 @@ public partial class gameMain : ascPre
 						ascPre.con_TID = ascPre.recordData[REC_FKEEP+i*6+0];
 						ascPre.con_TFID = null;
 						makeComuSeq( null , 23 , 13312 );
-						ascPre.AW_PHASE[ix] = REC_SV_EVENT;
+						ascPre.AW_PHASE[ix] = 2368;
 						ascPre.AW_COUNT1[ascPre.dipaAct] = 1;
 						return;
 					}
@@ -921,7 +921,7 @@ public partial class gameMain : ascPre
 				// ID, so no history slot is overwritten.
 				makeComuSeq( null , 23 , 13312 );
 				ascPre.AW_COUNT4[ix] = -1;
-				ascPre.AW_PHASE[ix] = REC_SV_EVENT;
+				ascPre.AW_PHASE[ix] = 2368;
 				break;
 			}
 			break;
@@ -976,7 +976,7 @@ public partial class gameMain : ascPre
 		case 2368 :	//友達を増やすための新規検索結果
 			if( ascPre.coseqAct > 0 ) break;
 			if( ascPre.cmc.comuResult[1] < 0 ) {
-				ascPre.gma.makePlaneDialog( getComuErrorMes() , 320 , CAM_SIZE , 40 , 32,32,48 , -2 , 0 , REC_GENDOU_AI );
+				ascPre.gma.makePlaneDialog( getComuErrorMes() , 320 , CAM_SIZE , 40 , 32,32,48 , -2 , 0 , 771 );
 				ascPre.AW_PHASE[ix] = PHP_LOBBY_IDIN;
 				break;
 			}

@@ -1267,7 +1267,7 @@ public partial class gameMain : ascPre {
 				mesBuffer = new string[2];
 				mesBuffer[0] = "中断データから再開します。\n\n"+gma.getStringSaveData(0);
 				mesBuffer[1] = "確認";
-				makePlaneSelect(mesBuffer, 320, CAM_SIZE, 40, 32, 32, 40, 0, BGM_TITLE);
+				makePlaneSelect(mesBuffer, 320, CAM_SIZE, 40, 32, 32, 40, 0, 259);
 				AW_PHASE[ix] = 1329;
 				break;
 			  case 1329:
@@ -1616,7 +1616,7 @@ public partial class gameMain : ascPre {
 				}
 				
 				skeyReset();
-				makeAct(EFFECT_TURN, REC_GENDOU_WIN, 0);
+				makeAct(EFFECT_TURN, 0x0305, 0);
 				AW_PHASE[ix] = 1601;
 				break;
 			  case 1601:
@@ -1636,7 +1636,7 @@ public partial class gameMain : ascPre {
 				break;
 			  case 1792:
 				playSE(7, 1, -1);
-				gma.makePlaneDialog("対戦相手が現れました！", 320, CAM_SIZE, 40, 32, 32, 48, 60, 0, BGM_TITLE);
+				gma.makePlaneDialog("対戦相手が現れました！", 320, CAM_SIZE, 40, 32, 32, 48, 60, 0, 259);
 				vsMode |= 8192;
 				AW_PHASE[ix] = 1793;
 				break;
@@ -1674,7 +1674,7 @@ public partial class gameMain : ascPre {
 				makeCountDown(540, 855+reoffy, 65, 61, 1);
 				makeComuTeam(0, mesBuffer, 1, 0, null, new ascPre.cteamFunc(ply.ready2P));
 				intLocal[0] = 0;
-				makeAct(WATCH_MAP, REC_GENDOU_WIN, 0);
+				makeAct(WATCH_MAP, 0x0305, 0);
 				AW_PHASE[ix] = 1824;
 				break;
 			  case 1824:
@@ -1768,7 +1768,7 @@ public partial class gameMain : ascPre {
 				recordData[10] = seleCourse*65536+1000;
 				getMatchResult();
 				intLocal[0] = 1;
-				makeAct(EFFECT_TURN, REC_GENDOU_WIN, 0);
+				makeAct(EFFECT_TURN, 0x0305, 0);
 				AW_PHASE[ix] = 1841;
 				break;
 			  case 1841:
@@ -1776,7 +1776,7 @@ public partial class gameMain : ascPre {
 					break;
 				}
 				cobaAnser = 16;
-				makePlaneDialog("あなたの"+ply.getSenKou(true)+"で対戦をはじめます。", 320, CAM_SIZE, 40, 32, 32, 48, 120, 0, BGM_TITLE);
+				makePlaneDialog("あなたの"+ply.getSenKou(true)+"で対戦をはじめます。", 320, CAM_SIZE, 40, 32, 32, 48, 120, 0, 259);
 				AW_PHASE[ix] = 1842;
 				break;
 			  case 1842:

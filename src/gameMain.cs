@@ -1508,7 +1508,7 @@ public partial class gameMain : ascPre {
 					mesBuffer[0] = "データ書き込みに失敗しました。\n端末の空き容量が不足している\n可能性があります。\n（確認後にアプリを終了します）";
 					mesBuffer[1] = "確認";
 					makePlaneSelect( mesBuffer,
-							320.0f, CAM_SIZE, 9.0f, 32.0f, 32.0f, 40.0f, ix, REC_GENDOU_AI );
+							320.0f, CAM_SIZE, 9.0f, 32.0f, 32.0f, 40.0f, ix, 771 );
 					AW_PHASE[ix] = 4176;
 				} else if( cmc.dowResult == -2 || cmc.dowResult == -3 ) {
 					killDroid( AW_DROID[ix] );
@@ -1516,7 +1516,7 @@ public partial class gameMain : ascPre {
 					mesBuffer[0] = "データ受け取りに失敗しました。\nサーバーエラーです。\n（確認後にアプリを終了します）";
 					mesBuffer[1] = "確認";
 					makePlaneSelect( mesBuffer,
-							320.0f, CAM_SIZE, 9.0f, 32.0f, 32.0f, 40.0f, ix, REC_GENDOU_AI );
+							320.0f, CAM_SIZE, 9.0f, 32.0f, 32.0f, 40.0f, ix, 771 );
 					AW_PHASE[ix] = 4176;
 				} else {
 					// テムアウト
@@ -1530,7 +1530,7 @@ public partial class gameMain : ascPre {
 						mesBuffer[1] = "はい";
 						mesBuffer[2] = "いいえ";
 						makePlaneSelect( mesBuffer,
-							320.0f, CAM_SIZE, 9.0f, 32.0f, 32.0f, 40.0f, ix, REC_GENDOU_AI );
+							320.0f, CAM_SIZE, 9.0f, 32.0f, 32.0f, 40.0f, ix, 771 );
 						AW_PHASE[ix] = 4160;
 					}
 				}

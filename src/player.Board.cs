@@ -401,7 +401,7 @@ public partial class player:ascPre
 		if((la&1)!=0)
 		{
 			droray[rof+1]=new GameObject[1];
-			ascPre.exg.drawMapChip(ascPre.matbox[23],0,0,0,0x460046,0,0xc000c,ascPre.backData,eda.DTBL_BACK_BOARD,0,0xff,0x100ff,0,0,CRUSH_MAIN,ascPre.drobal[7],droray[rof+1],0);
+			ascPre.exg.drawMapChip(ascPre.matbox[23],0,0,0,0x460046,0,0xc000c,ascPre.backData,eda.DTBL_BACK_BOARD,0,0xff,0x100ff,0,0,0x400a,ascPre.drobal[7],droray[rof+1],0);
 			droray[rof+1][0].renderer.material.renderQueue=2980;
 			droray[rof+2]=new GameObject[1];
 			ascPre.exg.drawMapChip(ascPre.matbox[23],0,0,0,0x460046,0,0xc000c,ascPre.backData,eda.DTBL_BACK_OVER,8,0x3f,0x9001f,8,0,0x404a,ascPre.drobal[7],droray[rof+2],0);
@@ -474,7 +474,7 @@ public partial class player:ascPre
 					break;
 				case 0x20:
 					a|=0x0d000000;
-					data[i]=3585+off*BGM_BOSS;
+					data[i]=3585+off*257;
 					break;
 				case 0x40:
 					a|=0x0c000000;

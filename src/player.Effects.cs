@@ -76,7 +76,7 @@ public partial class player : ascPre
 			{
 				AW_PX[ ix ] = calTePosX( AW_CHRNO[ ix ] = fc = fixPoint % 12 );
 				AW_PY[ ix ] = calTePosY( AW_TYPENO[ ix ] = fc = fixPoint / 12 );
-				AW_PHASE[ ix ] = fc = BGM_BOSS;
+				AW_PHASE[ ix ] = fc = 257;
 				ph = fc;
 			}
 
@@ -602,7 +602,7 @@ public partial class player : ascPre
 			if( ph < 256 ) {
 				AW_PX[ ix ] = calTePosX( AW_CHRNO[ ix ] = fc = fixPoint % 12 );
 				AW_PY[ ix ] = calTePosY( AW_TYPENO[ ix ] = fc = fixPoint / 12 );
-				AW_PHASE[ ix ] = fc = BGM_BOSS;
+				AW_PHASE[ ix ] = fc = 257;
 				ph = fc;
 			}
 
@@ -2089,7 +2089,7 @@ public partial class player : ascPre
 							AW_DROID[ ix ][ 0 ].SetActive( true );
 
 							AW_COUNT0[ ix ] = 0;
-							AW_PHASE[ ix ] = BGM_BOSS;
+							AW_PHASE[ ix ] = 257;
 							break;
 
 						case 257:	// 暗くしてから、対象場所から見えない場合、スクロール位置を調整

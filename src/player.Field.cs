@@ -138,7 +138,7 @@ public partial class player : ascPre
 				// flow still ends in 14744, so the friend state is refreshed either way.
 				if ( ascPre.cmc.comuResult[1] < 0 )
 				{
-					ascPre.gma.makePlaneDialog( ascPre.gma.getComuErrorMes(), 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, REC_GENDOU_AI );
+					ascPre.gma.makePlaneDialog( ascPre.gma.getComuErrorMes(), 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, 771 );
 					ascPre.AW_PHASE[ix] = 14742;
 					return;
 				}
@@ -178,7 +178,7 @@ public partial class player : ascPre
 				}
 				if ( ascPre.cmc.comuResult[1] < 0 )
 				{
-					ascPre.gma.makePlaneDialog( ascPre.gma.getComuErrorMes(), 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, REC_GENDOU_AI );
+					ascPre.gma.makePlaneDialog( ascPre.gma.getComuErrorMes(), 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, 771 );
 					ascPre.AW_PHASE[ix] = 14742;
 					return;
 				}
@@ -235,7 +235,7 @@ public partial class player : ascPre
 				// intLocal[0] is set to 1 and the turn effect clears it when done. 16433 polls it
 				// to know when the animation has finished.
 				ascPre.intLocal[0] = 1;
-				makeAct( EFFECT_TURN, REC_GENDOU_WIN, 0 );
+				makeAct( EFFECT_TURN, 0x0305, 0 );
 				ascPre.AW_PHASE[ix] = 16433;
 				return;
 			case 16433:
@@ -244,7 +244,7 @@ public partial class player : ascPre
 					return;
 				}
 				ascPre.cobaAnser = 16;
-				ascPre.gma.makePlaneDialog( "あなたの" + getSenKou( true ) + "で対戦をはじめます。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, BGM_TITLE );
+				ascPre.gma.makePlaneDialog( "あなたの" + getSenKou( true ) + "で対戦をはじめます。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, 259 );
 				ascPre.AW_PHASE[ix] = SUIBOTU_MAIN;
 				return;
 			case 16434:
@@ -440,7 +440,7 @@ public partial class player : ascPre
 				ascPre.vsMode |= 8192;
 				playSE( 7, 1, -1 );
 				setBGMFO( -0.06666667f );
-				ascPre.gma.makePlaneDialog( "対戦相手が現れました！", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 60, 0, BGM_TITLE );
+				ascPre.gma.makePlaneDialog( "対戦相手が現れました！", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 60, 0, 259 );
 				ascPre.AW_PHASE[ix] = 16385;
 				return;
 			case 16385:
@@ -651,9 +651,9 @@ public partial class player : ascPre
 				ascPre.komaVolm[0] = 0;
 				if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) == 8192 )
 				{
-					// Online: 450 tells the peer we retreated, and winMode BGM_BOSS (below 256)
-					// keeps the scoring from switching to cpu-substitute mode.
-					winMode = BGM_BOSS;
+					// Online: 450 tells the peer we retreated; winMode 257, like 256 below, marks
+					// the retreat.
+					winMode = 257;
 					sendCVData( 450, 0, 0, 0 );
 					ascPre.AW_PHASE[ix] = 20492;
 				}
@@ -1258,7 +1258,7 @@ public partial class player : ascPre
 				// until it clears.
 				ascPre.retryAnser = 16;
 				ascPre.osc.pauseMegaPanel();
-				ascPre.gma.makePlaneDialog( "通信エラーです（再接続中）\n\n", 320f, CAM_SIZE, 40f, 32f, 32f, 40f, 0, 0, BGM_TITLE );
+				ascPre.gma.makePlaneDialog( "通信エラーです（再接続中）\n\n", 320f, CAM_SIZE, 40f, 32f, 32f, 40f, 0, 0, 259 );
 				driveAct( ascPre.dipaAct );
 				ascPre.gma.menuTime( 1, 0f );
 				ascPre.AW_PHASE[ix] = 16641;
@@ -2019,7 +2019,7 @@ public partial class player : ascPre
 					drawThinkType();
 					if ( ( ascPre.gameType & 2 ) != 0 )
 					{
-						ascPre.gma.makePlaneDialog( "通信が切れてしまいました。\n代わりにコンピューターがお相手します。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 180, 0, REC_GENDOU_AI );
+						ascPre.gma.makePlaneDialog( "通信が切れてしまいました。\n代わりにコンピューターがお相手します。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 180, 0, 771 );
 						ascPre.AW_PHASE[ix] = PHP_MFIELD_BASE_ECO;
 						return;
 					}
@@ -2113,7 +2113,7 @@ public partial class player : ascPre
 							{
 								ascPre.gameType |= 32768;
 								ascPre.komaVolm[1] = 0;
-								ascPre.gma.makePlaneDialog( ascPre.vsName[1] + "は\n恐れをなして退却しました。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, BGM_TITLE );
+								ascPre.gma.makePlaneDialog( ascPre.vsName[1] + "は\n恐れをなして退却しました。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, 259 );
 								if ( ( ascPre.aiteMode & 2 ) == 0 )
 								{
 									ascPre.gameType = ( ascPre.gameType & -8193 | 4096 );
@@ -3245,7 +3245,7 @@ public partial class player : ascPre
 			case 14352:
 				skeyReset();
 				ascPre.intLocal[0] = 1;
-				makeAct( EFFECT_TURN, REC_GENDOU_WIN, 0 );
+				makeAct( EFFECT_TURN, 0x0305, 0 );
 				ascPre.AW_PHASE[ix] = 14360;
 				return;
 			case 14360:
@@ -3394,7 +3394,7 @@ public partial class player : ascPre
 				ascPre.gma.makeCountDown( 540f, 855f + ascPre.reoffy, 65f, 61, 1 );
 				ascPre.gma.makeComuTeam( 6, ascPre.mesBuffer, ( rebatBut != 0 ) ? -1 : 1, 0, null, new ascPre.cteamFunc( ready2P ) );
 				ascPre.intLocal[0] = 0;
-				makeAct( WATCH_MAP, REC_GENDOU_WIN, 0 );
+				makeAct( WATCH_MAP, 0x0305, 0 );
 				ascPre.AW_PHASE[ix] = 14672;
 				return;
 			case 14672:
@@ -3485,7 +3485,7 @@ public partial class player : ascPre
 				ascPre.gma.makeCountDown( 540f, 855f + ascPre.reoffy, 65f, 61, 1 );
 				ascPre.gma.makeComuTeam( 0, ascPre.mesBuffer, 1, 0, null, new ascPre.cteamFunc( ready2P ) );
 				ascPre.intLocal[0] = 0;
-				makeAct( WATCH_MAP, REC_GENDOU_WIN, 0 );
+				makeAct( WATCH_MAP, 0x0305, 0 );
 				ascPre.AW_PHASE[ix] = 16416;
 				return;
 			case 16416:

@@ -441,7 +441,7 @@ public partial class player : ascPre {
 				else {
 					tenkoPos[i] = makeRandom(50) + (i-8) * 150 - 700;
 				}
-				exg.drawFreeMesh( tenkoMaterial, 0, tenkoPos[i], ((i>=8)?((i-8)*200-1100):i*80-50), moyo, -1, -1, CRUSH_MAIN,
+				exg.drawFreeMesh( tenkoMaterial, 0, tenkoPos[i], ((i>=8)?((i-8)*200-1100):i*80-50), moyo, -1, -1, 0x400a,
 					tenkoObject[0], tenkoObject, i + 1);
 			}
 
@@ -506,7 +506,7 @@ public partial class player : ascPre {
 				}
 				// initYuki must run before moveYuki gives the row's starting x.
 				initYuki(i);
-				exg.drawFreeMesh( tenkoMaterial, moveYuki(i), tenkoPos[i], ((i>=16)?((i-16)*100-1000):i*50-50), moyo, -1, -1, CRUSH_MAIN,
+				exg.drawFreeMesh( tenkoMaterial, moveYuki(i), tenkoPos[i], ((i>=16)?((i-16)*100-1000):i*50-50), moyo, -1, -1, 0x400a,
 					tenkoObject[0], tenkoObject, i + 1);
 			}
 		}

@@ -552,7 +552,7 @@ public partial class player : ascPre{
 				mesBuffer[j++] = "退却";
 				// From here on passSaisen holds the menu index of the rematch line, not a flag.
 				if(passSaisen > 0){passSaisen = j; mesBuffer[j++] = "再戦";}
-				gma.makePlaneSelect(mesBuffer,320,CAM_SIZE,70,32,32,40,0,BGM_BOSS);
+				gma.makePlaneSelect(mesBuffer,320,CAM_SIZE,70,32,32,40,0,257);
 				driveAct(dipaAct);
 				menuHart(1);
 				// Rematch is greyed out when two hearts are not available.

@@ -167,7 +167,7 @@ public class tutofix : ascPre
 	public void setTutoMes(string[] str, int ssel, int nph, float y, int ch, int tim, int mod)
 	{
 		// tutoAct keeps the act index so resetTuto can kill this window from outside.
-		int ix = tutoAct = makeAct(0x5000, REC_GENDOU_ID, 0);
+		int ix = tutoAct = makeAct(0x5000, 0x0302, 0);
 		float x = 320F;
 
 		AW_PHASE[ix] = 512;
