@@ -436,7 +436,7 @@ public partial class gameMain : ascPre {
 				
 				// 7200 ticks is about two minutes at 60 frames per second.
 				AW_COUNT0[ix] = 7200;		// 応答待機時間
-				AW_PHASE[ix] = ICO_VSB_BREAKQ;
+				AW_PHASE[ix] = 800;
 				break;
 			///////////
 			case 800:

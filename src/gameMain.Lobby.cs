@@ -144,7 +144,7 @@ public partial class gameMain : ascPre
 					playSE( 4 , 0 , -1 );
 					ascPre.osc.pauseMegaPanel( 0 );
 					makeTomoSho( 0 );
-					ascPre.AW_PHASE[ix] = FASET_YANCHA;
+					ascPre.AW_PHASE[ix] = 544;
 					break;
 
 				} else if( checkST( 3 ) ){	//ID検索

@@ -238,7 +238,7 @@ public partial class gameMain : ascPre {
 					if (i >= 0) {
 						exg.drawText("あと "+(i-renCount)+"連勝 で "+eda.STB_REN_TITLE[renTitle+1]+" に昇格！", 0, 38, -4, 49178, 28, 28, 0xffffff, AW_DROID[dipaAct][1], AW_DROID[dipaAct], 11);
 					}
-					AW_PHASE[ix] = ICO_VSB_FTURN;
+					AW_PHASE[ix] = 400;
 					break;
 				}
 				if (renCount > 0) {
@@ -431,7 +431,7 @@ public partial class gameMain : ascPre {
 				getBusyo(intLocal[0], 3);
 				ply.loadImageBusyo(3, intLocal[0]);
 				makePlaneDialog("新たな武将を手に入れました！", 320, 400, 40, 32, 32, 48, -2, 0, 2307);
-				AW_PHASE[ix] = TITLE_MAIN_R;
+				AW_PHASE[ix] = 523;
 				break;
 			  case 523:
 				gmapHart();
@@ -445,7 +445,7 @@ public partial class gameMain : ascPre {
 				AW_SLAVE[ix] = makeAct(BUSYO_SELDIA, 0, ix);
 				AW_COUNT2[AW_SLAVE[ix]] = -1;
 				AW_COUNT3[AW_SLAVE[ix]] = intLocal[0];
-				AW_PHASE[ix] = TITLE_MAIN_U;
+				AW_PHASE[ix] = 524;
 				break;
 			  case 524:
 				gmapHart();
@@ -538,7 +538,7 @@ public partial class gameMain : ascPre {
 					winDemo = true;
 					intLocal[0] = 0;
 					// winDemo makes phase 1286 start a computer match after the walk animation.
-					AW_PHASE[ix] = FASET_YANCHA;
+					AW_PHASE[ix] = 544;
 					AW_COUNT0[ix] = 30;
 					break;
 				}
@@ -1155,7 +1155,7 @@ public partial class gameMain : ascPre {
 				}
 				
 				seleStage = CUB[1]*12;
-				AW_PHASE[ix] = FASET_YANCHA;
+				AW_PHASE[ix] = 544;
 				AW_COUNT0[ix] = 30;
 				break;
 			  case 1168:
@@ -1595,7 +1595,7 @@ public partial class gameMain : ascPre {
 				}
 				if (ply.touchGaiItem(0)) {
 					playSE(4, 0, -1);
-					AW_PHASE[ix] = DIALOG_ERASE;
+					AW_PHASE[ix] = 1548;
 				}
 				break;
 			  case 1548:

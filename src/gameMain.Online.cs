@@ -239,10 +239,10 @@ public partial class gameMain : ascPre {
 				if ( ph == 8200 ) {
 					if ( (pho.ansBack & 15)>0 ) {
 						AW_COUNT0 [ix]  = 600;
-						AW_PHASE[ix] = GMAP_MAIN;
+						AW_PHASE[ix] = 8202;
 						kottiRenZ = recordData [ 59 ];								//colaアイテム
 					}
-				} else if ( ph == GMAP_MAIN ) {
+				} else if ( ph == 8202 ) {
 					if ( pho.ansCore >0 ) {
 						getAns ();
 						aiteRenF = holdAns [ 3 ];
@@ -254,7 +254,7 @@ public partial class gameMain : ascPre {
 						// stage fields.
 						if ( SEB[8] == 0 ) { pho.sendString ( 15 , recordData [ 15 ] , (recordData [ 16 ] *0x10000 + recordData [ 17 ] ), 0 , kottiRenF , wd );
 						} else { pho.sendString ( 15 , 1 , 0xf00f0 , 0 , kottiRenF , wd ); }
-						AW_PHASE[ix] = GMAP_TITLE;
+						AW_PHASE[ix] = 8204;
 					}
 				} else {
 					if ( (pho.ansBack & 15)>0 ) {

@@ -484,7 +484,7 @@ public partial class gameMain : ascPre {
 		// to normal startup.
 		if( cmc.comuResult[1]<0){
 			if(cmc.comuResult[1]==-211){	   kidopyu=512 ; return ;
-			}else if(cmc.comuResult[1]==-212){ kidopyu=FASET_YANCHA ; return ;
+			}else if(cmc.comuResult[1]==-212){ kidopyu=544 ; return ;
 			}else if(cmc.comuResult[1]==-210){ kidopyu=PHP_SETE_INITB ; return ;
 			}else if(cmc.comuResult[1]==-40){
 				  kidosub=1 ;

@@ -1386,7 +1386,7 @@ public partial class gameMain : ascPre {
 						0.0f, -206.0f, -1.0f, 450.0f, 49170, 32.0f, 32.0f, 40.0f, 0xFFFFFF, AW_DROID[dipaAct][1], AW_DROID[dipaAct], 8 );
 				exg.drawText( "乱入された時のルールです。\n一人で遊んでいるときや他の対戦では\n「無料アイテムのみ」を選択しても\nマイアイテムが使用可能です。",
 						0.0f, 64.0f, -1.0f, 600.0f, 49170, 24.0f, 28.0f, 32.0f, 0xFFFFFF, AW_DROID[dipaAct][1], AW_DROID[dipaAct], 10 );
-				AW_PHASE[ix] = ICO_VSB_FTURN;
+				AW_PHASE[ix] = 400;
 				break;
 			case 400:
 				if( dipaAct > 0 ) {

@@ -2142,7 +2142,7 @@ public partial class player : ascPre
 							if( AW_DROID[ ix ][ 0 ] != null ) { return; }
 							if( AW_DIST[ ix ] > 0 ) { return; }
 							AW_SHARE[ AW_MASTOR[ ix ] ] = 256;
-							AW_PHASE[ ix ] = FASET_YANCHA;
+							AW_PHASE[ ix ] = 544;
 							break;
 
 						case 544:	// 落雷演出
@@ -2493,7 +2493,7 @@ public partial class player : ascPre
 
 					AW_COUNT1[ ix ] = 0;
 					AW_COUNT2[ ix ] = makeRandomInt( 2 );
-					AW_PHASE[ ix ] = FASET_YANCHA;
+					AW_PHASE[ ix ] = 544;
 					goto case 544;
 
 				case 544:	// 回転待ち

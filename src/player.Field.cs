@@ -245,7 +245,7 @@ public partial class player : ascPre
 				}
 				ascPre.cobaAnser = 16;
 				ascPre.gma.makePlaneDialog( "あなたの" + getSenKou( true ) + "で対戦をはじめます。", 320f, CAM_SIZE, 40f, 32f, 32f, 48f, 120, 0, 259 );
-				ascPre.AW_PHASE[ix] = SUIBOTU_MAIN;
+				ascPre.AW_PHASE[ix] = 16434;
 				return;
 			case 16434:
 				if ( ascPre.dipaAct > 0 )
@@ -1670,7 +1670,7 @@ public partial class player : ascPre
 					ascPre.AW_PHASE[ix] = 12353;
 					return;
 				}
-				sendCVData( DLEV_BOARD, 0, 0, 0 );
+				sendCVData( 460, 0, 0, 0 );
 				ascPre.AW_PHASE[ix] = 12353;
 				return;
 			case 12353:
@@ -3494,7 +3494,7 @@ public partial class player : ascPre
 				{
 					if ( ascPre.codAct > 0 && touchGaiItem( 1 ) )
 					{
-						ascPre.AW_PHASE[ix] = EVMOVE_MAIN;
+						ascPre.AW_PHASE[ix] = 16424;
 					}
 					return;
 				}

@@ -409,7 +409,7 @@ public partial class player : ascPre {
 	private void tukauItem(int ix, bool sw){
 		talkCPU(plSide, 3);
 		if(plSide == 1) aevFlag |= BA_KOMA;
-		if(sw) sendCVData(PHP_MFIELD_RESTART_CHANGE, tePoint, orgItem, 0);
+		if(sw) sendCVData(320, tePoint, orgItem, 0);
 		fixPoint = tePoint;
 		killAct(dipaAct);		// CPU台詞消去＆エフェクト再生
 		exg.resetDialog();
