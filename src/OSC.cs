@@ -2349,7 +2349,7 @@ public class OSC : ascPre
 		if(bbCode==null){
 			return	"dummyID";
 		}
-		return bbCode[sit>>16][sit&PHP_ACTEND];
+		return bbCode[sit>>16][sit&0xFFFF];
 	}
 
 	//----------バナー---------------------------------------

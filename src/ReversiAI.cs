@@ -185,7 +185,7 @@ public class ReversiAI
 			if (fon == EV_KEY) {
 				evb[p] = (ownItem ? 0 : 2) + (othItem ? 0 : 1);
 			} else if (fon >= ascPre.BOV_EVE && evs != null && (fon - ascPre.BOV_EVE) / 65536 < evs.Length) {
-				switch (evs[(fon - ascPre.BOV_EVE) / 65536] & ascPre.PHP_ACTEND) {
+				switch (evs[(fon - ascPre.BOV_EVE) / 65536] & 0xFFFF) {
 				case 1:
 				case 5:
 				case 8:

@@ -332,7 +332,7 @@ public partial class gameMain : ascPre {
 				}
 				// The new player is made on the server with this general; the reply gives the ID.
 				recordData[REC_MYCHARA] = con_CID = AW_COUNT1[ix];
-				makeComuSeq(null, CON_MAKE_USER, PHP_COBOOM_RETRY);
+				makeComuSeq(null, CON_MAKE_USER, 12288);
 				AW_PHASE[ix] = 3;
 				break;
 			case 3:
@@ -412,7 +412,7 @@ public partial class gameMain : ascPre {
 				if (checkST(0)) {
 					playSE(20, 0, -1);
 					con_rtype = seleCourse;
-					makeComuSeq(null, CON_SND_ENDING, PHP_COBOOM_RETRY);
+					makeComuSeq(null, CON_SND_ENDING, 12288);
 					setFade(129, 256, 0, -1);
 					pushProc(BASE_CLEAR | ACT_DELETE | TITLE_MAIN);
 					nextProcess(GAME_ESCAPE_S);
@@ -504,7 +504,7 @@ public partial class gameMain : ascPre {
 			recordData[REC_SVTIME] = gsb.getNowMin();
 			con_tag = 0;
 			con_list = null;
-			makeComuSeq(null, CON_SV_SAVE, PHP_COBOOM_RETRY);
+			makeComuSeq(null, CON_SV_SAVE, 12288);
 			setFade(1, 256, 0, -1);
 			setePhase = 17;
 			break;
@@ -622,7 +622,7 @@ public partial class gameMain : ascPre {
 				exg.drawZoomImage(ply.materialBusyo(i), -240f, 0f, -2f, 25f, 20f, 150f, 150f, 49290, 80f, 80f, o, dr, st + 1);
 				exg.drawText(ply.getGloBusyoName(i), -180f, -20f, -4f, 49160, 32f, 32f, DIMO_COLOR, o, dr, st + 2);
 				exg.drawText(ply.getGloBusyoData(i, 1), -180f, 22f, -4f, 49160, 24f, 24f, DIMO_COLOR, o, dr, st + 3);
-				exg.drawText(getDayString(recordData[REC_END_DAY + p]) + "\n" + (recordData[REC_END_BAT + p] & PHP_ACTEND) + "戦", 280f, 0f, -4f, 49161, 20f, 24f, DIMO_COLOR, o, dr, st + 4);
+				exg.drawText(getDayString(recordData[REC_END_DAY + p]) + "\n" + (recordData[REC_END_BAT + p] & 0xFFFF) + "戦", 280f, 0f, -4f, 49161, 20f, 24f, DIMO_COLOR, o, dr, st + 4);
 				break;
 			default:
 				p = CUB[CUB_RANKPAGE];
@@ -654,7 +654,7 @@ public partial class gameMain : ascPre {
 			}
 			return s;
 		}
-		s = "段位 " + eda.STB_REN_TITLE[r[REC_CBAT_REN] >> 16] + "　最多連勝 " + (r[REC_CBAT_REN] & PHP_ACTEND) + "　連勝中 " + r[REC_BEGIREN];
+		s = "段位 " + eda.STB_REN_TITLE[r[REC_CBAT_REN] >> 16] + "　最多連勝 " + (r[REC_CBAT_REN] & 0xFFFF) + "　連勝中 " + r[REC_BEGIREN];
 		if (rankidVolm != null) {
 			s += "\nランキング " + rankidPart + "位";
 		}
@@ -932,7 +932,7 @@ public partial class gameMain : ascPre {
 		if (sw != 0) {
 			recordData[REC_SVTIME] = gsb.getNowMin();
 			con_tag = sw;
-			makeComuSeq(null, CON_SV_SAVE, PHP_COBOOM_RETRY);
+			makeComuSeq(null, CON_SV_SAVE, 12288);
 		}
 	}
 
@@ -1312,7 +1312,7 @@ public partial class gameMain : ascPre {
 		if (!nowGenDou() || (recordData[REC_GENDOU_STAGE] >> 16) != seleCourse) {
 			return;
 		}
-		int s = recordData[REC_GENDOU_STAGE] & PHP_ACTEND;
+		int s = recordData[REC_GENDOU_STAGE] & 0xFFFF;
 		int page = s / 12;
 		if (AW_ARRAY[contAct][page % 3] != page) {
 			return;

@@ -276,7 +276,7 @@ public partial class gameMain : ascPre {
 					con_arti = bbCodeID[iabResult >> 16][iabResult & 0xffff];
 					con_reci = iabReceipt;
 					Debug.Log("課金API成果の処理 IR:" + iabResult + " TID:" + con_trid);
-					makeComuSeq(null, 16, PHP_COBOOM_RETRY);
+					makeComuSeq(null, 16, 12288);
 					AW_PHASE[ix] = 322;
 				}else{
 					osc.initKakinData();		// 画面を更新せずにデータだけ初期化する
@@ -403,7 +403,7 @@ public partial class gameMain : ascPre {
 				driveAct(AW_SLAVE[ix]);
 				// ネットアクセス開始
 				con_arti = bbCodeID[AW_COUNT3[ix]][AW_COUNT2[ix]];
-				makeComuSeq(null, 15, PHP_COBOOM_RETRY);
+				makeComuSeq(null, 15, 12288);
 				AW_PHASE[ix] = 769;
 				break;
 			///////////
@@ -459,7 +459,7 @@ public partial class gameMain : ascPre {
 				// 領収書を処理
 				con_arti = bbCodeID[iabResult >> 16][iabResult & 0xffff];
 				con_reci = iabReceipt;
-				makeComuSeq(null, 16, PHP_COBOOM_RETRY);
+				makeComuSeq(null, 16, 12288);
 				AW_PHASE[ix] = 816;
 				break;
 			///////////
@@ -682,7 +682,7 @@ public partial class gameMain : ascPre {
 					}
 					// The server is told about the gifts only when a character id was listed.
 					if(con_list.Length>0){		// アイテムorビンゴがあった場合のみ記録する
-						gma.makeComuSeq(null, 32, PHP_COBOOM_RETRY);
+						gma.makeComuSeq(null, 32, 12288);
 						AW_PHASE[ix] = 1060;
 					}
 				}
@@ -766,7 +766,7 @@ public partial class gameMain : ascPre {
 				if(AW_COUNT1[ix]==2){		// ポータルの閲覧時のみ実行
 					recordData[31] = gsb.getNowMin();		// 最終閲覧日時を更新
 					con_tag = 9;
-					makeComuSeq(null, 18, PHP_COBOOM_RETRY);
+					makeComuSeq(null, 18, 12288);
 					AW_PHASE[ix] = 2052;
 				}else	goto case 2054;
 				break;
@@ -782,7 +782,7 @@ public partial class gameMain : ascPre {
 				}
 				gma.makeComuSeq(null, ( AW_COUNT1[ix]==0
 					? 20
-					: (AW_COUNT1[ix]==1 ? 31 : 21)), PHP_COBOOM_RETRY);
+					: (AW_COUNT1[ix]==1 ? 31 : 21)), 12288);
 				AW_PHASE[ix] = 2064;
 				break;
 			case 2056:
@@ -986,7 +986,7 @@ public partial class gameMain : ascPre {
 						, AW_PY[ix]+ctmp0-AW_DY[ix]/2+16, 0);
 				}
 				for(lp = 0; lp < AW_STRING[ix].Length - 1; lp++){
-					if((bcol & PHP_COBOOM_RETRY) == 0){
+					if((bcol & 12288) == 0){
 						// 縦選択肢
 						if(AW_STRING[ix][lp+1] != null){
 							skeySetM(skeyArea + lp + 1, 4, AW_STRING[ix][lp+1], 32, 32, 32, DBUT_COLOR_N, DBUT_COLOR_P, 300);
@@ -1052,7 +1052,7 @@ public partial class gameMain : ascPre {
 						playSE(
 							(AW_CHSTS[ix] & DIPAW_OTOSO) != 0
 								? AW_ARRAY[ix][lp]
-								: (AW_CHSTS[ix] & PHP_COBOOM_RETRY) != 0
+								: (AW_CHSTS[ix] & 12288) != 0
 									? ((AW_CHSTS[ix] & 0x2000) != 0
 										? (lp!=0 && lp!=3 ? 4 : 3)
 										: (lp!=0 && lp!=2 ? 4 : 3))
@@ -1065,7 +1065,7 @@ public partial class gameMain : ascPre {
 				// Button 3 under 0x8000 starts the reward video flow instead of returning a
 				// choice.
 				if(((AW_CHSTS[ix] & 0x8000)!=0) && lp==3){
-					makeComuSeq(null, 46, PHP_COBOOM_RETRY);
+					makeComuSeq(null, 46, 12288);
 					AW_PHASE[ix] = 0x40;
 					break;
 				}
@@ -1117,7 +1117,7 @@ public partial class gameMain : ascPre {
 						osc.saveRecord();
 					}
 				}
-				makeComuSeq(null, 47, PHP_COBOOM_RETRY);
+				makeComuSeq(null, 47, 12288);
 				AW_PHASE[ix] = 0x46;
 				break;
 			case 0x0046:

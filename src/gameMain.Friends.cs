@@ -87,7 +87,7 @@ public partial class gameMain: ascPre {
 							tomoPhase +=tmp +32;
 							con_volm =1;
 							con_tag =2;
-							gma.makeComuSeq(null,101,PHP_COBOOM_RETRY);
+							gma.makeComuSeq(null,101,12288);
 						} else {
 							tomoPhase +=tmp +32;
 							con_list =null;
@@ -453,7 +453,7 @@ public partial class gameMain: ascPre {
 		// The stage value packs two numbers: the upper 16 bits go to the first argument and the
 		// masked lower bits go to the second.
 		int num =zst >> 16;
-		int num2 =zst & PHP_ACTEND;
+		int num2 =zst & 0xFFFF;
 		short[] array =ply.calBanCourse(num,num2);
 		// Cell codes begin at index 38 and are read one per cell, in rows, then columns.
 		int num3 =38;
@@ -484,7 +484,7 @@ public partial class gameMain: ascPre {
 				// writes go past the 16384-entry buffer.
 				int num9 =(num7+j) *128*10 +(num8+k)*10;
 				int num10 =array[num3++];
-				num10 &= PHP_ACTEND;
+				num10 &= 0xFFFF;
 				switch (num10 & 3840) {
 				case 1024:
 					color32 = new Color(0f,0.6f,0.3019608f);

@@ -237,7 +237,7 @@ public partial class gameMain : ascPre
 			int md = ascPre.recordData[REC_SV_TYPE];
 			// For a retry-type save whose low 5 bits equal 17, the low 16 bits of recordData[59]
 			// are cleared, and the higher bits are kept.
-			if( ( md & PHP_COBOOM_RETRY ) > 0 && ( md &31 ) == 17 ) {
+			if( ( md & 12288 ) > 0 && ( md &31 ) == 17 ) {
 				ascPre.recordData[59] &= ~0xffff;
 			}
 
@@ -275,7 +275,7 @@ public partial class gameMain : ascPre
 			// The server request that consumes a life is sent only when needHart(999) is false.
 			if( !needHart( 999 ) ) {
 				ascPre.con_volm = 1;
-				ascPre.gma.makeComuSeq( null , 13 , PHP_COBOOM_RETRY );
+				ascPre.gma.makeComuSeq( null , 13 , 12288 );
 			}
 			ascPre.AW_PHASE[ix] = 1033;
 			break;

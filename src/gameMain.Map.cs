@@ -66,7 +66,7 @@ public partial class gameMain : ascPre {
 				maxStage = getMaxStage(seleCourse);
 				// The low bits of the course record hold the selected stage; the high 16 bits hold
 				// a pending result code that phase 408 reads.
-				seleStage = recordData[40+seleCourse] & PHP_ACTEND;
+				seleStage = recordData[40+seleCourse] & 0xFFFF;
 				vsChara[0] = recordData[30];
 				ply.loadImageBusyo(0, vsChara[0]);
 				checkGenDou(seleCourse, true);
@@ -220,7 +220,7 @@ public partial class gameMain : ascPre {
 				// The best-streak record packs the rank title in the high 16 bits and the best
 				// count in the low bits.
 				renTitle = renBest >> 16;
-				renBest &= PHP_ACTEND;
+				renBest &= 0xFFFF;
 				// A streak of 3 or more that beats the best is offered a paid keep before it is
 				// reset, except in trial play or under child lock.
 				if (renCount >= 3 && renCount > renBest && !OTAMESI && SEB[17] == 0) {
@@ -467,7 +467,7 @@ public partial class gameMain : ascPre {
 
 				if (intLocal[1] != 0) {
 					con_list = string.Concat("", intLocal[0]);
-					gma.makeComuSeq(null, 32, PHP_COBOOM_RETRY);
+					gma.makeComuSeq(null, 32, 12288);
 					AW_PHASE[ix] = 526;
 					break;
 				}
@@ -1091,7 +1091,7 @@ public partial class gameMain : ascPre {
 				con_sopen = 1;
 				// The world id packs the block and course as block+1 + course*1000.
 				con_world = CUB[1]+1+seleCourse*1000;
-				makeComuSeq(null, 34, PHP_COBOOM_RETRY);
+				makeComuSeq(null, 34, 12288);
 				AW_PHASE[ix] = 1153;
 				break;
 			  case 1153:
@@ -1466,7 +1466,7 @@ public partial class gameMain : ascPre {
 				}
 				movieRetry = 7200;
 				osc.saveRecord();
-				makeComuSeq(null, 46, PHP_COBOOM_RETRY);
+				makeComuSeq(null, 46, 12288);
 				AW_PHASE[ix] = 1410;
 				break;
 			  case 1410:
@@ -1511,11 +1511,11 @@ public partial class gameMain : ascPre {
 					break;
 				}
 				// A finished video grants its item unless the item id is 14.
-				if (con_movResult == 1 && (movieItem & PHP_ACTEND) != 14) {
-					addBItem(1, (movieItem & PHP_ACTEND)+16, 1, 0);
+				if (con_movResult == 1 && (movieItem & 0xFFFF) != 14) {
+					addBItem(1, (movieItem & 0xFFFF)+16, 1, 0);
 					osc.saveRecord();
 				}
-				makeComuSeq(null, 47, PHP_COBOOM_RETRY);
+				makeComuSeq(null, 47, 12288);
 				AW_PHASE[ix] = 1417;
 				break;
 			  case 1417:
@@ -1949,7 +1949,7 @@ public partial class gameMain : ascPre {
 					  hanaRet--;
 					  // The video flow finished without a reward, or with item 14, frees the slot
 					  // without text.
-					  if (henbanRet == 3 || (henbanRet == 2 && (movieItem & PHP_ACTEND) != 14)) {
+					  if (henbanRet == 3 || (henbanRet == 2 && (movieItem & 0xFFFF) != 14)) {
 						  henbanRet = 0;
 						  AW_WARRAY[ix][0][i] = 0;
 						  continue;

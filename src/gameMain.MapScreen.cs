@@ -14,9 +14,9 @@ public partial class gameMain : ascPre
         // Set only for type 17 with the retry flag set and bit 256 clear. Otherwise it is reset to
         // 0.
         if ((gameType & 31) == 17 &&
-                (gameType & PHP_COBOOM_RETRY) != 0 &&
+                (gameType & 12288) != 0 &&
                    (gameType & 256) == 0) {
-            recordData[18] = recordData[59] & PHP_ACTEND;
+            recordData[18] = recordData[59] & 0xFFFF;
         } else {
             recordData[18] = 0;
         }
@@ -957,7 +957,7 @@ public partial class gameMain : ascPre
                     jump = Mathf.Sin((dTiming + i * 17) % 180 * Mathf.PI / 90) *
                     4;
                     overObjectPos(AW_DRORAY[gmapAct][st][ii + 4], 10, 0,
-                          (AW_WARRAY[gmapAct][st][i * 2 + 1] & PHP_ACTEND) -
+                          (AW_WARRAY[gmapAct][st][i * 2 + 1] & 0xFFFF) -
                                  1000 + jump, 0);
                 }
                 // Glow step for a touched point. A positive value rises by 32 up to 128, so 16

@@ -738,9 +738,9 @@ public partial class gameMain : ascPre {
 	//オンライン情報の取得
 	private void getOpenStage () {
 		aiteOpen	= holdAns [ 0 ];
-		// The upper 16 bits hold one stage value; the lower bits are masked with PHP_ACTEND.
+		// The upper 16 bits hold one stage value; the lower 16 bits hold the other.
 		aiteMax [ 0 ] = holdAns [ 1 ] >>16;
-		aiteMax [ 1 ] = holdAns [ 1 ] & PHP_ACTEND;
+		aiteMax [ 1 ] = holdAns [ 1 ] & 0xFFFF;
 		aiteMax [ 2 ] = 0;
 		aiteMax [ 3 ] = 0;
 	}

@@ -608,7 +608,7 @@ public partial class gameMain : ascPre {
 
 
 		//
-		rt +=  "\n＜戦場 " + ((recordData[REC_SV_STAGE+po]&PHP_ACTEND)+1) + "＞"  ;
+		rt +=  "\n＜戦場 " + ((recordData[REC_SV_STAGE+po]&0xFFFF)+1) + "＞"  ;
 
 		//
 		rt += "\n" + "対戦武将：" + gsb.loadName(recordData, REC_SV_NAME+po, 16) ;
@@ -628,7 +628,7 @@ public partial class gameMain : ascPre {
 	// ---
 		string tx ;
 		switch(mod){
-		case 0:		tx = "動物武将が現れました！\n戦場 " + ((recordData[REC_GENDOU_STAGE]&PHP_ACTEND)+1) + " にいるようです。\n\n\n\n\n\n" ;	break ;
+		case 0:		tx = "動物武将が現れました！\n戦場 " + ((recordData[REC_GENDOU_STAGE]&0xFFFF)+1) + " にいるようです。\n\n\n\n\n\n" ;	break ;
 		case 1:		tx = "動物武将は一目散に退散しました！\n\n\n\n\n\n\n" ;	break ;
 		default:	tx = "動物武将はどこかに行ってしまいました！\n\n\n\n\n\n\n" ;	break ;
 		}
@@ -689,8 +689,8 @@ public partial class gameMain : ascPre {
 	void titleKeyGenDou(bool sw){
 	// ---
 		if( sw && nowGenDou() ) {
-			// The upper 16 bits hold the stage index. The lower bits hold the battlefield shown
-			// via PHP_ACTEND.
+			// The upper 16 bits hold the stage index. The lower 16 bits hold the battlefield
+			// shown.
 			int qq = recordData[REC_GENDOU_STAGE] >> 16 ;
 			if( softData[qq] > 0 ) {
 				exg.drawZoomImage(matbox[18], (recordData[5]!=0) ? 40f : 53f, (recordData[5]!=0) ? (-66.0f) : (-88.0f), drawP4,  1832.0f, 268.0f, 148, 124,

@@ -539,7 +539,7 @@ public partial class gameMain : ascPre {
 				} else {
 					userName = intext;
 					con_CID = recordData[30];
-					makeComuSeq( null, 25, PHP_COBOOM_RETRY );
+					makeComuSeq( null, 25, 12288 );
 					AW_PHASE[ix] = 597;
 				}
 				break;
@@ -1086,7 +1086,7 @@ public partial class gameMain : ascPre {
 				a = recordData[REC_SV_TYPE];
 				// A save interrupted during a network match is forced into a computer match: flag
 				// 256 is set and REC_SV_AI becomes 2.
-				if( (a & PHP_COBOOM_RETRY) > 0 ) {
+				if( (a & 12288) > 0 ) {
 					if( (a & 31) == 17 ) recordData[59] &= ~0xFFFF;
 					recordData[REC_SV_TYPE] |= 256;
 					recordData[REC_SV_AI] = 2;
@@ -1190,7 +1190,7 @@ public partial class gameMain : ascPre {
 				// matches the dialog text that says no life is lost now.
 				if( !needHart(999) ) {
 					con_volm = 1;
-					gma.makeComuSeq( null, 13, PHP_COBOOM_RETRY ); 
+					gma.makeComuSeq( null, 13, 12288 ); 
 				}
 				AW_PHASE[ix] = 1321;
 				break;
@@ -1252,7 +1252,7 @@ public partial class gameMain : ascPre {
 					System.Array.Copy( recordData, REC_SV_BACK, recordData, 2048, 512 );
 				}
 				a = recordData[REC_SV_TYPE];
-				if( (a & PHP_COBOOM_RETRY) > 0 && (a & 31) == 17 ) {
+				if( (a & 12288) > 0 && (a & 31) == 17 ) {
 					recordData[59] &= ~0xFFFF;
 				}
 				mesBuffer = new string[ 4 ];
@@ -1282,7 +1282,7 @@ public partial class gameMain : ascPre {
 			case 1544:
 				if( !needHart(999) ) {
 					con_volm = 1;
-					gma.makeComuSeq( null, 13, PHP_COBOOM_RETRY ); 
+					gma.makeComuSeq( null, 13, 12288 ); 
 				}
 				AW_PHASE[ix] = 1545;
 				break;

@@ -20,7 +20,7 @@ public partial class player:ascPre
 			short[] TBL_CUD=calBanCourse(ascPre.seleCourse,seleStage);
 			for(i=0;i<14;i++)
 				ascPre.recordData[REC_SV_EVENT+i]=TBL_CUD[10+i*2]+(TBL_CUD[10+i*2+1]<<16);
-			if((ascPre.gameType&PHP_MFIELD_RYOU)==0)
+			if((ascPre.gameType&12544)==0)
 			{
 				if((ascPre.gameType&0x1f)==16)
 				{
@@ -607,7 +607,7 @@ public partial class player:ascPre
 				{
 					futicou++;
 					if(h==0x00)data[d]|=0x1000;
-					else if(h==0x05)data[d]|=PHP_MFIELD_TEND;
+					else if(h==0x05)data[d]|=12288;
 					else if(h==0x01)data[d]|=0x2000;
 					else futicou--;
 				}

@@ -118,13 +118,13 @@ public partial class player : ascPre
 				case 1:
 				case 3:
 					ascPre.con_volm = 1;
-					ascPre.gma.makeComuSeq( null, 9, PHP_MFIELD_RDRAW );
+					ascPre.gma.makeComuSeq( null, 9, 13312 );
 					break;
 				case 2:
-					ascPre.gma.makeComuSeq( null, 7, PHP_MFIELD_RDRAW );
+					ascPre.gma.makeComuSeq( null, 7, 13312 );
 					break;
 				case 4:
-					ascPre.gma.makeComuSeq( null, 7, PHP_MFIELD_RDRAW );
+					ascPre.gma.makeComuSeq( null, 7, 13312 );
 					break;
 				}
 				ascPre.AW_PHASE[ix] = 14740;
@@ -168,7 +168,7 @@ public partial class player : ascPre
 				{
 					goto case 14736;
 				}
-				ascPre.gma.makeComuSeq( "ブロック中", 8, PHP_MFIELD_RDRAW );
+				ascPre.gma.makeComuSeq( "ブロック中", 8, 13312 );
 				ascPre.AW_PHASE[ix] = 14747;
 				return;
 			case 14747:
@@ -260,7 +260,7 @@ public partial class player : ascPre
 			case 4112:
 				work = -1;
 				count = 0;
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) != 0 )
+				if ( ( ascPre.gameType & 12288 ) != 0 )
 				{
 					// count doubles as an online flag here: 0 for local play, 60 for online. It
 					// selects tutorial set 12 or 13 and sets the dialog length (60*5 frames).
@@ -296,7 +296,7 @@ public partial class player : ascPre
 					// empty.
 					for ( n = 0; n < 14; n++ )
 					{
-						if ( ( evNo = ascPre.recordData[REC_SV_EVENT + n] & PHP_ACTEND ) > 0 )
+						if ( ( evNo = ascPre.recordData[REC_SV_EVENT + n] & 0xFFFF ) > 0 )
 						{
 							if ( ( count == 0 && ascPre.tut.checkTuto( 12, evNo, true ) ) || ( count != 0 && ascPre.tut.checkTuto( 13, evNo, true ) ) )
 							{
@@ -522,7 +522,7 @@ public partial class player : ascPre
 				destroyAI();
 				ascPre.recordData[31] = ascPre.gsb.getNowMin();
 				ascPre.con_tag = 0;
-				ascPre.gma.makeComuSeq( null, 18, PHP_MFIELD_TEND );
+				ascPre.gma.makeComuSeq( null, 18, 12288 );
 				ascPre.AW_PHASE[ix] = 20489;
 				return;
 			case 20489:
@@ -549,7 +549,7 @@ public partial class player : ascPre
 				}
 				// In an online match the local result waits until the peer's reply bits (ansBack
 				// low nibble) arrive.
-				if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) == 8192 && ( ascPre.pho.ansBack & 15 ) == 0 )
+				if ( ( ascPre.gameType & 12544 ) == 8192 && ( ascPre.pho.ansBack & 15 ) == 0 )
 				{
 					return;
 				}
@@ -649,7 +649,7 @@ public partial class player : ascPre
 			case 20504:
 				// The player's piece count is zeroed so the result scores this as a loss.
 				ascPre.komaVolm[0] = 0;
-				if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) == 8192 )
+				if ( ( ascPre.gameType & 12544 ) == 8192 )
 				{
 					// Online: 450 tells the peer we retreated; winMode 257, like 256 below, marks
 					// the retreat.
@@ -712,7 +712,7 @@ public partial class player : ascPre
 						menuHart( 1 );
 						playSE( 8, 2, -1 );
 						ascPre.con_volm = 1;
-						ascPre.gma.makeComuSeq( null, 13, PHP_MFIELD_TEND );
+						ascPre.gma.makeComuSeq( null, 13, 12288 );
 					}
 					ascPre.AW_PHASE[ix] = 20516;
 					return;
@@ -900,7 +900,7 @@ public partial class player : ascPre
 					}
 				}
 				ascPre.con_volm = 1;
-				ascPre.gma.makeComuSeq( null, 12, PHP_MFIELD_TEND );
+				ascPre.gma.makeComuSeq( null, 12, 12288 );
 				ascPre.AW_PHASE[ix] = 13059;
 				return;
 			case 13059:
@@ -1135,7 +1135,7 @@ public partial class player : ascPre
 					makeRescC( false );
 					// The VS banner appears only in offline story play on every fourth stage
 					// (stage%4 == 3) or in the animal-general mode.
-					drawResultVS( ( ascPre.gameType & 31 ) != 16 && ( ascPre.gameType & PHP_MFIELD_RYOU ) == 0 && ( ( ascPre.seleStage & PHP_ACTEND ) % 4 == 3 || checkVSGenDou( ascPre.gameType ) ) );
+					drawResultVS( ( ascPre.gameType & 31 ) != 16 && ( ascPre.gameType & 12544 ) == 0 && ( ( ascPre.seleStage & 0xFFFF ) % 4 == 3 || checkVSGenDou( ascPre.gameType ) ) );
 					drawResultTeban( ascPre.stSide, 0, false );
 					drawResultStone( 0, 0 );
 				}
@@ -1463,7 +1463,7 @@ public partial class player : ascPre
 				eneActive( ascPre.droDia, 9, 1, ascPre.dTiming % 60 < 40 );
 				// Break-in during item targeting: the targeting is closed so the break-in flow
 				// starts from a clean turn.
-				if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) == 0 && ascPre.cobaResult > 0 )
+				if ( ( ascPre.gameType & 12544 ) == 0 && ascPre.cobaResult > 0 )
 				{
 					endIDIA( ascPre.plSide );
 					ascPre.retryPoint = 1;
@@ -1659,7 +1659,7 @@ public partial class player : ascPre
 				return;
 			case 12352:
 				// Only online matches sync the board end. Offline play goes straight to scoring.
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) != 8192 )
+				if ( ( ascPre.gameType & 12288 ) != 8192 )
 				{
 					ascPre.AW_PHASE[ix] = PHP_MFIELD_RYOU;
 					return;
@@ -1674,7 +1674,7 @@ public partial class player : ascPre
 				ascPre.AW_PHASE[ix] = 12353;
 				return;
 			case 12353:
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) == 8192 )
+				if ( ( ascPre.gameType & 12288 ) == 8192 )
 				{
 					if ( comodeChange( true ) )
 					{
@@ -1778,7 +1778,7 @@ public partial class player : ascPre
 				ascPre.gma.makeModeDisp( -1 );
 				ascPre.vsMaster = true;
 				// The low word of recordData[10] is the stage. 1000 marks a checkpoint match.
-				work = ( ascPre.recordData[10] >= 0 ) ? ( ascPre.recordData[10] & PHP_ACTEND ) : -1;
+				work = ( ascPre.recordData[10] >= 0 ) ? ( ascPre.recordData[10] & 0xFFFF ) : -1;
 				if ( work == 1000 || isBreakSekisyo() )
 				{
 					ascPre.seleCourse = ascPre.recordData[10] >> 16;
@@ -2026,7 +2026,7 @@ public partial class player : ascPre
 					ascPre.gameType |= 16384;
 				}
 				actionBoard( true );
-				if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) == 0 && ascPre.cobaResult > 0 )
+				if ( ( ascPre.gameType & 12544 ) == 0 && ascPre.cobaResult > 0 )
 				{
 					eraseEv2P();
 					ascPre.retryPoint = ( ascPre.plSide != 1 ) ? 256 : 0;
@@ -2040,7 +2040,7 @@ public partial class player : ascPre
 				}
 				// Online 2P side: the moves come from the peer. Items are replayed in three steps:
 				// scroll to the item, play its animation, then apply it.
-				if ( ascPre.plSide == 2 && ( ascPre.gameType & PHP_MFIELD_TEND ) == 8192 )
+				if ( ascPre.plSide == 2 && ( ascPre.gameType & 12288 ) == 8192 )
 				{
 					syncIList( 1, false );
 					syncIList( 2, false );
@@ -2246,7 +2246,7 @@ public partial class player : ascPre
 									count = ( ( ascPre.backBoard[tePoint] & 2031616 ) - BOV_EVE ) / 65536;
 									if ( count < 14 )
 									{
-										count = ( ascPre.recordData[REC_SV_EVENT + count] & PHP_ACTEND ) - 1;
+										count = ( ascPre.recordData[REC_SV_EVENT + count] & 0xFFFF ) - 1;
 									}
 									else
 									{
@@ -2475,7 +2475,7 @@ public partial class player : ascPre
 					aiEvent = -1;
 					// The AI picks the event target only when this side is controlled locally by
 					// the computer.
-					if ( ( ascPre.plSide != 2 || ( ascPre.gameType & PHP_MFIELD_TEND ) != 8192 ) && ( ascPre.plSide != 1 || ascPre.SEB[6] != 0 ) && !( ( ascPre.plSide == 2 && ( ascPre.gameType & 4096 ) != 0 ) || noulev[ascPre.plSide - 1] == 51 ) )
+					if ( ( ascPre.plSide != 2 || ( ascPre.gameType & 12288 ) != 8192 ) && ( ascPre.plSide != 1 || ascPre.SEB[6] != 0 ) && !( ( ascPre.plSide == 2 && ( ascPre.gameType & 4096 ) != 0 ) || noulev[ascPre.plSide - 1] == 51 ) )
 					{
 						aiEvent = getEventTarget();
 					}
@@ -2567,7 +2567,7 @@ public partial class player : ascPre
 				goto case 12288;
 			case 12288:
 				actionBoard( true );
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) == 8192 && ascPre.plSide == 1 )
+				if ( ( ascPre.gameType & 12288 ) == 8192 && ascPre.plSide == 1 )
 				{
 					if ( fikeysw != 4 )
 					{
@@ -2678,7 +2678,7 @@ public partial class player : ascPre
 			case 12320:
 				isEffect = 0;
 				actionBoard( true );
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) == 8192 )
+				if ( ( ascPre.gameType & 12288 ) == 8192 )
 				{
 					if ( ascPre.plSide == 2 )
 					{
@@ -2759,7 +2759,7 @@ public partial class player : ascPre
 				ascPre.rescShare = calSenyu( ascPre.komaVolm[0] + ascPre.komaVolm[1] * 256 );
 				ascPre.rescStar = calStar( ascPre.rescShare );
 				telop = null;
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) == 0 )
+				if ( ( ascPre.gameType & 12288 ) == 0 )
 				{
 					switch ( ascPre.rescStar )
 					{
@@ -2797,7 +2797,7 @@ public partial class player : ascPre
 						nextRen = nextTitle();
 						if ( nextRen >= 0 )
 						{
-							telop = "あと " + ( nextRen - ( ascPre.recordData[59] & PHP_ACTEND ) ) + "連勝で " + eda.STB_REN_TITLE[( ascPre.recordData[59] >> 16 ) + 1] + " に昇格だよ！\u3000";
+							telop = "あと " + ( nextRen - ( ascPre.recordData[59] & 0xFFFF ) ) + "連勝で " + eda.STB_REN_TITLE[( ascPre.recordData[59] >> 16 ) + 1] + " に昇格だよ！\u3000";
 						}
 					}
 					if ( ascPre.rescStar == 4 )
@@ -2831,7 +2831,7 @@ public partial class player : ascPre
 				}
 				if ( ( ascPre.gameType & 31 ) != 16 )
 				{
-					if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) != 0 )
+					if ( ( ascPre.gameType & 12544 ) != 0 )
 					{
 						if ( ( ascPre.gameType & 256 ) == 0 )
 						{
@@ -2856,7 +2856,7 @@ public partial class player : ascPre
 				work = 0;
 				// Mode 17 online is ranked: a win extends our streak, a loss or a forfeit (bit
 				// 256) ends it.
-				if ( ( ascPre.gameType & 31 ) == 17 && ( ascPre.gameType & PHP_MFIELD_RYOU ) != 0 )
+				if ( ( ascPre.gameType & 31 ) == 17 && ( ascPre.gameType & 12544 ) != 0 )
 				{
 					if ( ( ascPre.gameType & 256 ) != 0 )
 					{
@@ -2888,13 +2888,13 @@ public partial class player : ascPre
 					{
 						ascPre.recordData[3] |= 1048576;
 					}
-					if ( ( ascPre.recordData[59] & PHP_ACTEND ) > ascPre.recordData[58] )
+					if ( ( ascPre.recordData[59] & 0xFFFF ) > ascPre.recordData[58] )
 					{
-						ascPre.recordData[58] = ascPre.recordData[59] & PHP_ACTEND;
+						ascPre.recordData[58] = ascPre.recordData[59] & 0xFFFF;
 					}
-					if ( ( ascPre.recordData[59] & PHP_ACTEND ) > ascPre.recordData[18] )
+					if ( ( ascPre.recordData[59] & 0xFFFF ) > ascPre.recordData[18] )
 					{
-						ascPre.recordData[18] = ascPre.recordData[59] & PHP_ACTEND;
+						ascPre.recordData[18] = ascPre.recordData[59] & 0xFFFF;
 					}
 					ascPre.kottiRenZ = ascPre.recordData[59];
 				}
@@ -2906,7 +2906,7 @@ public partial class player : ascPre
 				// Friend-match streaks are tracked separately and sent to the friend record.
 				if ( ( ascPre.gameType & 2 ) != 0 || ( ascPre.aiteMode & 2 ) != 0 )
 				{
-					if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) != 0 )
+					if ( ( ascPre.gameType & 12544 ) != 0 )
 					{
 						if ( ascPre.rescStar > 0 )
 						{
@@ -3348,7 +3348,7 @@ public partial class player : ascPre
 					}
 					// The next stage is drawn from the shared seed so both peers propose the same
 					// field.
-					ascPre.rescStage = ascPre.gma.decodeZstage( ascPre.limStage, ascPre.makeRandomSRN( ascPre.limStage[3], ascPre.gma.codeZstage( ascPre.rescStage >> 16, ascPre.rescStage & PHP_ACTEND ) ) );
+					ascPre.rescStage = ascPre.gma.decodeZstage( ascPre.limStage, ascPre.makeRandomSRN( ascPre.limStage[3], ascPre.gma.codeZstage( ascPre.rescStage >> 16, ascPre.rescStage & 0xFFFF ) ) );
 					killDroid( ascPre.droNazu, 0, 7 );
 					killDroid( ascPre.drobal, 15, 1 );
 					killAct( ascPre.resultAct );
@@ -3576,7 +3576,7 @@ public partial class player : ascPre
 				ascPre.gma.makeModeDisp( -1 );
 				ascPre.osc.pauseMegaPanel();
 				ascPre.gma.chargeHart();
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) > 0 )
+				if ( ( ascPre.gameType & 12288 ) > 0 )
 				{
 					// The online menu has retreat and settings only. Settings are marked disabled.
 					ascPre.mesBuffer = new string[!ascPre.TESTSW ? 4 : 6];
@@ -3628,7 +3628,7 @@ public partial class player : ascPre
 			case 20484:
 				ascPre.btime++;
 				canRetry = ( ( aevFlag & BA_FIRE ) != 0 ) ? 0 : 1;
-				if ( menuHart( 0 ) && ( ascPre.gameType & PHP_MFIELD_TEND ) == 0 && canRetry > 0 && ( ascPre.softData[ascPre.skeyArea + 3] & 4096 ) != 0 && ascPre.gma.needHart( 2 ) )
+				if ( menuHart( 0 ) && ( ascPre.gameType & 12288 ) == 0 && canRetry > 0 && ( ascPre.softData[ascPre.skeyArea + 3] & 4096 ) != 0 && ascPre.gma.needHart( 2 ) )
 				{
 					ascPre.softData[ascPre.skeyArea + 3] &= -4097;
 					ascPre.osc.skeySetDraw( ascPre.skeyArea + 3, 1 );
@@ -3653,7 +3653,7 @@ public partial class player : ascPre
 				}
 				// The online menu's answers are remapped to the offline numbering: retreat 2,
 				// settings 4, debug 5 and 6.
-				if ( ( ascPre.gameType & PHP_MFIELD_TEND ) > 0 )
+				if ( ( ascPre.gameType & 12288 ) > 0 )
 				{
 					if ( ascPre.dipaRet == 1 )
 					{
@@ -3674,7 +3674,7 @@ public partial class player : ascPre
 				}
 				if ( ascPre.dipaRet == 4 )
 				{
-					if ( ( ascPre.gameType & PHP_MFIELD_TEND ) > 0 )
+					if ( ( ascPre.gameType & 12288 ) > 0 )
 					{
 						goto case 20540;
 					}
@@ -3695,7 +3695,7 @@ public partial class player : ascPre
 					// the same.
 					ascPre.komaVolm[0] = 72;
 					ascPre.komaVolm[1] = 0;
-					if ( ( ascPre.gameType & PHP_MFIELD_TEND ) == 8192 )
+					if ( ( ascPre.gameType & 12288 ) == 8192 )
 					{
 						sendCVData( 448, 0, 0, 0 );
 						ascPre.AW_PHASE[ix] = 20492;
@@ -3715,7 +3715,7 @@ public partial class player : ascPre
 					}
 					ascPre.komaVolm[0] = 32;
 					ascPre.komaVolm[1] = 64;
-					if ( ( ascPre.gameType & PHP_MFIELD_TEND ) == 8192 )
+					if ( ( ascPre.gameType & 12288 ) == 8192 )
 					{
 						sendCVData( 449, 0, 0, 0 );
 						ascPre.AW_PHASE[ix] = 20492;
@@ -3877,7 +3877,7 @@ public partial class player : ascPre
 					modeText = null;
 					itemText = ( ( ascPre.overType & 64 ) != 0 ) ? "マイアイテムあり" : "無料アイテムのみ";
 					sekisyo = ( ascPre.overType & 31 ) != 19 && ascPre.gma.activeSekisyo( ( ascPre.gameMode != 2 && ascPre.gameMode != 3 ) ? ascPre.seleCourse : ( ascPre.recordData[10] >> 16 ) );
-					if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) != 0 )
+					if ( ( ascPre.gameType & 12544 ) != 0 )
 					{
 						modeText = sekisyo ? "関所対戦中" : ( isRandom ? "乱入対戦中" : "友達対戦中" );
 						dispType = 2;
@@ -3960,7 +3960,7 @@ public partial class player : ascPre
 					else
 					{
 						ascPre.exg.setupWall( -1, 1f, 0 );
-						if ( ( ascPre.gameType & PHP_MFIELD_RYOU ) != 0 )
+						if ( ( ascPre.gameType & 12544 ) != 0 )
 						{
 							ascPre.exg.drawText( modeText, 320f, 935f, 399f, 200f, 32794, 24f, 24f, 24f, 16777215, ascPre.uicame, ascPre.AW_DROID[ix], 0 );
 							ascPre.exg.drawText( itemText, 320f, 935f, 399f, 200f, 32794, 24f, 24f, 24f, 16777215, ascPre.uicame, ascPre.AW_DROID[ix], 1 );

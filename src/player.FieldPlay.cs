@@ -40,7 +40,7 @@ public partial class player : ascPre {
 	}
 	// ステージ移動
 	public bool moveStage(int dt){
-		int sSeq = gma.codeZstage(rescStage >> 16, rescStage & PHP_ACTEND);
+		int sSeq = gma.codeZstage(rescStage >> 16, rescStage & 0xFFFF);
 		int mSeq = limStage[3] - 1;
 		if(dt < 0){
 			if(sSeq == 0) return false;
@@ -76,9 +76,9 @@ public partial class player : ascPre {
 		ecoMode = (gameType & 4096) != 0;
 		useSide = recordData[11];
 		if(sw){
-			if((gameType & PHP_MFIELD_TEND) > 0){
+			if((gameType & 12288) > 0){
 				stSide = !vsMaster ? 2 - cobaSide : cobaSide + 1;
-				seleStage = rescStage & PHP_ACTEND;
+				seleStage = rescStage & 0xFFFF;
 				seleCourse = (int)(rescStage >> 16);
 			}else{
 				stSide = useSide + 1;
@@ -98,7 +98,7 @@ public partial class player : ascPre {
 		}else{
 			rescName[0] = userName;
 			stSide = recordData[REC_SV_STSIDE];
-			seleStage = recordData[REC_SV_STAGE] & PHP_ACTEND;
+			seleStage = recordData[REC_SV_STAGE] & 0xFFFF;
 			vsChara[1] = recordData[REC_SV_CHARA];
 			rescName[1] = vsName[1] = gsb.loadName(recordData, REC_SV_NAME, 16);
 			stgBack = recordData[REC_SV_TIKEI] & 0xff;
@@ -126,13 +126,13 @@ public partial class player : ascPre {
 		if((gameType & 31) == 16 || (gameType & 0x100) != 0){
 			if(rescStar <= 0){
 				con_volm = 1;
-				gma.makeComuSeq(null, 13, PHP_MFIELD_TEND);
+				gma.makeComuSeq(null, 13, 12288);
 			}
-		}else if((gameType & PHP_MFIELD_TEND) > 0){
+		}else if((gameType & 12288) > 0){
 			con_TID = aiteID;
 			con_comu = (gameType & 0x2000) != 0 ? 0 : 1;
-			gma.makeComuSeq(null, 11, PHP_MFIELD_TEND);
-		}else gma.makeComuSeq(null, 4, PHP_MFIELD_TEND);
+			gma.makeComuSeq(null, 11, 12288);
+		}else gma.makeComuSeq(null, 4, 12288);
 		aevFlag |= BA_BREAK;
 	}
 	private int getAiteStatus(int id){
@@ -148,12 +148,12 @@ public partial class player : ascPre {
 			osc.saveRecord();
 			return;
 		}
-		if((gameType & PHP_MFIELD_RYOU) != 0){
+		if((gameType & 12544) != 0){
 			osc.saveRecord();
 			return;
 		}
 		int sData = recordData[0x400 + seleCourse * 256 + seleStage];
-		int s1P = calSenyu(sData & PHP_ACTEND);
+		int s1P = calSenyu(sData & 0xFFFF);
 		int s2P = calSenyu(komaVolm[0] + (komaVolm[1] << 8));
 		int s3P = rescStar >= 0 ? rescStar : 0;
 		if(s2P >= s1P){
@@ -162,7 +162,7 @@ public partial class player : ascPre {
 		}
 		if(seleStage % 4 == 3){
 			int snd = recordData[REC_END_BAT + seleCourse * 60 + seleStage / 4];
-			if((snd & PHP_ACTEND) < PHP_ACTEND) snd++;
+			if((snd & 0xFFFF) < 0xFFFF) snd++;
 			recordData[REC_END_BAT + seleCourse * 60 + seleStage / 4] = snd;
 		}
 		recordData[0x400 + seleCourse * 256 + seleStage] = sData;
@@ -441,13 +441,13 @@ public partial class player : ascPre {
 			con_CID = vsChara[0];
 			if((gameType & 8192) > 0){
 				con_TID = aiteID;
-				gma.makeComuSeq(null, 10, PHP_MFIELD_ILIST);
-			}else gma.makeComuSeq(null, 3, PHP_MFIELD_ILIST);
+				gma.makeComuSeq(null, 10, 5120);
+			}else gma.makeComuSeq(null, 3, 5120);
 		}
 	}
 	// 片手時間制限についての処理
 	private bool playComu(int side){
-		return side == 1 && (gameType & PHP_MFIELD_TEND) > 0;
+		return side == 1 && (gameType & 12288) > 0;
 	}
 	// 心折判定
 	public void lostHart(bool sw){
@@ -487,7 +487,7 @@ public partial class player : ascPre {
 		}else if(fon >= BOV_EVE && fon <= 0x1e0000){
 			// 地方設置イベントオブジェクト
 			serEvent = (fon - BOV_EVE) / 65536;
-			efeEvent = recordData[REC_SV_EVENT + serEvent] & PHP_ACTEND;
+			efeEvent = recordData[REC_SV_EVENT + serEvent] & 0xFFFF;
 		}else{
 			serEvent = -1;	// スタート地点移動及び演出無効
 			return;
@@ -524,10 +524,10 @@ public partial class player : ascPre {
 			bi = 30;
 		}
 		int adx = bi + 14;
-		lv = ren & PHP_ACTEND;
+		lv = ren & 0xFFFF;
 		rot = ren >> 16;
 		// 初回表示
-		if((gameType & PHP_MFIELD_TEND) == 0){
+		if((gameType & 12288) == 0){
 			killDroid(drobal, adx, 3);
 			return;
 		}

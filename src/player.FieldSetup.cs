@@ -196,7 +196,7 @@ public partial class player : ascPre {
 	void selectBGM() {
 		// Frees memory before the music load.
 		safeMemory(10000);
-		if((gameType & PHP_MFIELD_RYOU) != 0) {
+		if((gameType & 12544) != 0) {
 			playBGM(BGM_BOSS, 0);
 		}
 		else if(checkVSGenDou(gameType) || (seleStage % 4) == 3) {
@@ -535,7 +535,7 @@ public partial class player : ascPre {
 		bool bl = false;
 
 		// In that mode key 0 needs side 1 and bit 0; otherwise bit 1 alone enables it.
-		if((gameType & PHP_MFIELD_TEND) != 0) {
+		if((gameType & 12288) != 0) {
 			if(plSide == 1 && (sw & (1 << 0)) != 0) {
 				bl = true;
 			}
@@ -624,7 +624,7 @@ public partial class player : ascPre {
 			200, 170, drobal[30], drobal, 39 );
 		exg.drawText(vsName[1], 68, 72, -40, 128, 0xc002, 24, 24, 40, 0, drobal[30], drobal, 42);
 
-		if((gameType & PHP_MFIELD_RYOU) == 0 && (gameType & 0x1f) != 16 && (seleStage % 4) == 3) {
+		if((gameType & 12544) == 0 && (gameType & 0x1f) != 16 && (seleStage % 4) == 3) {
 			exg.drawZoomImage(matbox[16], 32, 66, -41, 724, 168, 66, 30, 0xc08a, 66, 30,
 				drobal[30], drobal, 16);
 		}

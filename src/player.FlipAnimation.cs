@@ -411,7 +411,7 @@ public partial class player : ascPre
 							{
 								// Short version: the direction ends once every cell has reached
 								// the final flip stage.
-								if (this.bitanKobMan[dir][k] < PHP_MFIELD_INSTAGE)
+								if (this.bitanKobMan[dir][k] < 384)
 								{
 									break;
 								}
@@ -541,7 +541,7 @@ public partial class player : ascPre
 									// overlay is destroyed.
 									this.setSpriteCoord(ascPre.boardObject[6][y * 12 + x], eda.DTBL_KOMA_BOARD[color * 2], eda.DTBL_KOMA_BOARD[color * 2 + 1], 0f, 0f);
 									this.killDroid(this.bitanObject[dir][unit], 0, 1);
-									this.bitanKobMan[dir][unit] = PHP_MFIELD_INSTAGE;
+									this.bitanKobMan[dir][unit] = 384;
 								}
 								break;
 							}

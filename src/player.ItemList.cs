@@ -14,7 +14,7 @@ public partial class player : ascPre{
 		short[] bit = calBanCourse(seleCourse,seleStage);
 		if (sw){
 				wlist1P = getWList(vsChara[0]);
-				wlist2P =  ((gameType & PHP_MFIELD_RYOU)!=0)?getWList(vsChara[1]):0;
+				wlist2P =  ((gameType & 12544)!=0)?getWList(vsChara[1]):0;
 				preItem = bit[2];
 				// j counts only the items enabled in preItem, so each enabled item takes the next
 				// 4-bit nibble: four per short starting at bit[3]. Example: the sixth enabled item
@@ -84,8 +84,8 @@ public partial class player : ascPre{
 		int a = side - 1;
 		bool flag;
 		// The extra list is shown only for the side that owns it: side 1 normally, or the side
-		// chosen by gameType bit 64 when PHP_MFIELD_RYOU is set.
-		if((gameType & PHP_MFIELD_RYOU)!=0){
+		// chosen by gameType bit 64 when any of gameType's 12544 bits is set.
+		if((gameType & 12544)!=0){
 			flag = ((gameType & 64)!=0);
 		}else{
 			flag = (side == 1);	
@@ -158,7 +158,7 @@ public partial class player : ascPre{
 			exg.drawZoomImage(matbox[3],60F,5F,-45F,100F,0F,96F,96F, 49290,96F,96F,drobal[ld+1],drobal,ld+5);
 			int m = gsb.calBICode(15) - 1;
 			exg.drawZoomImage(matbox[3],0,0,-1F, eda.DTBL_ITEM_LIST[m*8],eda.DTBL_ITEM_LIST[m*8+1],100F,100F, 49290,90F,90F,drobal[ld+5],drobal,ld+5+1);
-			if(getVolRock(side) > 0 || (gameType & PHP_MFIELD_RYOU)!=0){
+			if(getVolRock(side) > 0 || (gameType & 12544)!=0){
 				exg.drawZoomImage(matbox[3],22F,30F,-2F,200F,0F,48F,48F, 49290,48F,48F,drobal[ld+5],drobal,ld+5+2);
 				exg.drawText(string.Empty + getVolRock(side), 22F,24F,-3F,28F,49162,24F,28F,32F,0xffffff,drobal[ld+5],drobal,ld+5+3);
 			}else{
@@ -237,11 +237,11 @@ public partial class player : ascPre{
 		j = gsb.calBICode(dt&0xF) - 1;
 		exg.drawZoomImage(matbox[3],0,0,-1F, eda.DTBL_ITEM_LIST[j*8],eda.DTBL_ITEM_LIST[j*8+1],100F,100F, 49290,100F,100F,itemLGO[a][pos*6],itemLGO[a],pos*6+1);
 		j = 0;
-		// An empty extra-list entry for side 1 outside PHP_MFIELD_TEND shows the buy mark in place
+		// An empty extra-list entry for side 1 outside the 12288 game types shows the buy mark in place
 		// of a count, and itemBuy is set.
 		if(volm == 0){
 			if(dt < 16){
-			}else if(side == 1 && (gameType & PHP_MFIELD_TEND) == 0){
+			}else if(side == 1 && (gameType & 12288) == 0){
 				j = 1;
 			}
 		}
@@ -359,9 +359,9 @@ public partial class player : ascPre{
 		int a = side - 1;
 		if(biRock[a] == 0){
 			// A locked row cannot use items when slot 15 of the extra list is 0 in
-			// PHP_MFIELD_TEND.
+			// the 12288 game types.
 			if(decoInt(recordData[((side!=1)?224:192)+16+15]) == 0 &&
-				((gameType & PHP_MFIELD_TEND) != 0 )){
+				((gameType & 12288) != 0 )){
 					return false;
 			}
 		}
@@ -538,7 +538,7 @@ public partial class player : ascPre{
 			passItem = false;
 			if(side == 1){
 				playSE(31, 0,-1);
-				passSaisen = ((gameType & PHP_MFIELD_TEND)!=0 || ((aevFlag & BA_FIRE) != 0))?0:
+				passSaisen = ((gameType & 12288)!=0 || ((aevFlag & BA_FIRE) != 0))?0:
 					1;
 				passMenu = (checkUseItem(side)==false)?0:1;
 				// Message line, pass, retreat and one spare slot, plus the optional item and

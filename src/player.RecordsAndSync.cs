@@ -380,7 +380,7 @@ void checkEv2P()
 						// above map to dialog entry 10.
 						ttb = (((backBoard[ton] & 2031616)-BOV_EVE) >> 16);
 						if (ttb < 14)
-							ttb = (recordData[REC_SV_EVENT+ttb]&PHP_ACTEND)-1;
+							ttb = (recordData[REC_SV_EVENT+ttb]&0xFFFF)-1;
 						else
 							ttb = 10;
 						makeEventDataDialog(ttb,true);
@@ -561,7 +561,7 @@ bool rcvCVData()
 
 bool comodeChange(bool sw)
 {
-	if ((gameType & PHP_MFIELD_TEND) == 4096)
+	if ((gameType & 12288) == 4096)
 		return false;
 
 	if (gma.checkRoomOff())
@@ -670,7 +670,7 @@ bool checkSaveGame()
 	int wp;
 	wp = recordData[10];
 	if (wp < 0) return false;
-	wp &= PHP_ACTEND;
+	wp &= 0xFFFF;
 	// A negative value means no saved game. Otherwise the masked stage part must be below 1000.
 	return (wp >= 0 && wp < 1000);
 }
@@ -682,7 +682,7 @@ public void continueData(bool sw)
 	gorgType = recordData[REC_SV_GORG];
 	overType = recordData[REC_SV_GOVER];
 	seleCourse = recordData[REC_SV_STAGE] >> 16;
-	seleStage = recordData[REC_SV_STAGE]&PHP_ACTEND;
+	seleStage = recordData[REC_SV_STAGE]&0xFFFF;
 	vsMaster = true;
 	maxStage = gma.getMaxStage(seleCourse);
 	matStage = seleStage+seleCourse*65536;
@@ -731,7 +731,7 @@ int sensekiMode(int sw)
 	if (sw == 0 || sw == 1)
 	{
 		if ((gameType & 256) != 0) return -1;
-		if ((gameType & PHP_MFIELD_TEND) == 0) return 0;
+		if ((gameType & 12288) == 0) return 0;
 
 		if ((gameType & 4096) != 0 && nk != 17) return -1;
 		

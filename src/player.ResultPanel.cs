@@ -12,7 +12,7 @@ public partial class player : ascPre {
 		bool rCast = rescMode > 0 || (gameType & 0x1f) == 16;
 		// Stage id packs a course in the high 16 bits and a stage index in the low bits, the same
 		// split drawResultStage makes.
-		short[] pLv = calBanCourse(rescStage >> 16, rescStage & PHP_ACTEND);
+		short[] pLv = calBanCourse(rescStage >> 16, rescStage & 0xFFFF);
 		// Index 3 supplies the low 16 bits and index 4 the high 16 bits, giving a packed 4-bit
 		// level per item slot that the loop below consumes with cLv & 0xf and cLv >>= 4.
 		int cLv = pLv[3] + (pLv[4] << 16);
@@ -304,7 +304,7 @@ public partial class player : ascPre {
 	// 結果、ステージ情報
 	private void drawResultStage(int zst) {
 		int s = zst >> 16;
-		int d = zst & PHP_ACTEND;
+		int d = zst & 0xFFFF;
 		exg.preSetNumber(matbox[6 * 1], 0xc000, AW_DROID[resultAct][0], AW_DROID[resultAct], 17, (s != 0 ? OTB_SENJOU2 : OTB_SENJOU));
 		// The x offset shifts left as the stage number gains digits. For example, d = 5 is shown
 		// as 6 at x 345, and d = 120 is shown at x 320.
@@ -445,10 +445,10 @@ public partial class player : ascPre {
 	}
 	// スターの個数
 	public int calStar(int dt) {
-		// When the stone counts are equal it is a draw: 0 stars in PHP_MFIELD_TEND games, 1 star
+		// When the stone counts are equal it is a draw: 0 stars in the 12288 game types, 1 star
 		// otherwise.
 		if (komaVolm[0] == komaVolm[1]) {
-			if ((gameType & PHP_MFIELD_TEND) > 0) {
+			if ((gameType & 12288) > 0) {
 				return 0;
 			}
 			return 1;

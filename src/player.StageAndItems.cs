@@ -64,7 +64,7 @@ public partial class player : ascPre {
             case 2:  exg.drawText("雨が降っていると使えません。",tx+24,ty,231,32769,24, 28, DIMO_RED,uicame,droDia, 9); break;
             case 4:  exg.drawText("川がないと使えません。",tx,ty,231,32769,24, 28, DIMO_RED,uicame,droDia, 9); break;
             case 3:
-                if((gameType & PHP_MFIELD_TEND) != 0) {
+                if((gameType & 12288) != 0) {
                     exg.drawText("持っていません",tx+10,ty,231,32769,24, 28, DIMO_RED,uicame,droDia, 9); match_lock = 6;
                 } else match_lock = 3;
                 break;
@@ -115,8 +115,8 @@ public partial class player : ascPre {
         if(side == 2) {
             if(biRock[1] > 0) return 0;
             if(biRock[0] == 0) return 0;
-            if((gameType & PHP_MFIELD_RYOU) != 0) {
-                // With the PHP_MFIELD_RYOU mode set, bit 64 of gameType must also be set, or the
+            if((gameType & 12544) != 0) {
+                // With any of the 12544 bits set, bit 64 of gameType must also be set, or the
                 // lock is never offered.
                 if((gameType & 64) == 0) return 0;
                 return 1;
@@ -125,7 +125,7 @@ public partial class player : ascPre {
         } else {
             if(biRock[0] > 0) return 0;
             if(biRock[1] == 0) return 0;
-            if((gameType & PHP_MFIELD_RYOU) != 0) {
+            if((gameType & 12544) != 0) {
                 if((gameType & 64) == 0) return 0;
                 if(getVolRock(side) > 0) return 3;
                 return 1;
@@ -245,7 +245,7 @@ public partial class player : ascPre {
         if(mod >= 0 && (mod & 31) == 16) return false;
         // Matches only when the stored course (high bits) and stage (low bits) both equal the
         // current choice.
-        return gma.nowGenDou() && (recordData[REC_GENDOU_STAGE] >> 16) == seleCourse && (recordData[REC_GENDOU_STAGE] & PHP_ACTEND) == seleStage;
+        return gma.nowGenDou() && (recordData[REC_GENDOU_STAGE] >> 16) == seleCourse && (recordData[REC_GENDOU_STAGE] & 0xFFFF) == seleStage;
     }
 
     //関所を突破したかを調べて関所を開ける
@@ -264,7 +264,7 @@ public partial class player : ascPre {
 
     public int checkRenTitle(int re, bool sw) {
         // re packs the title index in the high 16 bits and the streak count in the low bits.
-        int topA = re >> 16, topB = re & PHP_ACTEND;
+        int topA = re >> 16, topB = re & 0xFFFF;
         int i, topC = 0;
         mesbool = false;
         // The streak is capped at 999 before it is compared or packed again.
@@ -355,7 +355,7 @@ public partial class player : ascPre {
     }
 
     void getWListStage(int stg) {
-        short [] jan = calBanCourse(stg >> 16, stg & PHP_ACTEND);
+        short [] jan = calBanCourse(stg >> 16, stg & 0xFFFF);
         rescstgPre = jan[2];
         rescwlist = getWList(recordData[30]);
     }
@@ -394,7 +394,7 @@ public partial class player : ascPre {
     //選択したステージから武将を列挙してステージ情報とキャラを列挙する
     public int calStageChara(int stg) {
         int topC = stg >> 16;
-        stg = stg & PHP_ACTEND;
+        stg = stg & 0xFFFF;
         // Stage indexes with a remainder of 3 when divided by 4 are lead characters in the 256
         // range, 60 per course. Course 1, stage 7 gives 7/4 + 60 + 256 = 317.
         if(stg % 4 == 3) {
@@ -404,7 +404,7 @@ public partial class player : ascPre {
 
     public string calStageName(int stg) {
         int topC = stg >> 16;
-        stg = stg & PHP_ACTEND;
+        stg = stg & 0xFFFF;
         if(stg % 4 == 3) {
             return getGloBusyoName((stg/ 4) + topC * 60 + 256);
         } else return (topC == 0 ? "" : "鬼･") + eda.STB_BUSYO_NAME_Z[stg % 4][stg / 4];
@@ -482,8 +482,8 @@ public partial class player : ascPre {
         int j;
         // tt indexes recordData with a stride of 256 per course, and yt indexes the arrival counts
         // with a stride of 240.
-        int tt = (rescStage >> 16) * 256 + (rescStage & PHP_ACTEND);
-        int yt = (rescStage >> 16) * 240 + (rescStage & PHP_ACTEND);
+        int tt = (rescStage >> 16) * 256 + (rescStage & 0xFFFF);
+        int yt = (rescStage >> 16) * 240 + (rescStage & 0xFFFF);
         drawResultBack(true);
         if(sw == 0 &&  (gameType & 31) != 16 && !checkVSGenDou(-1)) {
             gma.makeTelop((rescStage == 0 ? "さあ、白黒つける決戦の時！！　下の『出陣』を押すと戦いが始まるよ。　右下のボタンで先攻後攻を変更できるよ。" :
@@ -506,8 +506,8 @@ public partial class player : ascPre {
                 j = recordData[1024 + tt];
                 // The top three bits hold the star count, and the low bits hold the clear data. A
                 // zero low part is shown as not yet cleared.
-                drawResultStar((j >> 29) & 7,(j & PHP_ACTEND) == 0);
-                if((j & PHP_ACTEND) != 0) drawResultSenyu(calSenyu(j & PHP_ACTEND), false);
+                drawResultStar((j >> 29) & 7,(j & 0xFFFF) == 0);
+                if((j & 0xFFFF) != 0) drawResultSenyu(calSenyu(j & 0xFFFF), false);
             }
             drawResultTeban(rescSide, 0, false);
         } else {
@@ -518,7 +518,7 @@ public partial class player : ascPre {
             }
             drawResultTeban(1, 0, false);
         }
-        drawResultVS((gameType & 31) != 16 && sw == 0 && ((rescStage & PHP_ACTEND) % 4 == 3 || checkVSGenDou(gameType)) );
+        drawResultVS((gameType & 31) != 16 && sw == 0 && ((rescStage & 0xFFFF) % 4 == 3 || checkVSGenDou(gameType)) );
     }
 
     void makeRescC(bool sw) {
