@@ -105,7 +105,7 @@ public partial class player : ascPre
 							goto case 264;
 
 						case 264:	// 調整応答
-							checkItemArea( 0, (int) plSide );
+							checkItemArea( 0, plSide );
 							// A fire burst only spreads when checkItemArea marked the target in
 							// checkBoard; otherwise the burn count is zeroed so the next phase
 							// ends the effect without a burst.
@@ -189,7 +189,7 @@ public partial class player : ascPre
 							// 反転コマ描画
 							d = AW_CHRNO[ ix ];
 							g = AW_TYPENO[ ix ];
-							setKomaData( d, g, (int) plSide );
+							setKomaData( d, g, plSide );
 							flgCalcGeo = true;
 							biPhase = -1;
 							killAct( ix );
@@ -458,7 +458,7 @@ public partial class player : ascPre
 								// The destroyed piece's value goes to the crush actor as its
 								// master id; the board cell is cleared right away so later logic
 								// sees it empty.
-								d = makeAct( CRUSH_MAIN, 5, (int) komaBoard[ fixPoint ] );
+								d = makeAct( CRUSH_MAIN, 5, komaBoard[ fixPoint ] );
 								// 0x1000 makes the crush actor end with the gun model.
 								AW_CHSTS[ d ] = 0x1000;// gun
 								AW_COUNT3[ d ] = fixPoint;
@@ -507,7 +507,7 @@ public partial class player : ascPre
 							// 破壊するコマがある場合、演出をして消しておく
 							if( komaBoard[ fixPoint ] > 0 )
 							{
-								d = makeAct( CRUSH_MAIN, 5, (int) komaBoard[ fixPoint ] );
+								d = makeAct( CRUSH_MAIN, 5, komaBoard[ fixPoint ] );
 								AW_CHSTS[ d ] = 0x1000;// gun
 								AW_COUNT3[ d ] = fixPoint;
 								AW_COUNT4[ d ] = 1;
@@ -622,7 +622,7 @@ public partial class player : ascPre
 							r = 0;
 							// The target is picked from the cells holding the value 1 when plSide
 							// is not 1, and 2 when plSide is 1.
-							o = ( (int) plSide != 1 ) ? 1 : 2;
+							o = ( plSide != 1 ) ? 1 : 2;
 
 							// 上下逆向き
 							if( !banrot ) { m = 0; } else { m = 143; }
@@ -662,7 +662,7 @@ public partial class player : ascPre
 							if( AW_SHARE[ ix ] == 0 ) { return; }
 
 							// 破壊するコマを演出をして消しておく
-							d = makeAct( CRUSH_MAIN, 5, (int) komaBoard[ fixPoint ] );
+							d = makeAct( CRUSH_MAIN, 5, komaBoard[ fixPoint ] );
 							AW_CHSTS[ d ] = 0x1000;// gun
 							AW_COUNT3[ d ] = fixPoint;
 							AW_COUNT4[ d ] = 1;
@@ -800,7 +800,7 @@ public partial class player : ascPre
 							// 破壊するコマがある場合、演出をして消しておく
 							if( komaBoard[ fixPoint ] > 0 )
 							{
-								m = makeAct( CRUSH_MAIN, 5, (int) komaBoard[ fixPoint ] );
+								m = makeAct( CRUSH_MAIN, 5, komaBoard[ fixPoint ] );
 								AW_CHSTS[ m ] = 0x1000;// gun
 								AW_COUNT3[ m ] = fixPoint;
 								AW_COUNT4[ m ] = 1;
@@ -851,7 +851,7 @@ public partial class player : ascPre
 						case 257:
 							t = new int[144];
 							u = 0;
-							v = ( (int) plSide != 1 ) ? 1 : 2;
+							v = ( plSide != 1 ) ? 1 : 2;
 
 							// 上下逆向き
 							if( !banrot ) { m = 0; } else { m = 143; }
@@ -906,7 +906,7 @@ public partial class player : ascPre
 						case 257:
 							w = new int[144];
 							x = 0;
-							o = ( (int) plSide != 1 ) ? 1 : 2;
+							o = ( plSide != 1 ) ? 1 : 2;
 
 							// 上下逆向き
 							if( !banrot ) { m = 0; } else { m = 143; }
@@ -959,7 +959,7 @@ public partial class player : ascPre
 						case 257:
 							y = new int[144];
 							z = 0;
-							o = ( (int) plSide != 1 ) ? 1 : 2;
+							o = ( plSide != 1 ) ? 1 : 2;
 
 							// 上下逆向き
 							if( !banrot ) { m = 0; } else { m = 143; }
@@ -1546,7 +1546,7 @@ public partial class player : ascPre
 							if( plSide == 2 ) { goto case 4097; }
 							AW_DROID[ ix ] = new UnityEngine.GameObject[2];
 							AW_FARRAY[ ix ] = new float[6];
-							a = getIdxIList( (int) plSide, orgItem );
+							a = getIdxIList( plSide, orgItem );
 							mesvec3 = drobal[ (int)( ( plSide != 1 ) ? 30 : 55 ) + 1 ].transform.position;
 							mesvec3.x += a * ILSTEP_X - 15;
 							mesvec3.y += 40;
@@ -1768,7 +1768,7 @@ public partial class player : ascPre
 							AW_FARRAY[ ix ] = new float[6];
 							if( plSide == 1 )
 							{
-								a = getIdxIList( (int) plSide, orgItem );
+								a = getIdxIList( plSide, orgItem );
 								mesvec3 = drobal[ (int)( ( plSide != 1 ) ? 30 : 55 ) + 1 ].transform.position;
 								mesvec3.x += a * ILSTEP_X - 15;
 								mesvec3.y += 40;

@@ -39,8 +39,8 @@ public partial class player : ascPre
 				// The counter runs 5..0. The scale eases from 1.2 down to 1.0, so count 3 gives
 				// 1.1, while the stone also sinks 2 units of depth per remaining frame.
 				int count = --this.bitanKobPhase[0][0][0];
-				base.overObjectPos(ascPre.boardObject[6][this.bitaPoint], 9, 0f, 0f, this.calGunZ(this.calTePosYI(this.tePosY)) - (float)count * 2f);
-				float scale = 1f + 0.2f * (float)count / 6f;
+				base.overObjectPos(ascPre.boardObject[6][this.bitaPoint], 9, 0f, 0f, this.calGunZ(this.calTePosYI(this.tePosY)) - count * 2f);
+				float scale = 1f + 0.2f * count / 6f;
 				this.setSpriteSize(ascPre.boardObject[6][this.bitaPoint], 128f * scale, 128f * scale);
 				if (count <= 0)
 				{
@@ -53,7 +53,7 @@ public partial class player : ascPre
 				// Tilts the landed stone back over 5 frames (up to -10 degrees) before the real
 				// piece is drawn in its place.
 				int count = ++this.bitanKobPhase[0][0][0];
-				ascPre.boardObject[6][this.bitaPoint].transform.localRotation = Quaternion.Euler((float)(-count) * 2f, 0f, 0f);
+				ascPre.boardObject[6][this.bitaPoint].transform.localRotation = Quaternion.Euler(-count * 2f, 0f, 0f);
 				if (count < 5)
 				{
 					return;
@@ -93,7 +93,7 @@ public partial class player : ascPre
 				if (count >= 10)
 				{
 					this.setImageColor(ascPre.boardObject[6][this.bitaPoint].renderer.material, 8421504, (16 - count) * 255 / 6);
-					float scale = 1f + (float)(16 - count) * 0.2f / 6f;
+					float scale = 1f + (16 - count) * 0.2f / 6f;
 					this.setSpriteSize(ascPre.boardObject[6][this.bitaPoint], 128f * scale, 128f * scale);
 				}
 				else if (count == 6)
@@ -273,7 +273,7 @@ public partial class player : ascPre
 							// the next cell (70 units per cell, plus 30), a crush action is
 							// created for that cell from both ends of the row.
 							float lead = this.bitanKobPosX[dir][(star - 1) / 2][0];
-							if (lead >= (float)this.bitanCount[dir] * 70f + 30f)
+							if (lead >= this.bitanCount[dir] * 70f + 30f)
 							{
 								int step = this.bitanCount[dir];
 								int x = this.tePosX + this.TBL_BITANX[dir] * (step + 1);
@@ -510,7 +510,7 @@ public partial class player : ascPre
 								posZ = this.calGunZ(posY);
 								// This is a 20-frame half-sine bounce of 5 units. It is 0 at both
 								// ends, so the piece comes to rest where it started.
-								posY -= Mathf.Sin(3.1415927f * (float)this.bitanKobStep[dir][unit] / 20f) * 5f;
+								posY -= Mathf.Sin(3.1415927f * this.bitanKobStep[dir][unit] / 20f) * 5f;
 								base.overObjectPos(ascPre.boardObject[6][y * 12 + x], 11, 0f, posY, posZ);
 								if (this.bitanKobStep[dir][unit] == 0)
 								{
@@ -528,7 +528,7 @@ public partial class player : ascPre
 								// The flip lasts 10 frames with a jump of 20. The overlay is
 								// hidden for steps 10..8, fades in as (7 - step) * 51 for steps
 								// 7..3 (step 5 gives 102), and is opaque for steps 2..0.
-								posY -= Mathf.Sin(3.1415927f * (float)this.bitanKobStep[dir][unit] / 10f) * 20f;
+								posY -= Mathf.Sin(3.1415927f * this.bitanKobStep[dir][unit] / 10f) * 20f;
 								base.overObjectPos(ascPre.boardObject[6][y * 12 + x], 11, 0f, posY, 0f);
 								base.overObjectPos(this.bitanObject[dir][unit][0], 11, 0f, posY, 0f);
 								int alpha = this.bitanKobStep[dir][unit];
@@ -634,13 +634,13 @@ public partial class player : ascPre
 			{
 				if (type == 3)
 				{
-					ascPre.mesvec2.x = (this.bitanKobPosX[dir][sto][unit] = (float)this.TBL_GUN_UNIT[unit + 70]);
-					ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = (this.bitanKobInitY[dir][sto][unit] = (float)this.TBL_GUN_UNIT[unit + 84] + ascPre.makeRandom(10f) - 5f));
+					ascPre.mesvec2.x = (this.bitanKobPosX[dir][sto][unit] = this.TBL_GUN_UNIT[unit + 70]);
+					ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = (this.bitanKobInitY[dir][sto][unit] = this.TBL_GUN_UNIT[unit + 84] + ascPre.makeRandom(10f) - 5f));
 				}
 				else
 				{
-					ascPre.mesvec2.x = (this.bitanKobPosX[dir][sto][unit] = (float)this.TBL_GUN_UNIT[unit + 42]);
-					ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = (this.bitanKobInitY[dir][sto][unit] = (float)this.TBL_GUN_UNIT[unit + 56] + ascPre.makeRandom(10f) - 5f));
+					ascPre.mesvec2.x = (this.bitanKobPosX[dir][sto][unit] = this.TBL_GUN_UNIT[unit + 42]);
+					ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = (this.bitanKobInitY[dir][sto][unit] = this.TBL_GUN_UNIT[unit + 56] + ascPre.makeRandom(10f) - 5f));
 				}
 				if (type > 3 || (type == 3 && unit >= 7))
 				{
@@ -661,15 +661,15 @@ public partial class player : ascPre
 				{
 					face = (dir + 4 & 7);
 				}
-				ascPre.exg.drawZoomImage(ascPre.matbox[21], this.tePosDotX + ascPre.mesvec2.x, this.tePosDotY + ascPre.mesvec2.y, z, this.DTBL_GUN_CHIBI[face * 2] + (float)ascPre.makeRandomInt(16) * 64f, this.DTBL_GUN_CHIBI[face * 2 + 1] + this.calColor(ascPre.plSide), 64f, 64f, 16522, 64f, 64f, ascPre.drobal[7], this.bitanObject[dir][sto], unit);
+				ascPre.exg.drawZoomImage(ascPre.matbox[21], this.tePosDotX + ascPre.mesvec2.x, this.tePosDotY + ascPre.mesvec2.y, z, this.DTBL_GUN_CHIBI[face * 2] + ascPre.makeRandomInt(16) * 64f, this.DTBL_GUN_CHIBI[face * 2 + 1] + this.calColor(ascPre.plSide), 64f, 64f, 16522, 64f, 64f, ascPre.drobal[7], this.bitanObject[dir][sto], unit);
 				this.bitanKobDltX[dir][sto][unit] = 1f;
 				this.bitanKobPhase[dir][sto][unit] = 16;
 				return;
 			}
 			// The stopping point along the row is range * 70, plus 30 for the inner flanks, 20 for
 			// the end units, and 0 for the middle.
-			float goal = (float)this.bitanKobRange[dir][sto] * 70f + ((type != 3) ? ((type != 1 && type != 5) ? 30f : 20f) : 0f);
-			float limit = goal - (float)this.TBL_GUN_UNIT[slot + 28];
+			float goal = this.bitanKobRange[dir][sto] * 70f + ((type != 3) ? ((type != 1 && type != 5) ? 30f : 20f) : 0f);
+			float limit = goal - this.TBL_GUN_UNIT[slot + 28];
 			float posX = this.bitanKobPosX[dir][sto][unit];
 			float offsetY;
 			// Phase 16 accelerates by 0.2 per frame up to 2.5 until 30 from the goal. Phase 17
@@ -727,10 +727,10 @@ public partial class player : ascPre
 						rate = 40;
 					}
 					int table = (type != 3) ? 0 : 28;
-					posX = this.bitanKobPosX[dir][sto][unit - slot] + (float)this.TBL_GUN_MARUN[slot + table];
-					offsetY = this.bitanKobPosY[dir][sto][unit - slot] + (float)this.TBL_GUN_MARUN[slot + 14 + table];
-					posX = (posX - this.bitanKobInitX[dir][sto][unit]) * (float)rate / 40f + this.bitanKobInitX[dir][sto][unit];
-					this.bitanKobPosY[dir][sto][unit] = (offsetY - this.bitanKobInitY[dir][sto][unit]) * (float)rate / 40f + this.bitanKobInitY[dir][sto][unit];
+					posX = this.bitanKobPosX[dir][sto][unit - slot] + this.TBL_GUN_MARUN[slot + table];
+					offsetY = this.bitanKobPosY[dir][sto][unit - slot] + this.TBL_GUN_MARUN[slot + 14 + table];
+					posX = (posX - this.bitanKobInitX[dir][sto][unit]) * rate / 40f + this.bitanKobInitX[dir][sto][unit];
+					this.bitanKobPosY[dir][sto][unit] = (offsetY - this.bitanKobInitY[dir][sto][unit]) * rate / 40f + this.bitanKobInitY[dir][sto][unit];
 				}
 			}
 			this.bitanKobPosX[dir][sto][unit] = posX;
@@ -752,7 +752,7 @@ public partial class player : ascPre
 					offsetY = this.bitanKobInitY[dir][sto][unit];
 					if (step <= 10)
 					{
-						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.3f + Mathf.Cos((float)step * 3.1415927f / 10f) * offsetY * 0.7f);
+						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.3f + Mathf.Cos(step * 3.1415927f / 10f) * offsetY * 0.7f);
 					}
 					else
 					{
@@ -764,7 +764,7 @@ public partial class player : ascPre
 					offsetY = this.bitanKobInitY[dir][sto][unit];
 					if (step <= 50)
 					{
-						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.3f + Mathf.Cos((float)step * 3.1415927f / 50f) * offsetY * 0.7f);
+						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.3f + Mathf.Cos(step * 3.1415927f / 50f) * offsetY * 0.7f);
 					}
 					else
 					{
@@ -776,7 +776,7 @@ public partial class player : ascPre
 					offsetY = this.bitanKobInitY[dir][sto][unit];
 					if (step <= 10)
 					{
-						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.2f + Mathf.Cos((float)step * 3.1415927f / 10f) * offsetY * 0.8f);
+						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.2f + Mathf.Cos(step * 3.1415927f / 10f) * offsetY * 0.8f);
 					}
 					else
 					{
@@ -788,7 +788,7 @@ public partial class player : ascPre
 					offsetY = this.bitanKobInitY[dir][sto][unit];
 					if (step <= 20)
 					{
-						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.8f + Mathf.Cos((float)step * 3.1415927f / 20f) * offsetY * 0.2f);
+						ascPre.mesvec2.y = (this.bitanKobPosY[dir][sto][unit] = offsetY * 0.8f + Mathf.Cos(step * 3.1415927f / 20f) * offsetY * 0.2f);
 					}
 					else
 					{
@@ -807,7 +807,7 @@ public partial class player : ascPre
 			this.convBitanPos(dir);
 			z = this.calGunZ(this.tePosDotY + ascPre.mesvec2.y) - 2f;
 			// A 14-frame walking bob of 3 units, phase-shifted by 5 frames per soldier.
-			ascPre.mesvec2.y -= Mathf.Sin((float)((ascPre.dTiming + unit * 5) % 14) * 3.1415927f / 14f) * 3f;
+			ascPre.mesvec2.y -= Mathf.Sin((ascPre.dTiming + unit * 5) % 14 * 3.1415927f / 14f) * 3f;
 			this.setObjectPosSlave(this.bitanObject[dir][sto][unit], this.tePosDotX + ascPre.mesvec2.x, this.tePosDotY + ascPre.mesvec2.y, z);
 		}
 		this.bitanKobStep[dir][sto]++;
@@ -842,7 +842,7 @@ public partial class player : ascPre
 				this.convBitanPos(dir);
 				this.bitanKobPosX[dir][sto][i] = (ascPre.mesvec2.x += this.tePosDotX);
 				this.bitanKobPosY[dir][sto][i] = (ascPre.mesvec2.y += this.tePosDotY);
-				ascPre.exg.drawZoomImage(ascPre.matbox[24], ascPre.mesvec2.x, ascPre.mesvec2.y, this.calGunZ(ascPre.mesvec2.y), (float)ascPre.makeRandomInt(16) * 64f, this.calColor2(ascPre.plSide), 64f, 64f, 16522, 64f, 64f, ascPre.drobal[7], this.bitanObject[dir][sto], i);
+				ascPre.exg.drawZoomImage(ascPre.matbox[24], ascPre.mesvec2.x, ascPre.mesvec2.y, this.calGunZ(ascPre.mesvec2.y), ascPre.makeRandomInt(16) * 64f, this.calColor2(ascPre.plSide), 64f, 64f, 16522, 64f, 64f, ascPre.drobal[7], this.bitanObject[dir][sto], i);
 				this.bitanKobPhase[dir][sto][i] = 1;
 				if (type == 3)
 				{
@@ -859,7 +859,7 @@ public partial class player : ascPre
 				if (phase > 0)
 				{
 					int total = this.bitanKobData[dir][sto][i];
-					float rate = 1f - ascPre.gsb.calVeroDev(0f, 5f, (float)(total - phase), (float)total);
+					float rate = 1f - ascPre.gsb.calVeroDev(0f, 5f, total - phase, total);
 					ascPre.mesvec2.x = this.bitanKobPosX[dir][sto][i];
 					ascPre.mesvec2.y = this.bitanKobPosY[dir][sto][i];
 					float targetX = this.calTePosX(this.tePosX + this.TBL_BITANX[dir] * (sto + 1)) + this.TBL_GUNPOS[this.TBL_GUN_ATUMARE[dir * 14 + i] * 2];
@@ -998,12 +998,12 @@ public partial class player : ascPre
 
 	private float calColor(int side)
 	{
-		return (float)((ascPre.vsColor[side - 1] == 0) ? 0 : 512);
+		return (ascPre.vsColor[side - 1] == 0) ? 0 : 512;
 	}
 
 	private float calColor2(int side)
 	{
-		return (float)((ascPre.vsColor[side - 1] == 0) ? 0 : 64);
+		return (ascPre.vsColor[side - 1] == 0) ? 0 : 64;
 	}
 
 	/// <summary>
@@ -1012,12 +1012,12 @@ public partial class player : ascPre
 	/// </summary>
 	private float calTePosX(int x)
 	{
-		return (float)((x - 6) * 70) + 35f;
+		return (x - 6) * 70 + 35f;
 	}
 
 	private float calTePosY(int y)
 	{
-		return (float)((y - 6) * 70) + 35f;
+		return (y - 6) * 70 + 35f;
 	}
 
 	/// <summary>
@@ -1025,7 +1025,7 @@ public partial class player : ascPre
 	/// </summary>
 	private float calTePosYI(int y)
 	{
-		return (float)((y - 6) * 70) + 30f;
+		return (y - 6) * 70 + 30f;
 	}
 
 	/// <summary>
