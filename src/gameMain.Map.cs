@@ -1263,7 +1263,7 @@ public partial class gameMain : ascPre {
 				}
 				recordData[REC_SV_TYPE] = recordData[REC_SV_GOVER] = recordData[REC_SV_GORG];
 				// The type is the original type with the 64 flag added.
-				recordData[REC_SV_TYPE] = recordData[REC_SV_GORG]|64;
+				recordData[REC_SV_TYPE] |= 64;
 				mesBuffer = new string[2];
 				mesBuffer[0] = "中断データから再開します。\n\n"+gma.getStringSaveData(0);
 				mesBuffer[1] = "確認";
