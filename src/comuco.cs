@@ -154,7 +154,7 @@ public class comuco : ascPre
 
 	private IEnumerator Connecting()
 	{
-		url = ((!NETTEST) ? ((urlno < 26 || urlno > 29) ? "http://app.gameserver.example/" : "http://match.gameserver.example/") : ((SEB[13] == 0) ? "http://stg.gameserver.example/" : "http://dev.gameserver.example/")) + url_list[(urlno >= 101) ? (urlno - 101 + 47 + 1) : urlno];
+		url = ((!NETTEST) ? ((urlno < 26 || urlno > 29) ? "https://app.gameserver.example/" : "https://match.gameserver.example/") : ((SEB[13] == 0) ? "https://stg.gameserver.example/" : "https://dev.gameserver.example/")) + url_list[(urlno >= 101) ? (urlno - 101 + 47 + 1) : urlno];
 		switch (urlno)
 		{
 		case 1:
