@@ -47,6 +47,8 @@ public class OutsideTests {
 		Dictionary<string, object> second = (Dictionary<string, object>)ads[1];
 		Assert.Equal("日本", second["id"]);
 		Assert.Equal(new List<object> { "a", 70000L }, second["parameter"]);
+		// A value of a type it does not pack is refused, not left out of the map.
+		Assert.Throws<System.NotSupportedException>(() => bp.Pack(new Dictionary<string, object> { { "ids", new List<int> { 1 } } }));
 	}
 
 	[Fact]

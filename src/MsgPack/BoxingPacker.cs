@@ -33,7 +33,8 @@ namespace MsgPack {
 		}
 
 		/// <summary>
-		/// Handles null, the primitives listed below, string, byte[], IDictionary and arrays.
+		/// Handles null, the primitives listed below, string, byte[], IDictionary and arrays; any
+		/// other type throws NotSupportedException.
 		/// </summary>
 		private void Pack(MsgPackWriter writer, object o) {
 			if(o == null) { writer.WriteNil(); return; }
@@ -123,6 +124,9 @@ namespace MsgPack {
 						Pack(writer, arrValue.GetValue(i));
 					}
 				}
+			}
+			else {
+				throw new System.NotSupportedException();
 			}
 		}
 
